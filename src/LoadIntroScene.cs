@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class LoadIntroScene : MonoBehaviour {
+	// Use this for initialization
+	void Start () {
+		// Loads build index 1 in single mode, replacing this scene on its first frame.
+		SceneManager.LoadScene(1);
+	
+	}
+	
+}

@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Orders players by highest score first by comparing y against x.
+/// </summary>
+public class PlayerByScoreComparer : IComparer<PlayerData>
+{
+	public int Compare(PlayerData x, PlayerData y)
+	{
+		int num = y.Score.CompareTo(x.Score);
+		return num;
+	}
+}
