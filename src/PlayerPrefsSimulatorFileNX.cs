@@ -7,6 +7,7 @@ using UnityEngine;
 using UnityEngine.Profiling;
 
 using System.Diagnostics;
+using Debug = UnityEngine.Debug;
 
 using System.Net.Sockets;
 
