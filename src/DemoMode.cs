@@ -105,7 +105,7 @@ public class DemoMode : MonoBehaviour {
         // for every game state.
         return demoModeActiveStatic 
                && UniversalGameController.Instance != null 
-               && (UniversalGameController.Instance.gamestate==GameState.Lobby || simulatePlayerSelectInputsReallyFastToBreakStuffStatic)
+               && (UniversalGameController.Instance.gamestate==UniversalGameController.Gamestate.paused || simulatePlayerSelectInputsReallyFastToBreakStuffStatic)
                && simulateInputs;
     }
 

@@ -272,7 +272,7 @@ public class MapManager : MonoBehaviour
 	{
 		// The net appears in rain practice always, but in rain play only when no centre wall
 		// modification is active.
-		if (GlobalData.GameMode == GameMode.RainPractice || (RainCenterWallDataController.RainWallModification == RainCenterWallDataController.RainWallType.none && GlobalData.GameMode == GameMode.RainPlay))
+		if (GlobalData.GameMode == GameMode.RainPractice || (RainCenterWallDataController.RainWallModification == RainWallModification.off && GlobalData.GameMode == GameMode.RainPlay))
 		{
 			rainStuff.SetActive(true);
 			RainBorder.SetActive(true);

@@ -37,7 +37,7 @@ public class TeachPlayerToPauseByTouch : MonoBehaviour
     {
 
         if (fullMessage.gameObject.activeInHierarchy && Time.time - timeStartedShowing > maximumTimeToShowMessage) {
-            if (fullMessage.state == MoveInPlaceWithCurve.State.inScreen)
+            if (fullMessage.state == MoveInPlaceWithCurve.MovementState.idle)
                 HideMessageOverTime(false);
         }
 

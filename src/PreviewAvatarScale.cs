@@ -1,0 +1,28 @@
+using UnityEngine;
+
+/// <summary>
+/// Sets density and anti-aliasing width of a player avatar shown in the menus, the logo avatars
+/// too, for the current screen.
+/// </summary>
+public class PreviewAvatarScale : MonoBehaviour {
+
+	private RageSpline spline;
+
+	/// <summary>
+	/// Must run before updateMeshes, which uses spline.
+	/// </summary>
+	public void CustomStart(){
+		spline = GetComponent<RageSpline>();
+	}
+
+	/// <summary>
+	/// Screen height over 500 estimates pixels per world unit.
+	/// </summary>
+	public void updateMeshes(){
+		DensityAndAliasingChooser chooser = DensityAndAliasingChooser.getPlayerAvatarChooser();
+		DensityAndAliasingData data = chooser.getBestDensityAndAliasingDataFor(spline.transform.lossyScale.x * ScreenSimulator.GetScreenHeight() / 500f);
+		spline.VertexDensity = data.VertexDensity;
+		spline.SetAntialiasingWidth(data.AliasingWidth);
+		spline.RefreshMesh();
+	}
+}
