@@ -1,0 +1,7 @@
+public enum BlastFrequencyModification {
+	standard,
+	None,
+	More,
+	Masses,
+	alwaysOne
+}

@@ -1,0 +1,5 @@
+public enum ControlMethod {
+	controller,
+	mouse,
+	touch
+}

@@ -1,0 +1,4 @@
+public enum ControllerInputMethod {
+	keyboard,
+	gamepad
+}

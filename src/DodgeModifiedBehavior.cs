@@ -1,0 +1,7 @@
+public enum DodgeModifiedBehavior {
+	standard,
+	off,
+	noShots,
+	onlyShots,
+	fly
+}

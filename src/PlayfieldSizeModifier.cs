@@ -1,0 +1,7 @@
+public enum PlayfieldSizeModifier {
+	tiny,
+	small,
+	standard,
+	big,
+	huge
+}

@@ -1,0 +1,8 @@
+public enum SphereQuantityModification {
+	standard,
+	quartered,
+	More,
+	Masses,
+	Exponential,
+	Single
+}

@@ -1,0 +1,5 @@
+public enum SphereSpawnPositionModification {
+	standard,
+	center,
+	randomZone
+}

@@ -1,0 +1,5 @@
+public enum Teams {
+	none,
+	team1,
+	team2
+}
