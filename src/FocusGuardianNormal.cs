@@ -329,7 +329,7 @@ public class FocusGuardianNormal : MonoBehaviour, FocusGuardInterface {
 			// In one-switch mode the remembered focus is ignored, so scanning always starts at the
 			// top. If the initial item is inactive, its selectOnDown is used, without checking
 			// that one.
-			if (!OneSwitchManager.Instance.oneSwitchModeActive && rememberLastFocusHolder && lastNormalFocusHolder != null) {
+			if (!(OneSwitchManager.Instance != null && OneSwitchManager.Instance.oneSwitchModeActive) && rememberLastFocusHolder && lastNormalFocusHolder != null) {
 				focusNowOn(lastNormalFocusHolder, true);
 			} else {
 				if (initialFocusHolder.IsActive){

@@ -293,6 +293,7 @@ public class MainMenuController : MonoBehaviour{
 		// Input is set up first. The static stick hint references are filled before anything can
 		// set LastUsedMenuMovementControllerInput, whose setter uses them.
 		rewiredNonNXinputManager.CustomStart();
+		nxInputManager.CustomStart();
 		playerSelectStickVisualizerBackStatic = playerSelectStickVisualizerBack;
 		playerSelectStickVisualizerStartStatic = playerSelectStickVisualizerStart;
 		// Hides the stick hints until a gamepad is used. On the editor and NX they keep their
