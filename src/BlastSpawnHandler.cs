@@ -383,7 +383,7 @@ public class BlastSpawnHandler : MonoBehaviour
 		else if ((randomBlasts) && blastsActive)
 		{
 			// The scoreboard states are included, so random blasts keep falling between rounds.
-			if (gameController.gamestate == UniversalGameController.Gamestate.playing || gameController.gamestate == UniversalGameController.Gamestate.scoreBoard || gameController.gamestate == UniversalGameController.Gamestate.scoreboardWaitingForCountdown)
+			if (gameController.gamestate == UniversalGameController.Gamestate.running || gameController.gamestate == UniversalGameController.Gamestate.scoreBoard || gameController.gamestate == UniversalGameController.Gamestate.scoreboardWaitingForCountdown)
 			{
 				if (GlobalPrefabManager.getBlastManager().getNumberOfActiveObjects() < maximumNumberOfBlastsAllowedAtOnce)
 				{
@@ -452,8 +452,7 @@ public class BlastSpawnHandler : MonoBehaviour
 	{
 		// Only these three final animations start the celebration. It runs until the next newGame.
 		if (animationType == ScoreBoardFinalMessage.FinalAnimationType.TeamEnd ||
-			animationType == ScoreBoardFinalMessage.FinalAnimationType.VersusEnd ||
-			animationType == ScoreBoardFinalMessage.FinalAnimationType.FFATeamEnd)
+			animationType == ScoreBoardFinalMessage.FinalAnimationType.VersusEnd)
 		{
 			endAnimation = true;
 			timeSinceLastEndAnimationBlast = 50000f;

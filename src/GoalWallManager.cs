@@ -178,7 +178,7 @@ public class GoalWallManager : MonoBehaviour {
 
 	internal float GoalsLeftPerTeam (Teams teams)
 	{
-		if (teams == Teams.Team1) {
+		if (teams == Teams.team1) {
 			return wallsLeftTeam1;
 		}
 		return wallsLeftTeam2;
@@ -190,7 +190,7 @@ public class GoalWallManager : MonoBehaviour {
 		if (wallsLeftTeam1 != 0 && wallsLeftTeam2 != 0) {
 			wasALifeLeft=true;
 		}
-		if (goalWall.Team.TeamNumber == Teams.Team1) {
+		if (goalWall.Team.TeamNumber == Teams.team1) {
 			if (wallsLeftTeam1 == 3) {
 				timeOfFirstWallDestroyed[0]=Time.time;
 			} else if (wallsLeftTeam1 == 1 && numberOfWallsPerSide==3) {

@@ -870,7 +870,7 @@ public class PlayerBody : MonoBehaviour, circleFollower {
 				bool didNotPlayHitSoundYet = true;
 				// Bullet collisions kill only in the arena modes and the tutorial. Trail modes
 				// kill through the trigger path. The hit sound plays only if no death started.
-				if (canDie && !owner.isEvil && attackingDroppletScript.inkState == InkDroppletScript.InkState.shooting && !attackingDroppletScript.isFriendly(owner)) {
+				if (canDie && !owner.isEvil && attackingDroppletScript.inkState == InkDroppletScript.InkState.hostile && !attackingDroppletScript.isFriendly(owner)) {
 					if (GlobalData.GameMode == GameMode.ArenaPlay
 						|| GlobalData.GameMode == GameMode.ArenaPractice
 						|| GlobalData.GameMode == GameMode.ArenaTeamPlay
@@ -1022,7 +1022,7 @@ public class PlayerBody : MonoBehaviour, circleFollower {
 		// still kills. Evil owners are immune.
 		if (canHaveFollowers && other.transform.CompareTag("Bullet")) {
 			InkDroppletScript otherScript = other.GetComponent<Collider>().transform.GetComponent<InkDroppletCollider>().inkDroppletScript;
-			if (otherScript.inkState == InkDroppletScript.InkState.shooting && !otherScript.isFriendly(owner)) {
+			if (otherScript.inkState == InkDroppletScript.InkState.hostile && !otherScript.isFriendly(owner)) {
 				if (!owner.isEvil) {
 					PlayerAvatarScript killer = otherScript.getOwner();
 					// The droplet is notified before the avatar starts fading.

@@ -119,7 +119,7 @@ public class RainPointWall : MonoBehaviour
         // ones the arrays were captured with.
         mesh = graphics.Mfilter.mesh;
 
-        if (team.TeamNumber == TeamNumber.Team1)
+        if (team.TeamNumber == Teams.team1)
         {
             currentFadeOutColors = allFadeOutColors[0];
             currentFadeInColors = allFadeInColors[0];
@@ -266,7 +266,7 @@ public class RainPointWall : MonoBehaviour
         }
 
         // Restores the team collision layer that disappear swapped for the no-collision layer.
-        if (team.TeamNumber == TeamNumber.Team1)
+        if (team.TeamNumber == Teams.team1)
         {
             wallCollider.layer = team1WallLayer;
         }

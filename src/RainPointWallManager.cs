@@ -213,7 +213,7 @@ public class RainPointWallManager : MonoBehaviour
 
     internal float WallsLeftPerTeam(Teams teams)
     {
-        if(teams== Teams.Team1)
+        if(teams== Teams.team1)
         {
             return wallsLeftTeam1;
         }
@@ -231,7 +231,7 @@ public class RainPointWallManager : MonoBehaviour
         
         bool wasOnlyOneSideAlreadyGone = false;
         if(wallsLeftTeam1!=0 && wallsLeftTeam2!= 0) { wasOnlyOneSideAlreadyGone = true; }
-        if (rainPointWall.Team.TeamNumber == TeamNumber.Team1)
+        if (rainPointWall.Team.TeamNumber == Teams.team1)
         {
             wallsLeftTeam1--;
         }

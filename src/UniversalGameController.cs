@@ -1523,7 +1523,7 @@ public class UniversalGameController : MonoBehaviour
         // -1 means that no stored score was read, either because there are no avatars or because
         // the mode is not arcade.
         int oldScore = -1;
-        if(playerAvatars.Count > 0 && MainMenuController.Instance.GeneralMode == AchievementPlaymode.ArcadeMode)
+        if(playerAvatars.Count > 0 && MainMenuController.Instance.GeneralMode == MainMenuController.GeneralModeMenu.Practice)
         {
             int newScore = (int)playerAvatars[0].Player.Score;
             // Stored scores are kept per player count minus one, so a single player uses slot 0,
@@ -1845,7 +1845,7 @@ public class UniversalGameController : MonoBehaviour
             shouldUpdatePracticeLabel = true;
         }
 
-        if (MainMenuController.Instance.GeneralMode == AchievementPlaymode.ArcadeMode)
+        if (MainMenuController.Instance.GeneralMode == MainMenuController.GeneralModeMenu.Practice)
         {
             // ScoreGainedThisRound decides the practice and tutorial winner in
             // endRoundAndShowScoreboard, so evil owners are never counted.
@@ -1953,7 +1953,7 @@ public class UniversalGameController : MonoBehaviour
 
     public void inkDroppletReColoredFromEvilToColor(InkDroppletScript dropplet, bool byBlast)
     {
-        if (MainMenuController.Instance.GeneralMode == AchievementPlaymode.ArcadeMode)
+        if (MainMenuController.Instance.GeneralMode == MainMenuController.GeneralModeMenu.Practice)
         {
             if (!dropplet.getOwner().isEvil)
             {
