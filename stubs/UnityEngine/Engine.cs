@@ -22,8 +22,6 @@ namespace UnityEngine
 		public static Action<string> Output = Console.WriteLine;
 		/// Set by Application.Quit; the host's loop ends on it.
 		public static bool QuitRequested { get; internal set; }
-		/// The physics step, run after each FixedUpdate (set by the physics stand-in).
-		internal static Action PhysicsStep;
 
 		/// Forgets every object, scene, key and time, as at a fresh start (for tests that run the game again).
 		public static void Reset()
@@ -43,6 +41,7 @@ namespace UnityEngine
 			Screen.height = 1080;
 			SceneManager.Reset();
 			PlayerPrefs.Reset();
+			Physics.Reset();
 			Random.InitState(1);
 		}
 
@@ -78,7 +77,7 @@ namespace UnityEngine
 			{
 				Time.BeginFixed();
 				CallAll("FixedUpdate");
-				PhysicsStep?.Invoke();
+				Physics.Step();
 				Time.EndFixed();
 			}
 			RunStarts();

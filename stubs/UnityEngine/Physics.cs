@@ -1,4 +1,6 @@
 // Stands in for UnityEngine's physics types: Rigidbody, Collider, SphereCollider, BoxCollider, Collision.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
 	public class Rigidbody : Component
@@ -61,15 +63,16 @@ namespace UnityEngine
 		public Collider otherCollider;
 	}
 
-	/// What a collision callback receives: the other collider and the contact.
+	/// What a collision callback receives: the other collider, its body and the contact.
+	/// gameObject and transform are the body's when the other collider has one, as in the engine.
 	public class Collision
 	{
 		public Collider collider;
 		public ContactPoint[] contacts;
 		public Vector3 relativeVelocity;
 
-		public GameObject gameObject => collider.gameObject;
-		public Transform transform => collider.transform;
 		public Rigidbody rigidbody => collider.attachedRigidbody;
+		public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider.gameObject;
+		public Transform transform => rigidbody != null ? rigidbody.transform : collider.transform;
 	}
 }
