@@ -53,7 +53,7 @@ namespace UnityEngine
 			string id = Id(name);
 			if (!held.Add(id)) return;
 			down.Add(id);
-			if (Enum.TryParse(id, out KeyCode k)) pressedKeys.Add(k);
+			if (Enum.TryParse(id, out KeyCode k) && k < KeyCode.Mouse0) pressedKeys.Add(k);
 		}
 
 		/// Host: a key, pad button or mouse button goes up.

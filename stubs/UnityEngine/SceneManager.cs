@@ -18,6 +18,7 @@ namespace UnityEngine.SceneManagement
 		static readonly Dictionary<int, string> names = new Dictionary<int, string>();
 		static readonly Dictionary<string, int> indices = new Dictionary<string, int>();
 		static Scene active;
+		static AsyncOperation loading;
 
 		public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
@@ -47,13 +48,13 @@ namespace UnityEngine.SceneManagement
 		public static AsyncOperation LoadSceneAsync(int buildIndex, LoadSceneMode mode = LoadSceneMode.Single)
 		{
 			LoadScene(buildIndex, mode);
-			return new AsyncOperation { isDone = false };
+			return loading = new AsyncOperation();
 		}
 
 		public static AsyncOperation LoadSceneAsync(string name, LoadSceneMode mode = LoadSceneMode.Single)
 		{
 			LoadScene(name, mode);
-			return new AsyncOperation { isDone = false };
+			return loading = new AsyncOperation();
 		}
 
 		internal static void Register(int buildIndex, string name)
@@ -62,7 +63,11 @@ namespace UnityEngine.SceneManagement
 			indices[name] = buildIndex;
 		}
 
-		internal static void SetActive(Scene s) { active = s; }
+		internal static void SetActive(Scene s)
+		{
+			active = s;
+			if (loading != null) { loading.isDone = true; loading.progress = 1f; loading = null; }
+		}
 		internal static void RaiseLoaded(Scene s, LoadSceneMode mode) { sceneLoaded?.Invoke(s, mode); }
 
 		internal static void Reset()
@@ -70,6 +75,7 @@ namespace UnityEngine.SceneManagement
 			names.Clear();
 			indices.Clear();
 			active = default;
+			loading = null;
 			sceneLoaded = null;
 		}
 	}
