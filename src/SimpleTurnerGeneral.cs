@@ -36,8 +36,8 @@ public class SimpleTurnerGeneral : MonoBehaviour
 			{
 				timePassed = 0;
 			}
-			float percentageAppearingFinished = 1-(timePassed / turningAppearDuration);
-			float percentageDisappearingFinished = (percentageAppearingFinished) * turningDisappearDuration;
+			float percentageAppearingFinished = 1-(timePassed / turningDisappearDuration);
+			float percentageDisappearingFinished = (percentageAppearingFinished) * turningAppearDuration;
 			startTime = Time.time - percentageDisappearingFinished;
 		}
 	}
