@@ -37,6 +37,8 @@ public static class GameHost
 		Engine.Reset();
 		Engine.Output = Print;
 		if (options.DataPath != null) Application.persistentDataPath = options.DataPath;
+		// The settings file store when GAME_SETTINGS_FILE names its file, else Unity's PlayerPrefs.
+		PlayerPrefsWrapper.SetPlayerPrefsSimulator(Environment.GetEnvironmentVariable("GAME_SETTINGS_FILE") != null ? new PlayerPrefsSimulatorFileWindows() : new PlayerPrefsSimulatorNoChange());
 		Screen.width = options.ScreenWidth;
 		Screen.height = options.ScreenHeight;
 		UnityEngine.Random.InitState(options.Seed);

@@ -32,7 +32,7 @@ public class PlayerPrefsSimulatorFileWindows : PlayerPrefsSimulator {
 	private Dictionary<string, string> allStrings;
 	private Dictionary<string, float> allFloats;
 
-	private string filepath = "C:\\UnitySaveSystemTestPath\\test01.txt";
+	private string filepath = Environment.GetEnvironmentVariable ("GAME_SETTINGS_FILE") ?? "C:\\UnitySaveSystemTestPath\\test01.txt";
 
 	public PlayerPrefsSimulatorFileWindows () {
 		// Forces "." as the decimal separator on the whole current thread, so floats written here

@@ -12,7 +12,7 @@ namespace UnityEngine
 	{
 		static string dataPath;
 
-		public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+		public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
 		public static bool isEditor => false;
 		public static bool isPlaying => true;
 		public static bool isMobilePlatform => false;
