@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Console helper: tells whether the console sits in its dock.
+/// Console helper: whether the console sits in its dock.
 /// </summary>
 public class NXhelper : MonoBehaviour {
 
@@ -19,8 +19,7 @@ public class NXhelper : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The console SDK's operation mode is not part of this build, so only the console could be
-	/// docked and off the console it never is.
+	/// The console SDK that reports the dock is not part of this build: never docked.
 	/// </summary>
 	public bool IsInNXdockedMode() {
 		return false;
