@@ -35,8 +35,9 @@ namespace I2.Loc
 			}
 		}
 
+		/// <summary>Of the game's languages, only Arabic is written right to left.</summary>
 		public static bool IsRight2Left {
-			get { return currentLanguage == "Arabic" || currentLanguage == "Hebrew" || currentLanguage == "Persian" || currentLanguage == "Urdu"; }
+			get { return currentLanguage == "Arabic"; }
 		}
 
 		/// <summary>
