@@ -84,6 +84,10 @@ public class RageSpline : MonoBehaviour
 		vertexCount = count;
 	}
 
+	public float GetAntialiasingWidth() {
+		return antiAliasingWidth;
+	}
+
 	public void SetAntialiasingWidth(float width) {
 		antiAliasingWidth = width;
 	}

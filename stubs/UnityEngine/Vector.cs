@@ -16,6 +16,12 @@ namespace UnityEngine
 		public static Vector2 left => new Vector2(-1, 0);
 		public static Vector2 right => new Vector2(1, 0);
 
+		public float this[int i]
+		{
+			get { return i == 0 ? x : y; }
+			set { if (i == 0) x = value; else y = value; }
+		}
+
 		public float magnitude => (float)Math.Sqrt(x * x + y * y);
 		public float sqrMagnitude => x * x + y * y;
 		public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
