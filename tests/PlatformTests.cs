@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -19,5 +21,43 @@ public class PlatformTests
 		turner.sheduleAppear();
 		Engine.Step();
 		Assert.InRange(turner.transform.localEulerAngles.z, before, before + 5f);
+	}
+
+	[Fact]
+	public void ChooserGivesTheExactPointClampsAtBothEndsAndInterpolatesBetween()
+	{
+		DensityAndAliasingChooser rail = DensityAndAliasingChooser.getRailChooser();
+		DensityAndAliasingData exact = rail.getBestDensityAndAliasingDataFor(25f);
+		Assert.Equal((24, 0.5f), (exact.VertexDensity, exact.AliasingWidth));
+		DensityAndAliasingData below = DensityAndAliasingChooser.GetGoalChooser().getBestDensityAndAliasingDataFor(1f);
+		DensityAndAliasingData above = DensityAndAliasingChooser.GetGoalChooser().getBestDensityAndAliasingDataFor(100f);
+		Assert.Equal((8, 0.22f, 15, 0.035f), (below.VertexDensity, below.AliasingWidth, above.VertexDensity, above.AliasingWidth));
+		DensityAndAliasingData between = rail.getBestDensityAndAliasingDataFor(30f);
+		Assert.Equal((30, 0.5f), (between.VertexDensity, between.AliasingWidth));
+		rail.getBestDensityAndAliasingDataFor(25f);
+		Assert.Same(between, rail.getBestDensityAndAliasingDataFor(30f));
+		DensityAndAliasingData avatar = DensityAndAliasingChooser.getPlayerAvatarChooser().getBestDensityAndAliasingDataFor(0.5f);
+		Assert.Equal(6, avatar.VertexDensity);
+		Assert.Equal(2.473f, avatar.AliasingWidth, 3);
+	}
+
+	[Fact]
+	public void SettingsFileSkipsALineWithoutThreePartsAndDropsEverythingOnAValueThatDoesNotParse()
+	{
+		string file = Path.GetTempFileName();
+		Environment.SetEnvironmentVariable("GAME_SETTINGS_FILE", file);
+		try
+		{
+			File.WriteAllText(file, "\nmusicVolumeSaveKey;;;7;;;Int\nsoundVolumeSaveKey;;;3\n");
+			PlayerPrefsSimulator store = new PlayerPrefsSimulatorFileWindows();
+			Assert.Equal((7, false), (store.GetInt("musicVolumeSaveKey", 10), store.HasKey("soundVolumeSaveKey")));
+			File.AppendAllText(file, "soundVolumeSaveKey;;;three;;;Int\n");
+			Assert.False(((PlayerPrefsSimulator)new PlayerPrefsSimulatorFileWindows()).HasKey("musicVolumeSaveKey"));
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("GAME_SETTINGS_FILE", null);
+			File.Delete(file);
+		}
 	}
 }
