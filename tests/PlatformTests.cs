@@ -60,4 +60,43 @@ public class PlatformTests
 			File.Delete(file);
 		}
 	}
+
+	[Fact]
+	public void PracticeAndNoDodgeAchievementsUnlockFromTheirThresholdsOn()
+	{
+		Engine.Reset();
+		SteamStatsAndAchievements stats = null;
+		Engine.Build(() => {
+			SteamManager.Initialized = true;
+			stats = new GameObject("Steam").AddComponent<SteamStatsAndAchievements>();
+			GameObject parts = new GameObject("inactive");
+			parts.SetActive(false);
+			stats.universalGameController = parts.AddComponent<UniversalGameController>();
+			stats.circleAvatar = parts.AddComponent<CircleAvatar>();
+		});
+		Steamworks.SteamUserStats.ResetAllStats(true);
+		stats.SetMaximumArenaPracticeSingleScoreThisGame(29);
+		stats.SetMaximumBlizzardPracticeSingleScoreWithoutDodgingThisGame(19);
+		Steps(5);
+		Assert.Equal("True False False", Achieved("ArenaPracticeScore1", "ArenaPracticeScore2", "DoNotDodge"));
+		stats.SetMaximumArenaPracticeSingleScoreThisGame(30);
+		stats.SetMaximumBlizzardPracticeSingleScoreWithoutDodgingThisGame(20);
+		Steps(2);
+		Assert.Equal("True False True", Achieved("ArenaPracticeScore2", "ArenaPracticeScore3", "DoNotDodge"));
+		SteamManager.Initialized = false;
+	}
+
+	static void Steps(int frames)
+	{
+		for (int i = 0; i < frames; i++)
+			Engine.Step();
+	}
+
+	static string Achieved(params string[] names)
+	{
+		return string.Join(" ", Array.ConvertAll(names, n => {
+			Steamworks.SteamUserStats.GetAchievement("ACHIEVEMENT_" + n, out bool achieved);
+			return achieved.ToString();
+		}));
+	}
 }

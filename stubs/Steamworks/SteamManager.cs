@@ -7,12 +7,12 @@ public class SteamManager : MonoBehaviour
 	private static bool initialized;
 	private static SteamManager pump;
 
-	/// <summary>Host or test only sets it; setting true also makes the object that runs the callbacks each frame.</summary>
+	/// <summary>Host or test only sets it; setting true also makes the object that runs the callbacks each frame (again after Engine.Reset).</summary>
 	public static bool Initialized {
 		get { return initialized; }
 		set {
 			initialized = value;
-			if (value && pump == null) {
+			if (value && (pump == null || !UnityEngine.Engine.behaviours.Contains(pump))) {
 				GameObject go = new GameObject("SteamManager");
 				DontDestroyOnLoad(go);
 				pump = go.AddComponent<SteamManager>();
