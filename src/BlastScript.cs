@@ -74,7 +74,7 @@ public class BlastScript : ObjectTopLevelScript {
 			return;
 		}
 		if (other.transform.CompareTag(PlayerBody.IdentifierTag)) {
-			PlayerAvatarScript avatar = other.GetComponent<PlayerBody>().getOwner();
+			PlayerAvatarScript avatar = other.GetComponentInParent<PlayerBody>().getOwner();
 			AudioManager.Instance.BlastStartsExploding_AfterHitByAvatar(this, avatar);
 			explode(avatar, teamMode ? avatar.Player.Team.TeamColor : avatar.Player.Color);
 		} else if (other.transform.CompareTag(IdentifierTag)) {
