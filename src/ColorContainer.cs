@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using I2.Loc;
 using UnityEngine;
 
 /// <summary>
@@ -70,8 +71,11 @@ public class ColorContainer {
 		return translationTerm;
 	}
 
+	/// <summary>
+	/// The colour's name in the current language.
+	/// </summary>
 	public string getName() {
-		return translationTerm;
+		return LocalizationManager.GetTermTranslation (translationTerm);
 	}
 
 	/// <summary>
