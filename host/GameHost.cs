@@ -17,6 +17,8 @@ public static class GameHost
 		public int ScreenWidth = 1920, ScreenHeight = 1080;
 		public int Seed = 1;
 		public bool Echo = true;
+		/// A Steam client is there (SteamManager.Initialized); the main scene wipes the settings on start.
+		public bool Steam, DeleteSettingsOnStart;
 	}
 
 	/// The options of the run in progress (scene builders read them).
@@ -39,6 +41,7 @@ public static class GameHost
 		if (options.DataPath != null) Application.persistentDataPath = options.DataPath;
 		// The settings file store when GAME_SETTINGS_FILE names its file, else Unity's PlayerPrefs.
 		PlayerPrefsWrapper.SetPlayerPrefsSimulator(Environment.GetEnvironmentVariable("GAME_SETTINGS_FILE") != null ? new PlayerPrefsSimulatorFileWindows() : new PlayerPrefsSimulatorNoChange());
+		SteamManager.Initialized = options.Steam;
 		Screen.width = options.ScreenWidth;
 		Screen.height = options.ScreenHeight;
 		UnityEngine.Random.InitState(options.Seed);

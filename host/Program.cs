@@ -5,6 +5,7 @@ public static class Program
 {
 	/// dotnet run --project host -- [--frames N] [--input "SCRIPT" | --input-file FILE] [--no-loading-screen]
 	///                                [--data DIR] [--screen WxH] [--seed N]
+	///                                [--settings-file FILE] [--delete-settings] [--steam]
 	public static int Main(string[] args)
 	{
 		var o = new GameHost.Options();
@@ -23,6 +24,9 @@ public static class Program
 					o.ScreenWidth = int.Parse(wh[0]);
 					o.ScreenHeight = int.Parse(wh[1]);
 					break;
+				case "--settings-file": Environment.SetEnvironmentVariable("GAME_SETTINGS_FILE", args[++i]); break;
+				case "--delete-settings": o.DeleteSettingsOnStart = true; break;
+				case "--steam": o.Steam = true; break;
 				default:
 					Console.Error.WriteLine("unknown option " + args[i]);
 					return 2;
