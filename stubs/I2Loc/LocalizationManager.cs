@@ -18,6 +18,14 @@ namespace I2.Loc
 		private static Dictionary<string, string[]> terms;
 		internal static readonly List<Localize> enabledLocalizes = new List<Localize>();
 
+		static LocalizationManager() {
+			UnityEngine.Engine.Resetting += () => {
+				currentLanguage = "English";
+				enabledLocalizes.Clear();
+				OnLocalizeEvent = null;
+			};
+		}
+
 		/// <summary>Setting a different language re-localizes every enabled Localize, then raises OnLocalizeEvent.</summary>
 		public static string CurrentLanguage {
 			get { return currentLanguage; }

@@ -16,6 +16,18 @@ public class UICamera : MonoBehaviour
 	private static readonly GameObject[] mousePressed = new GameObject[3];
 	private static readonly Dictionary<int, GameObject> touchPressed = new Dictionary<int, GameObject>();
 
+	static UICamera() {
+		Engine.Resetting += () => {
+			selectedObject = null;
+			currentTouchID = -1;
+			enabledCameras.Clear();
+			lastHandledFrame = -1;
+			hovered = null;
+			System.Array.Clear(mousePressed, 0, mousePressed.Length);
+			touchPressed.Clear();
+		};
+	}
+
 	void OnEnable() {
 		enabledCameras.Add(this);
 	}

@@ -1,13 +1,21 @@
 // Stands in for Rewired's entry point (ReInput): the players by id and the action mapping.
 // Players are made on first use; the host or a test gives them joysticks (see Joystick.cs).
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace Rewired
 {
 	public static class ReInput
 	{
-		public static readonly PlayerHelper players = new PlayerHelper();
-		public static readonly MappingHelper mapping = new MappingHelper();
+		public static PlayerHelper players = new PlayerHelper();
+		public static MappingHelper mapping = new MappingHelper();
+
+		static ReInput() {
+			Engine.Resetting += () => {
+				players = new PlayerHelper();
+				mapping = new MappingHelper();
+			};
+		}
 	}
 
 	public class PlayerHelper

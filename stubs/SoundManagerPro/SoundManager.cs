@@ -12,6 +12,10 @@ public class SoundManager
 
 	private static SoundManager instance;
 
+	static SoundManager() {
+		Engine.Resetting += () => instance = null;
+	}
+
 	public static SoundManager Instance {
 		get {
 			if (instance == null) {

@@ -11,6 +11,10 @@ namespace Steamworks
 	{
 		private static readonly List<KeyValuePair<int, Action>> pending = new List<KeyValuePair<int, Action>>();
 
+		static SteamAPI() {
+			Engine.Resetting += () => pending.Clear();
+		}
+
 		internal static void Queue<T>(T result) {
 			pending.Add(new KeyValuePair<int, Action>(Time.frameCount, () => Callback<T>.Dispatch(result)));
 		}
@@ -30,6 +34,10 @@ namespace Steamworks
 		public delegate void DispatchDelegate(T param);
 
 		private static readonly List<Callback<T>> created = new List<Callback<T>>();
+
+		static Callback() {
+			Engine.Resetting += () => created.Clear();
+		}
 		private readonly DispatchDelegate func;
 
 		private Callback(DispatchDelegate func) {

@@ -7,6 +7,13 @@ public class SteamManager : MonoBehaviour
 	private static bool initialized;
 	private static SteamManager pump;
 
+	static SteamManager() {
+		Engine.Resetting += () => {
+			initialized = false;
+			pump = null;
+		};
+	}
+
 	/// <summary>Host or test only sets it; setting true also makes the object that runs the callbacks each frame (again after Engine.Reset).</summary>
 	public static bool Initialized {
 		get { return initialized; }

@@ -9,6 +9,13 @@ namespace Steamworks
 		private static readonly Dictionary<string, bool> achievements = new Dictionary<string, bool>();
 		private static readonly List<string> unlockedSinceStore = new List<string>();
 
+		static SteamUserStats() {
+			UnityEngine.Engine.Resetting += () => {
+				achievements.Clear();
+				unlockedSinceStore.Clear();
+			};
+		}
+
 		private static ulong GameID() {
 			return (ulong)new CGameID(SteamUtils.GetAppID());
 		}

@@ -22,10 +22,13 @@ namespace UnityEngine
 		public static Action<string> Output = Console.WriteLine;
 		/// Set by Application.Quit; the host's loop ends on it.
 		public static bool QuitRequested { get; internal set; }
+		/// Raised by Reset, so the library stand-ins forget their state too.
+		internal static event Action Resetting;
 
 		/// Forgets every object, scene, key and time, as at a fresh start (for tests that run the game again).
 		public static void Reset()
 		{
+			Resetting?.Invoke();
 			objects.Clear();
 			behaviours.Clear();
 			pending.Clear();
