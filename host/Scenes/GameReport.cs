@@ -1,0 +1,198 @@
+using System.Collections.Generic;
+using System.Text;
+using UnityEngine;
+
+/// <summary>
+/// The host's eye on a running game (no part of the game): after each frame it prints the game
+/// controller's state changes, the countdown, deaths, blasts, walls, the round results and scores,
+/// the final message and the tutorial stage. It only reads.
+/// </summary>
+public class GameReport : MonoBehaviour
+{
+	public UniversalGameController game;
+	public static readonly List<string> Lines = new List<string>();
+	public static int Rounds;
+
+	UniversalGameController.Gamestate lastState = UniversalGameController.Gamestate.paused;
+	bool wasActive;
+	string lastCountdown = "", lastFinal = "", lastTutorial = "", lastWalls = "", lastPractice = "";
+	int lastBlasts;
+	readonly HashSet<PlayerAvatarScript> dead = new HashSet<PlayerAvatarScript>();
+
+	public static void Print(string line)
+	{
+		Lines.Add(line);
+		Debug.Log(line);
+	}
+
+	void LateUpdate()
+	{
+		if (!game.gameObject.activeInHierarchy)
+		{
+			if (wasActive)
+			{
+				Print("game: left");
+			}
+			wasActive = false;
+			return;
+		}
+		if (!wasActive)
+		{
+			wasActive = true;
+			Rounds = 0;
+			lastState = UniversalGameController.Gamestate.paused;
+			Print("game: " + GlobalData.GameMode + " on " + GlobalData.getChosenMapIdentifier() + " with " + Names(GlobalData.getPlayers()));
+		}
+		ReportCountdown();
+		ReportDeaths();
+		ReportBlasts();
+		ReportWalls();
+		ReportTutorial();
+		ReportPractice();
+		if (game.gamestate != lastState)
+		{
+			UniversalGameController.Gamestate state = game.gamestate;
+			Print("game: state " + state);
+			if (state == UniversalGameController.Gamestate.scoreBoard && lastState == UniversalGameController.Gamestate.running)
+			{
+				Rounds++;
+				Print("round " + Rounds + " over: " + Scores());
+			}
+			if (state == UniversalGameController.Gamestate.respawning)
+			{
+				dead.Clear();
+			}
+			lastState = state;
+		}
+		ReportFinal();
+	}
+
+	void ReportCountdown()
+	{
+		string text = "";
+		if (game.StartCountdownVisible())
+		{
+			text = game.startCountdownLabel.text;
+		}
+		if (text != lastCountdown && text != "")
+		{
+			Print("countdown " + text);
+		}
+		lastCountdown = text;
+	}
+
+	void ReportDeaths()
+	{
+		foreach (PlayerAvatarScript avatar in game.playerAvatars)
+		{
+			if (avatar.IsDead && dead.Add(avatar))
+			{
+				string killer = avatar.Killer == null ? "" : " by " + Name(avatar.Killer.Player);
+				Print("died: " + Name(avatar.Player) + killer);
+			}
+		}
+	}
+
+	void ReportBlasts()
+	{
+		int blasts = GlobalPrefabManager.getBlastManager().getNumberOfActiveObjects();
+		if (blasts > lastBlasts)
+		{
+			Print("blast spawned (" + blasts + " active)");
+		}
+		lastBlasts = blasts;
+	}
+
+	void ReportWalls()
+	{
+		string walls = "";
+		if (GlobalData.GameMode == GameMode.RainPlay || GlobalData.GameMode == GameMode.RainPractice || GlobalData.GameMode == GameMode.GoalPlay || GlobalData.GameMode == GameMode.GoalPractice)
+		{
+			walls = "walls left: team1 " + game.GoalsOrWallsLeftPerTeam(Teams.team1) + ", team2 " + game.GoalsOrWallsLeftPerTeam(Teams.team2);
+		}
+		if (walls != lastWalls && walls != "")
+		{
+			Print(walls);
+		}
+		lastWalls = walls;
+	}
+
+	void ReportTutorial()
+	{
+		string text = "";
+		foreach (GameObject t in new[] { game.TutorialTextAutomaticVictory, game.TutorialTextOnlyJumps, game.TutorialTextOnlyCircles, game.TutorialTextCirclesAndJumps01, game.TutorialTextCirclesAndJumps02 })
+		{
+			if (GlobalData.GameMode == GameMode.Tutorial && t.activeSelf)
+			{
+				text = t.name;
+			}
+		}
+		if (text != lastTutorial && text != "")
+		{
+			Print("tutorial stage: " + text);
+		}
+		lastTutorial = text;
+	}
+
+	void ReportPractice()
+	{
+		string text = "";
+		if (game.practiceScoreLabels.Count > 0 && game.practiceScoreLabels[0].gameObject.activeSelf)
+		{
+			text = game.practiceScoreLabels[0].text;
+		}
+		if (text != lastPractice && text != "" && text != "0")
+		{
+			Print("practice score " + text);
+		}
+		lastPractice = text;
+	}
+
+	void ReportFinal()
+	{
+		ScoreBoardFinalMessage final = game.scoreBoard.labelParent.finalMessage;
+		string text = "";
+		if (final.gameObject.activeInHierarchy && final.transform.localPosition.x < 10000)
+		{
+			text = final.winnerName.text + " / " + final.secondLine.text;
+		}
+		if (text != lastFinal && text != "")
+		{
+			Print("final message: " + text);
+		}
+		lastFinal = text;
+	}
+
+	public static string Scores()
+	{
+		StringBuilder s = new StringBuilder();
+		if (GlobalData.CurrentModeIsTeamMode())
+		{
+			s.Append("team1 " + GlobalData.Team1.Score + ", team2 " + GlobalData.Team2.Score + "; ");
+		}
+		foreach (PlayerData p in GlobalData.getPlayers())
+		{
+			s.Append(Name(p) + " " + p.Score + " (+" + p.ScoreGainedThisRound + ") ");
+		}
+		return s.ToString().TrimEnd();
+	}
+
+	static string Names(List<PlayerData> players)
+	{
+		List<string> names = new List<string>();
+		foreach (PlayerData p in players)
+		{
+			names.Add(Name(p));
+		}
+		return string.Join(", ", names);
+	}
+
+	public static string Name(PlayerData p)
+	{
+		if (p.PlayerNumber >= 100)
+		{
+			return "evil" + (p.PlayerNumber - 100);
+		}
+		return p.Color.getName() + (GlobalData.CurrentModeIsTeamMode() ? "[" + p.Team.TeamNumber + "]" : "");
+	}
+}

@@ -1,0 +1,608 @@
+using System.Collections.Generic;
+using System.Reflection;
+using I2.Loc;
+using UnityEngine;
+
+/// <summary>
+/// The game part of the main scene ("PreloadingScene"), built in code: the game controller and every
+/// object it reaches, the prefabs handed to GlobalPrefabManager through GlobalVariablesSetter, and the
+/// maps. MainScene builds the menus and the MainMenuController, then calls Build, which sets the
+/// game-side fields of the MainMenuController. Positions inside maps and wall managers are in map
+/// units (the playfield is -40..40 by -20..20); those parents are scaled by the map zoom.
+/// </summary>
+public static class GameScene
+{
+	public const int PointsPerPlayerToWin = 3;
+	public const int DefaultLayer = 0, PlayerLayer = 10, DropletLayer = 11, Team1Layer = 20, Team2Layer = 22, NoCollisionLayer = 23, WallLayer = 26, Team2WallLayer = 28, RailLayer = 8, RailDetectorLayer = 12, FadeToDeathLayer = 15, BlastLayer = 16;
+
+	public static GameObject Root;
+
+	public static void Build(MainMenuController menu)
+	{
+		Root = Obj("Game", null);
+		Transform root = Root.transform;
+
+		GlobalVariablesSetter setter = menu.globalVariablesSetter;
+		if (setter == null)
+		{
+			setter = Obj("GlobalVariablesSetter", root).AddComponent<GlobalVariablesSetter>();
+			menu.globalVariablesSetter = setter;
+		}
+		FillGlobalVariablesSetter(setter);
+
+		if (menu.mapManager == null)
+		{
+			MapManager mapManager = Obj("MapManager", root).AddComponent<MapManager>();
+			BuildMaps(mapManager);
+			menu.mapManager = mapManager;
+		}
+
+		UniversalGameController game = Obj("UniversalGameController", root).AddComponent<UniversalGameController>();
+		game.gameObject.SetActive(false);
+		menu.universalGameController = game;
+
+		SteamStatsAndAchievements steam = Obj("SteamStatsAndAchievements", root).AddComponent<SteamStatsAndAchievements>();
+		steam.universalGameController = game;
+		game.steamStatsAndAchievements = steam;
+
+		// Spawn handlers.
+		InkDroppletSpawnHandler droplets = Obj("InkDroppletSpawnHandler", root).AddComponent<InkDroppletSpawnHandler>();
+		BlastSpawnHandler blasts = Obj("BlastSpawnHandler", root).AddComponent<BlastSpawnHandler>();
+		InkDroppletCircleLeader dropletCircle = Obj("InkDroppletCircleLeader", root).AddComponent<InkDroppletCircleLeader>();
+		dropletCircle.spawnHandler = droplets;
+		droplets.gameController = game;
+		droplets.circleLeader = dropletCircle;
+		droplets.blastSpawnHandler = blasts;
+		droplets.mapManager = menu.mapManager;
+		droplets.numberOfDroppletsPlayArena = ByPlayers(n => 2 * n + 2);
+		droplets.numberOfDroppletsPlayTrails = ByPlayers(n => 2 * n + 4);
+		droplets.numberOfDroppletsPlayRain = ByPlayers(n => n + 3);
+		droplets.numberOfDroppletsPracticeRain = ByPlayers(n => n + 4);
+		droplets.numberOfDroppletsInArenaTrainingModeStartingAtZeroPlayers = ByPlayers(n => n + 3);
+		droplets.numberOfDroppletsInTrailsTrainingModeStartingAtZeroPlayers = ByPlayers(n => n + 4);
+		blasts.gameController = game;
+		blasts.pointsUntilSpawnDuringTraining = ByPlayers(n => 3 + n);
+		game.inkDroppletSpawnHandler = droplets;
+		game.blastSpawnHandler = blasts;
+		game.startLengthsOfTrailsStartingAtZeroPlayers = ByPlayers(n => 0);
+
+		// Spawn circles: centre for one field, left and right for the two sides in rain.
+		game.avatarCircleLeaderCenter = Obj("AvatarCircleCenter", root).AddComponent<CircleLeader>();
+		game.avatarCircleLeaderLeft = Obj("AvatarCircleLeft", root, -400, 0).AddComponent<CircleLeader>();
+		game.avatarCircleLeaderRight = Obj("AvatarCircleRight", root, 400, 0).AddComponent<CircleLeader>();
+
+		BuildCountdown(game, root);
+		BuildWalls(game, root);
+		BuildScoreBoard(menu, game, blasts, root);
+		BuildTutorial(menu.mapManager, game, droplets, root);
+
+		// Pause: the in-game pause button and the pause GUI that the pause screen shows.
+		menu.PauseGui = Obj("PauseGui", root);
+		menu.pauseButton = Obj("PauseButton", root);
+		game.PauseGui = menu.PauseGui;
+		game.pauseButton = menu.pauseButton;
+
+		TeachPlayerToPauseByTouch teach = Obj("TeachPlayerToPauseByTouch", root).AddComponent<TeachPlayerToPauseByTouch>();
+		teach.fullMessage = Obj("FullMessage", teach.transform).AddComponent<MoveInPlaceWithCurve>();
+		teach.fullMessage.movementCurve = Linear();
+		teach.fullMessage.appearingDuration = 0.3f;
+		teach.fullMessage.invisiblePosition = new Vector3(0, -2000, 0);
+		game.teachPlayerToPauseByTouch = teach;
+		game.noTouchscreenBackground = menu.noTouchscreenBackgroundManager;
+
+		DynamicText practiceLabel = Obj("PracticeScoreLabel", menu.mapManager.practiceScoreLabelParent.transform).AddComponent<DynamicText>();
+		game.practiceScoreLabels.Add(practiceLabel);
+
+		Obj("GameReport", root).AddComponent<GameReport>().game = game;
+	}
+
+	/// <summary>
+	/// The maps with their rails and walls, the two tutorial maps and the playfield objects MapManager
+	/// switches during play. MainScene calls this when it builds the MapManager itself.
+	/// </summary>
+	public static void BuildMaps(MapManager mapManager)
+	{
+		Transform parent = mapManager.transform;
+		float[][][] layouts =
+		{
+			new[] { R(-20, 0, 4), R(20, 0, 4) },
+			new[] { R(-24, 8, 3), R(24, 8, 3), R(-24, -8, 3), R(24, -8, 3) },
+			new[] { R(0, 0, 6) },
+			new[] { R(-28, 0, 3), R(0, 10, 3), R(0, -10, 3), R(28, 0, 3) },
+			new[] { R(-16, 6, 3.5f), R(16, -6, 3.5f) },
+			new[] { R(-30, 10, 2.5f), R(-10, -10, 2.5f), R(10, 10, 2.5f), R(30, -10, 2.5f) },
+			new[] { R(-20, 0, 5), R(20, 0, 5), R(0, 0, 2) },
+		};
+		for (int i = 0; i < layouts.Length; i++)
+		{
+			Map map = BuildMap(parent, "map" + (i + 1).ToString("00"), layouts[i]);
+			map.arenaOrder = map.trailsOrder = map.rainOrder = map.goalOrder = i;
+			mapManager.allMaps.Add(map);
+		}
+		mapManager.tutorialMap_01 = BuildMap(parent, "tutorial01", new[] { R(-20, 0, 5), R(20, 0, 5) });
+		mapManager.tutorialMap_02 = BuildMap(parent, "tutorial02", new float[0][]);
+
+		Transform playfield = parent;
+		if (mapManager.PlayfieldBackground == null)
+		{
+			mapManager.PlayfieldBackground = Obj("PlayfieldBackground", playfield);
+		}
+		if (mapManager.PlayfieldBackgroundBorder == null)
+		{
+			mapManager.PlayfieldBackgroundBorder = Obj("PlayfieldBackgroundBorder", playfield);
+		}
+		if (mapManager.LevelBackgroundGraphic == null)
+		{
+			mapManager.LevelBackgroundGraphic = Obj("LevelBackground", mapManager.PlayfieldBackground.transform).AddComponent<RageSpline>();
+		}
+		if (mapManager.blackBorder == null)
+		{
+			mapManager.blackBorder = Obj("BlackBorder", playfield).AddComponent<BlackBorder>();
+		}
+		if (mapManager.practiceScoreLabelParent == null)
+		{
+			mapManager.practiceScoreLabelParent = Obj("PracticeScoreLabels", playfield);
+		}
+		if (mapManager.rainStuff == null)
+		{
+			mapManager.rainStuff = Obj("RainStuff", playfield);
+			Transform rain = mapManager.rainStuff.transform;
+			mapManager.RainBorder = Obj("RainBorder", rain);
+			mapManager.RainBorderSpline = Obj("RainBorderSpline", mapManager.RainBorder.transform).AddComponent<RageSpline>();
+			mapManager.RainTriangles = Obj("RainTriangles", rain);
+			Transform t = mapManager.RainTriangles.transform;
+			mapManager.RainTriangleTop1 = Obj("Top1", t).AddComponent<RageSpline>();
+			mapManager.RainTriangleTop2 = Obj("Top2", t).AddComponent<RageSpline>();
+			mapManager.RainTriangleTop3 = Obj("Top3", t).AddComponent<RageSpline>();
+			mapManager.RainTriangleTop4 = Obj("Top4", t).AddComponent<RageSpline>();
+			mapManager.RainTriangleBottom1 = Obj("Bottom1", t).AddComponent<RageSpline>();
+			mapManager.RainTriangleBottom2 = Obj("Bottom2", t).AddComponent<RageSpline>();
+			mapManager.RainTriangleBottom3 = Obj("Bottom3", t).AddComponent<RageSpline>();
+			mapManager.RainTriangleBottom4 = Obj("Bottom4", t).AddComponent<RageSpline>();
+			mapManager.RainTriangleTopGrey = Obj("TopGrey", t).AddComponent<RageSpline>();
+			mapManager.RainTriangleTopOverlay = Obj("TopOverlay", t).AddComponent<RageSpline>();
+			mapManager.RainTriangleBottomGrey = Obj("BottomGrey", t).AddComponent<RageSpline>();
+			mapManager.rainDroppletSpawnPosition = Obj("RainSpawn", rain, 0, 500).transform;
+		}
+	}
+
+	static float[] R(float x, float y, float radius)
+	{
+		return new[] { x, y, radius };
+	}
+
+	static Map BuildMap(Transform parent, string id, float[][] rails)
+	{
+		GameObject go = Obj(id, parent);
+		Map map = go.AddComponent<Map>();
+		go.AddComponent<sizeControllerRainbowArena>();
+		map.nameIdentifier = id;
+		map.mapName = Term(go, "Maps/" + id);
+		map.suitableForArenaPlay = map.suitableForTrailsPlay = map.suitableForRainPlay = map.suitableForGoalPlay = true;
+		map.suitableForArenaPractice = map.suitableForTrailsPractice = map.suitableForRainPractice = true;
+		map.rails = Obj("rails", go.transform);
+		for (int i = 0; i < rails.Length; i++)
+		{
+			GameObject rail = Obj("rail" + i, map.rails.transform, rails[i][0], rails[i][1]);
+			rail.transform.localScale = new Vector3(rails[i][2], rails[i][2], 1);
+			rail.tag = RailScript.IdentifierTag;
+			rail.layer = RailLayer;
+			rail.AddComponent<RailScript>();
+			Sphere(rail, 1f, true);
+			GameObject center = Obj("center", rail.transform);
+			center.AddComponent<RageSpline>();
+			center.AddComponent<RailCenterGraphics>();
+			GameObject main = Obj("main", rail.transform);
+			main.AddComponent<RageSpline>();
+			main.AddComponent<RailMaingraphics>();
+		}
+		// The playfield's four walls.
+		Wall(go.transform, "wallTop", 0, 21, 84, 2);
+		Wall(go.transform, "wallBottom", 0, -21, 84, 2);
+		Wall(go.transform, "wallLeft", -41, 0, 2, 44);
+		Wall(go.transform, "wallRight", 41, 0, 2, 44);
+		go.SetActive(false);
+		return map;
+	}
+
+	static void Wall(Transform parent, string name, float x, float y, float width, float height)
+	{
+		GameObject wall = Obj(name, parent, x, y);
+		wall.tag = "Wall";
+		wall.layer = DefaultLayer;
+		BoxCollider box = wall.AddComponent<BoxCollider>();
+		box.size = new Vector3(width, height, 10);
+	}
+
+	static void BuildCountdown(UniversalGameController game, Transform root)
+	{
+		GameObject label = Obj("StartCountdownLabel", Obj("Countdowns", root).transform);
+		game.startCountdownLabel = label.AddComponent<DynamicText>();
+		game.startCountdownLabelAddon = label.AddComponent<DynamicTextAddon>();
+		game.startCountdownScript = label.AddComponent<StartCounterDynamic>();
+	}
+
+	static void BuildWalls(UniversalGameController game, Transform root)
+	{
+		// Rain: five point walls along the bottom for team 1; the manager clones them turned 180° for team 2.
+		RainPointWallManager rain = Obj("RainPointWallManager", root).AddComponent<RainPointWallManager>();
+		rain.Team1WallParent = Obj("Team1Walls", rain.transform).transform;
+		rain.originalTeam1Walls = new List<RainPointWall>();
+		for (int i = 0; i < 5; i++)
+		{
+			GameObject w = Obj("RainPointWall" + i, rain.Team1WallParent, -32 + 16 * i, -19.5f);
+			w.transform.localScale = new Vector3(16, 1, 1);
+			w.AddComponent<Rigidbody>().isKinematic = true;
+			RainPointWall wall = w.AddComponent<RainPointWall>();
+			wall.isGoldenGoalWall = i == 2;
+			wall.graphics = Obj("graphics", w.transform).AddComponent<RageSpline>();
+			wall.wallCollider = Obj("collider", w.transform);
+			wall.wallCollider.tag = "Wall";
+			wall.wallCollider.AddComponent<BoxCollider>().size = new Vector3(1, 1, 10);
+			rain.originalTeam1Walls.Add(wall);
+		}
+		rain.gameObject.SetActive(false);
+		game.rainPointWallManager = rain;
+
+		// Goal: three goals on the left for team 1; the manager clones them turned 180° for team 2.
+		GoalWallManager goal = Obj("GoalWallManager", root).AddComponent<GoalWallManager>();
+		goal.Team1WallParent = Obj("Team1Goals", goal.transform).transform;
+		goal.team1Walls = new List<GoalWall>();
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject w = Obj("GoalWall" + i, goal.Team1WallParent, -40, -12 + 12 * i);
+			w.tag = "Wall";
+			w.layer = WallLayer;
+			w.AddComponent<Rigidbody>().isKinematic = true;
+			Sphere(w, 4f, false);
+			GoalWall wall = w.AddComponent<GoalWall>();
+			wall.isGoldenGoalWall = i == 0;
+			wall.maxFadingZoom = 2f;
+			wall.normalGraphics = Obj("normal", w.transform).AddComponent<RageSpline>();
+			wall.graphicsWithOutline = Obj("outline", w.transform).AddComponent<RageSpline>();
+			goal.team1Walls.Add(wall);
+		}
+		goal.gameObject.SetActive(false);
+		game.goalWallManager = goal;
+	}
+
+	static void BuildScoreBoard(MainMenuController menu, UniversalGameController game, BlastSpawnHandler blasts, Transform root)
+	{
+		GameObject boardObject = Obj("ScoreBoard", root);
+		ScoreBoard board = boardObject.AddComponent<ScoreBoard>();
+		board.cameranormal = Obj("ScoreboardCamera", boardObject.transform).AddComponent<Camera>();
+		board.cameraNotText = Obj("ScoreboardCameraNotText", boardObject.transform).AddComponent<Camera>();
+		menu.cameraScoreboard = board.cameranormal;
+		menu.cameraScoreboardNotText = board.cameraNotText;
+		ScoreBoardScoreLabels labels = Obj("Labels", boardObject.transform).AddComponent<ScoreBoardScoreLabels>();
+		board.labelParent = labels;
+		labels.gameController = game;
+		labels.scoreLabelBackgroundWidth = 60;
+		labels.backgroundPanel = menu.noTouchscreenBackgroundManager;
+
+		ScoreBoardColumn left = Obj("LeftColumn", labels.transform).AddComponent<ScoreBoardColumn>();
+		left.controller = labels;
+		left.appearingDuration = 0.4f;
+		left.appearingCurve = Linear();
+		Set(labels, "leftColumn", left);
+		GameObject columnBackground = Obj("ColumnBackground", labels.transform);
+		columnBackground.AddComponent<RageSpline>();
+		Set(labels, "scoreColumnBackgroundPrefab", columnBackground);
+		Set(labels, "freeForAllScoreLabelPrefab", BuildScoreLabel(left.transform, labels));
+
+		ScoreBoardFinalMessage final = Obj("FinalMessage", labels.transform).AddComponent<ScoreBoardFinalMessage>();
+		final.controller = labels;
+		final.blastSpawnHandler = blasts;
+		final.winnerName = Obj("WinnerName", final.transform).AddComponent<DynamicText>();
+		final.secondLine = Obj("SecondLine", final.transform).AddComponent<DynamicText>();
+		final.winnerBackground = Obj("WinnerBackground", final.transform).AddComponent<RageSpline>();
+		final.winnerParent = Obj("WinnerParent", final.transform).AddComponent<RotateInPlaceWithCurve>();
+		final.winnerParent.appearingDuration = 0.3f;
+		final.winnerParent.rotationCurve = Linear();
+		final.bonusMessageParent = Obj("BonusMessage", final.transform).AddComponent<MoveInPlaceWithCurve>();
+		final.bonusMessageParent.appearingDuration = 0.3f;
+		final.bonusMessageParent.movementCurve = Linear();
+		final.bonusMessageParent.invisiblePosition = new Vector3(0, -2000, 0);
+		GameObject terms = Obj("Terms", final.transform);
+		final.team1Name = Term(terms, "Teams/Team1");
+		final.team2Name = Term(terms, "Teams/Team2");
+		final.teamWinnerMessages = new List<Localize> { Term(terms, "ScoreBoard/TeamWins") };
+		final.versusWinnerMessages = new List<Localize> { Term(terms, "ScoreBoard/Wins") };
+		final.practiceScoreMessageSinglePlayer = Term(terms, "ScoreBoard/PracticeScoreSingle");
+		final.practiceScoreMessageSinglePlayerSinglePoint = Term(terms, "ScoreBoard/PracticeScoreSingleOnePoint");
+		final.practiceScoreMessageMultiPlayer = Term(terms, "ScoreBoard/PracticeScoreMulti");
+		final.practiceScoreMessageMultiPlayerSinglePoint = Term(terms, "ScoreBoard/PracticeScoreMultiOnePoint");
+		final.practiceOnlyOneMoreForTheRecord = Term(terms, "ScoreBoard/PracticeNearlyRecord");
+		final.practiceNoRecordSinglePlayer = Term(terms, "ScoreBoard/PracticeNoRecordSingle");
+		final.practiceNoRecordMultiPlayer = Term(terms, "ScoreBoard/PracticeNoRecordMulti");
+		final.practiceNewRecord = Term(terms, "ScoreBoard/PracticeNewRecord");
+		final.tutorialWellDone = Term(terms, "Tutorial/WellDone");
+		final.tutorialTimeToPlay = Term(terms, "Tutorial/TimeToPlay");
+		final.tutorialSkipCountdown = Term(terms, "Tutorial/SkipCountdown");
+		labels.finalMessage = final;
+
+		labels.finalRestartMessage = Obj("FinalRestartMessage", labels.transform).AddComponent<ScoreBoardPauseMessage>();
+
+		PointsToWinBarMessage points = Obj("PointsToWin", labels.transform).AddComponent<PointsToWinBarMessage>();
+		points.controller = labels;
+		points.rotateInPlaceEverything = Obj("Rotate", points.transform).AddComponent<RotateInPlaceWithCurve>();
+		points.rotateInPlaceEverything.appearingDuration = 0.3f;
+		points.rotateInPlaceEverything.rotationCurve = Linear();
+		points.message = Obj("Message", points.rotateInPlaceEverything.transform).AddComponent<DynamicTextAddon>();
+		points.normalMessageTerm = Term(points.gameObject, "ScoreBoard/PointsToWin");
+		points.onlyOneLeftTerm = Term(points.gameObject, "ScoreBoard/OnePointToWin");
+		points.tooCloseTooCallMessageTerm = Term(points.gameObject, "ScoreBoard/TooCloseToCall");
+		labels.pointsToWinMessage = points;
+
+		boardObject.SetActive(false);
+		game.scoreBoard = board;
+		menu.ScoreBoardVersus = board;
+	}
+
+	static FreeForAllScoreLabel BuildScoreLabel(Transform parent, ScoreBoardScoreLabels labels)
+	{
+		GameObject go = Obj("ScoreLabel", parent);
+		FreeForAllScoreLabel label = go.AddComponent<FreeForAllScoreLabel>();
+		GameObject everything = Obj("Everything", go.transform);
+		label.everything = everything.transform;
+		GameObject bonus = Obj("Bonus", everything.transform);
+		GameObject current = Obj("Current", everything.transform);
+		label.bonusScoreDynamicTextParent = Obj("BonusText", bonus.transform).transform;
+		label.normalScoreDynamicTextParent = Obj("CurrentText", current.transform).transform;
+		Set(label, "BonusScoreLabelParent", bonus);
+		Set(label, "CurrentScoreLabelParent", current);
+		Set(label, "BonusScoreNewPointsLabel", label.bonusScoreDynamicTextParent.gameObject.AddComponent<DynamicText>());
+		Set(label, "CurrentScoreDynamicText", label.normalScoreDynamicTextParent.gameObject.AddComponent<DynamicText>());
+		label.CurrentScoreDynamicTextAddon = label.normalScoreDynamicTextParent.gameObject.AddComponent<DynamicTextAddon>();
+		Set(label, "background", Obj("Background", everything.transform).AddComponent<RageSpline>());
+		Set(label, "rotationCurve", Linear());
+		Set(label, "movementCurve", Linear());
+		Set(label, "controller", labels);
+		Set(label, "rotationDuration", 0.5f);
+		Set(label, "movementDuration", 0.5f);
+		label.colorblindSymbolParent = Obj("ColorblindSymbol", everything.transform).transform;
+		label.plusLabel = Obj("Plus", bonus.transform);
+		label.colorblindSymbolZoom = Vector3.one;
+		return label;
+	}
+
+	static void BuildTutorial(MapManager maps, UniversalGameController game, InkDroppletSpawnHandler droplets, Transform root)
+	{
+		Transform texts = Obj("TutorialTexts", root).transform;
+		game.TutorialTextAutomaticVictory = Obj("TutorialAutomaticVictory", texts);
+		game.TutorialTextOnlyJumps = Obj("TutorialOnlyJumps", texts);
+		game.TutorialTextOnlyCircles = Obj("TutorialOnlyCircles", texts);
+		game.TutorialTextCirclesAndJumps01 = Obj("TutorialCirclesAndJumps01", texts);
+		game.TutorialTextCirclesAndJumps02 = Obj("TutorialCirclesAndJumps02", texts);
+		game.TutorialTextCirclesAndJumps02Fader = game.TutorialTextCirclesAndJumps02.AddComponent<FadeDynamicText>();
+
+		// Markers for the side start (map 02) and the rail stages (map 01), in map units.
+		Transform side = maps.tutorialMap_02.transform;
+		game.tutorialPhase1TopStartPosition = droplets.tutorialPhase1TopStartPosition = Obj("Phase1Top", side, -34, 16).transform;
+		game.tutorialPhase1BottomStartPosition = droplets.tutorialPhase1BottomStartPosition = Obj("Phase1Bottom", side, -34, -16).transform;
+		game.tutorialPhase2TopStartPosition = droplets.tutorialPhase2TopStartPosition = Obj("Phase2Top", side, -34, 16).transform;
+		game.tutorialPhase2BottomStartPosition = droplets.tutorialPhase2BottomStartPosition = Obj("Phase2Bottom", side, -34, -16).transform;
+		droplets.tutorialSpawnPoint11 = Obj("Spawn11", side, -6, 0).transform;
+		droplets.tutorialSpawnPoint13 = Obj("Spawn13", side, 6, 0).transform;
+
+		Transform rails = maps.tutorialMap_01.transform;
+		droplets.tutorialSpawnPoint01 = Obj("Spawn01", rails, -20, 12).transform;
+		droplets.tutorialSpawnPoint02 = Obj("Spawn02", rails, -20, -12).transform;
+		droplets.tutorialSpawnPoint04 = Obj("Spawn04", rails, 20, 0).transform;
+		droplets.tutorialPhaseCirclesAndJumps02BlackSpawnLinePosition = Obj("BlackLine", rails, 0, 0).transform;
+		droplets.tutorialPhaseCirclesAndJumps01BlackSpawnPositons = new List<Transform>
+		{
+			Obj("Black0", rails, 0, 8).transform,
+			Obj("Black1", rails, 0, -8).transform,
+		};
+		for (int i = 0; i < 12; i++)
+		{
+			// Alternating above and below the middle, facing it; x spread along the left rail.
+			float y = (i % 2 == 0 ? -1 : 1) * (10 + i);
+			float x = -34 + 2 * (i / 2);
+			game.tutorialCirclesOnlyStartPositionsEven.Add(Obj("CirclesEven" + i, rails, x, y).transform);
+			game.tutorialCirclesOnlyStartPositionsUneven.Add(Obj("CirclesUneven" + i, rails, x, -y).transform);
+			game.tutorialCircles02StartPositionsEven.Add(Obj("Circles02Even" + i, rails, x, y).transform);
+			game.tutorialCircles02StartPositionsUneven.Add(Obj("Circles02Uneven" + i, rails, x, -y).transform);
+		}
+		for (int i = 0; i < 9; i++)
+		{
+			game.tutorialPhase3StartPositions.Add(Obj("Phase3_" + i, rails, -32 + 8 * i, 16).transform);
+		}
+	}
+
+	static void FillGlobalVariablesSetter(GlobalVariablesSetter setter)
+	{
+		GameObject go = setter.gameObject;
+		setter.pointsPerPlayerToWinRound = PointsPerPlayerToWin;
+		setter.blastGrowingCurve = Linear();
+		setter.blastColorFadeCurve = Linear();
+		setter.blastDisappearInTrainingCurve = Linear();
+		if (setter.optionCirclerButtonCurve == null)
+		{
+			setter.optionCirclerButtonCurve = Linear();
+		}
+		Transform prefabs = Obj("Prefabs", go.transform).transform;
+		setter.playerAvatarPrefab = BuildAvatarPrefab(prefabs);
+		setter.inkDroppletPrefab = BuildDropletPrefab(prefabs);
+		setter.blastPrefab = BuildBlastPrefab(prefabs);
+		if (setter.touchInputBorderPrefab == null)
+		{
+			setter.touchInputBorderPrefab = Obj("TouchInputBorder", prefabs);
+			setter.touchInputBorderPrefab.AddComponent<TouchInputBorder>();
+		}
+		if (setter.vermilion == null)
+		{
+			setter.vermilion = Term(go, "Colors/Vermilion");
+			setter.darkRed = Term(go, "Colors/DarkRed");
+			setter.lightGreen = Term(go, "Colors/LightGreen");
+			setter.orange = Term(go, "Colors/Orange");
+			setter.pink = Term(go, "Colors/Pink");
+			setter.lightBlue = Term(go, "Colors/LightBlue");
+			setter.darkGreen = Term(go, "Colors/DarkGreen");
+			setter.indigo = Term(go, "Colors/Indigo");
+			setter.cyan = Term(go, "Colors/Cyan");
+			setter.violet = Term(go, "Colors/Violet");
+			setter.gold = Term(go, "Colors/Gold");
+			setter.brown = Term(go, "Colors/Brown");
+			setter.brownLocalizations = new List<Localize> { setter.brown };
+			setter.teamBlue = Term(go, "Colors/TeamBlue");
+			setter.teamRed = Term(go, "Colors/TeamRed");
+			setter.teamBlack = Term(go, "Colors/TeamBlack");
+			setter.teamWhite = Term(go, "Colors/TeamWhite");
+			setter.teamPink = Term(go, "Colors/TeamPink");
+			setter.teamGreen = Term(go, "Colors/TeamGreen");
+			setter.teamNamePrefix = Term(go, "Teams/Prefix");
+			setter.GeneralTeamNamePrefix = setter.teamNamePrefix;
+		}
+		if (setter.colorblind_cross == null)
+		{
+			setter.colorblind_cross = Symbol(prefabs, "cross");
+			setter.colorblind_triangle = Symbol(prefabs, "triangle");
+			setter.colorblind_line = Symbol(prefabs, "line");
+			setter.colorblind_dowser = Symbol(prefabs, "dowser");
+			setter.colorblind_dot = Symbol(prefabs, "dot");
+			setter.colorblind_halfMoon = Symbol(prefabs, "halfMoon");
+		}
+	}
+
+	static GameObject Symbol(Transform parent, string name)
+	{
+		GameObject go = Obj("colorblind_" + name, parent);
+		go.AddComponent<RageSpline>();
+		go.AddComponent<ColorblindSymbol>();
+		go.SetActive(false);
+		return go;
+	}
+
+	/// <summary>The avatar: a 40-unit body with PlayerBody and PlayerAvatarScript, its graphics, trail, rail detector and death fade.</summary>
+	static GameObject BuildAvatarPrefab(Transform parent)
+	{
+		GameObject go = Obj("PlayerAvatar", parent);
+		go.tag = PlayerBody.IdentifierTag;
+		go.layer = PlayerLayer;
+		Rigidbody body = go.AddComponent<Rigidbody>();
+		body.useGravity = false;
+		SphereCollider main = Sphere(go, 20f, false);
+		PlayerBody player = go.AddComponent<PlayerBody>();
+		PlayerAvatarScript avatar = go.AddComponent<PlayerAvatarScript>();
+		player.owner = avatar;
+		player.mainCollider = main;
+		GameObject rotator = Obj("GraphicalBodyRotator", go.transform);
+		player.GraphicalBodyRotator = rotator.transform;
+		GameObject graphics = Obj("GraphicalBody", rotator.transform);
+		player.GraphicalBody = graphics.AddComponent<GraphicsPlayerBody>();
+		player.opticalTrailController = Obj("Trail", go.transform).AddComponent<OpticalFollowingTrailController>();
+		GameObject fade = Obj("FadeToDeathTrigger", go.transform);
+		fade.tag = DeathFadeTrigger.IdentifierTag;
+		fade.layer = FadeToDeathLayer;
+		player.fadeToDeathTrigger = Sphere(fade, 20f, true);
+		fade.AddComponent<DeathFadeTrigger>().owner = avatar;
+		player.deathFadeGraphics = Obj("DeathFadeGraphics", go.transform);
+		GameObject detector = Obj("RailDetector", go.transform);
+		detector.layer = RailDetectorLayer;
+		Sphere(detector, 1f, true);
+		detector.AddComponent<railDetector>().parentScript = player;
+		go.SetActive(false);
+		return go;
+	}
+
+	/// <summary>The droplet: InkDropletScript on a rigid body with a general and two team colliders, its sphere graphics and a wall collider for trails.</summary>
+	static GameObject BuildDropletPrefab(Transform parent)
+	{
+		GameObject go = Obj("InkDropplet", parent);
+		go.tag = InkDroppletScript.IdentifierTag;
+		go.layer = DropletLayer;
+		Rigidbody body = go.AddComponent<Rigidbody>();
+		body.useGravity = false;
+		InkDroppletScript droplet = go.AddComponent<InkDroppletScript>();
+		droplet.allColliders = Obj("Colliders", go.transform);
+		droplet.generalCollider = DropletCollider(droplet, "General", DropletLayer, 8f);
+		droplet.team1Collider = DropletCollider(droplet, "Team1", Team1Layer, 8f);
+		droplet.team2Collider = DropletCollider(droplet, "Team2", Team2Layer, 8f);
+		droplet.graphicsParent = Obj("Graphics", go.transform).transform;
+		droplet.WallColliderForTrailsMode = Obj("WallColliderForTrails", go.transform);
+		droplet.WallColliderForTrailsMode.layer = DropletLayer;
+		Sphere(droplet.WallColliderForTrailsMode, 4f, false);
+		GameObject sphere = Obj("InkDroppletSphere", parent);
+		InkDroppletSphereScript sphereScript = sphere.AddComponent<InkDroppletSphereScript>();
+		sphereScript.rageSpline = sphere.AddComponent<RageSpline>();
+		sphere.SetActive(false);
+		droplet.inkDroppletSphere = sphere;
+		go.SetActive(false);
+		return go;
+	}
+
+	static InkDroppletCollider DropletCollider(InkDroppletScript droplet, string name, int layer, float radius)
+	{
+		GameObject go = Obj(name, droplet.allColliders.transform);
+		go.tag = InkDroppletScript.IdentifierTag;
+		go.layer = layer;
+		InkDroppletCollider collider = go.AddComponent<InkDroppletCollider>();
+		collider.inkDroppletScript = droplet;
+		collider.ownGameObject = go;
+		collider.ownCollider = Sphere(go, radius, false);
+		return collider;
+	}
+
+	static GameObject BuildBlastPrefab(Transform parent)
+	{
+		GameObject go = Obj("Blast", parent);
+		go.tag = "Blast";
+		go.layer = BlastLayer;
+		go.AddComponent<Rigidbody>().isKinematic = true;
+		Sphere(go, 15f, true);
+		go.AddComponent<BlastScript>();
+		go.SetActive(false);
+		return go;
+	}
+
+	// ---- helpers ----
+
+	public static GameObject Obj(string name, Transform parent, float x = 0, float y = 0)
+	{
+		GameObject go = new GameObject(name);
+		if (parent != null)
+		{
+			go.transform.parent = parent;
+		}
+		go.transform.localPosition = new Vector3(x, y, 0);
+		return go;
+	}
+
+	static SphereCollider Sphere(GameObject go, float radius, bool trigger)
+	{
+		SphereCollider collider = go.AddComponent<SphereCollider>();
+		collider.radius = radius;
+		collider.isTrigger = trigger;
+		return collider;
+	}
+
+	static Localize Term(GameObject go, string term)
+	{
+		Localize localize = go.AddComponent<Localize>();
+		localize.Term = term;
+		return localize;
+	}
+
+	static AnimationCurve Linear()
+	{
+		return new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1));
+	}
+
+	static List<int> ByPlayers(System.Func<int, int> value)
+	{
+		List<int> list = new List<int>();
+		for (int n = 0; n <= 12; n++)
+		{
+			list.Add(value(n));
+		}
+		return list;
+	}
+
+	/// <summary>Sets a serialized private field, as the scene file would.</summary>
+	static void Set(object target, string field, object value)
+	{
+		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+	}
+}
