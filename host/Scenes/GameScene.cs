@@ -79,8 +79,15 @@ public static class GameScene
 		// Pause: the in-game pause button and the pause GUI that the pause screen shows.
 		menu.PauseGui = Obj("PauseGui", root);
 		menu.pauseButton = Obj("PauseButton", root);
+		menu.pauseButton.AddComponent<PauseButton>();
 		game.PauseGui = menu.PauseGui;
 		game.pauseButton = menu.pauseButton;
+		BuildPauseScreen(menu);
+		BuildCameras(menu, root);
+		game.arenaOptionCirclers = Circlers(menu, "ArenaOptions", root);
+		game.trailsOptionCirclers = Circlers(menu, "TrailsOptions", root);
+		game.rainOptionCirclers = Circlers(menu, "RainOptions", root);
+		game.multiballOptionCirclers = Circlers(menu, "GoalOptions", root);
 
 		TeachPlayerToPauseByTouch teach = Obj("TeachPlayerToPauseByTouch", root).AddComponent<TeachPlayerToPauseByTouch>();
 		teach.fullMessage = Obj("FullMessage", teach.transform).AddComponent<MoveInPlaceWithCurve>();
@@ -214,6 +221,60 @@ public static class GameScene
 		box.size = new Vector3(width, height, 10);
 	}
 
+	/// <summary>The pause screen with its five buttons, and the fade in and out of the game.</summary>
+	static void BuildPauseScreen(MainMenuController m)
+	{
+		GameObject s = m.GamePauseMainParent = SceneKit.Obj("GamePauseScreen", m.theWholeMenu);
+		MenuAnimationControllerUniversal a = m.GamePauseMainAnimationController = SceneKit.Anim(m.theWholeMenu, "AnimationControllerGamePause", s);
+		FocusGuardianNormal g = m.GamePauseMainGuardian = SceneKit.Guardian(s, "GamePauseGuardian", a);
+		ButtonNormal resume = SceneKit.Button(s, "Resume", "Pause/Resume", g, 100);
+		ButtonNormal same = SceneKit.Button(s, "RestartSameMap", "Pause/RestartSameMap", g, 50);
+		ButtonNormal random = SceneKit.Button(s, "RestartRandomMap", "Pause/RestartRandomMap", g, 0);
+		ButtonNormal remap = SceneKit.Button(s, "RemapButtons", "Pause/RemapButtons", g, -50);
+		ButtonNormal quit = SceneKit.Button(s, "Quit", "Pause/Quit", g, -100);
+		SceneKit.Chain(resume, same, random, remap, quit);
+		g.initialFocusHolder = resume;
+		g.backButton = resume.gameObject;
+		g.reactToUserBackAction = true;
+		m.GamePause_Resume_Button = resume.gameObject;
+		m.GamePause_RestartSameMap_Button = same.gameObject;
+		m.GamePause_RestartRandomMap_Button = random.gameObject;
+		m.GamePause_RemapButtons_Button = remap.gameObject;
+		m.GamePause_Quit_Button = quit.gameObject;
+		m.gamePauseController = SceneKit.Add<GamePauseController>("GamePauseController", s);
+		m.gamePauseController.pauseGuardian = g;
+		m.gamePauseController.restartRandomMapButton = random;
+
+		m.fadeInAndOutOfGameParent = SceneKit.Obj("FadeInAndOutOfGame", m.theWholeMenu);
+		m.fadeInAndOutOfGameAnimationController = SceneKit.Anim(m.theWholeMenu, "AnimationControllerFadeInAndOutOfGame", m.fadeInAndOutOfGameParent);
+	}
+
+	static void BuildCameras(MainMenuController m, Transform root)
+	{
+		GameObject cameras = Obj("GameplayCameras", root);
+		m.gameplayCamera = cameras.AddComponent<GameplayCamera>();
+		m.gameplayCamera.gameplayCamera = m.cameraGameplay = Obj("GameplayCamera", cameras.transform).AddComponent<Camera>();
+		m.cameraGameplayTouchCullingMaskCopy = Obj("GameplayCameraTouchMask", cameras.transform).AddComponent<Camera>();
+		if (m.cameraMenuNotText == null)
+		{
+			m.cameraMenuNotText = Obj("MenuCameraNotText", cameras.transform).AddComponent<Camera>();
+		}
+	}
+
+	/// <summary>A mode's rule rows (without the preset) from the options page the menu built, for the modification check.</summary>
+	static OptionCirclerCollection Circlers(MainMenuController m, string page, Transform root)
+	{
+		OptionCirclerCollection collection = Obj(page + "Circlers", root).AddComponent<OptionCirclerCollection>();
+		foreach (OptionCircler circler in m.OptionsScreenParent.GetComponentsInChildren<OptionCircler>(true))
+		{
+			if (circler.transform.parent.name == page && !(circler.dataController is SavingDataController))
+			{
+				collection.circlers.Add(circler);
+			}
+		}
+		return collection;
+	}
+
 	static void BuildCountdown(UniversalGameController game, Transform root)
 	{
 		GameObject label = Obj("StartCountdownLabel", Obj("Countdowns", root).transform);
@@ -321,7 +382,11 @@ public static class GameScene
 		final.tutorialSkipCountdown = Term(terms, "Tutorial/SkipCountdown");
 		labels.finalMessage = final;
 
-		labels.finalRestartMessage = Obj("FinalRestartMessage", labels.transform).AddComponent<ScoreBoardPauseMessage>();
+		ScoreBoardPauseMessage restart = Obj("FinalRestartMessage", labels.transform).AddComponent<ScoreBoardPauseMessage>();
+		restart.touchMenuMessage = Obj("TouchMenuMessage", restart.transform);
+		restart.restartCountdownLabel = Obj("RestartCountdown", restart.transform).AddComponent<DynamicTextAddon>();
+		restart.restartCountdownLabel.gameObject.AddComponent<DynamicText>();
+		labels.finalRestartMessage = restart;
 
 		PointsToWinBarMessage points = Obj("PointsToWin", labels.transform).AddComponent<PointsToWinBarMessage>();
 		points.controller = labels;
@@ -375,6 +440,7 @@ public static class GameScene
 		game.TutorialTextCirclesAndJumps01 = Obj("TutorialCirclesAndJumps01", texts);
 		game.TutorialTextCirclesAndJumps02 = Obj("TutorialCirclesAndJumps02", texts);
 		game.TutorialTextCirclesAndJumps02Fader = game.TutorialTextCirclesAndJumps02.AddComponent<FadeDynamicText>();
+		game.TutorialTextCirclesAndJumps02Fader.text = game.TutorialTextCirclesAndJumps02.AddComponent<DynamicText>();
 
 		// Markers for the side start (map 02) and the rail stages (map 01), in map units.
 		Transform side = maps.tutorialMap_02.transform;
@@ -455,22 +521,26 @@ public static class GameScene
 			setter.teamNamePrefix = Term(go, "Teams/Prefix");
 			setter.GeneralTeamNamePrefix = setter.teamNamePrefix;
 		}
-		if (setter.colorblind_cross == null)
-		{
-			setter.colorblind_cross = Symbol(prefabs, "cross");
-			setter.colorblind_triangle = Symbol(prefabs, "triangle");
-			setter.colorblind_line = Symbol(prefabs, "line");
-			setter.colorblind_dowser = Symbol(prefabs, "dowser");
-			setter.colorblind_dot = Symbol(prefabs, "dot");
-			setter.colorblind_halfMoon = Symbol(prefabs, "halfMoon");
-		}
+		setter.colorblind_cross = Symbol(setter.colorblind_cross, prefabs, "cross");
+		setter.colorblind_triangle = Symbol(setter.colorblind_triangle, prefabs, "triangle");
+		setter.colorblind_line = Symbol(setter.colorblind_line, prefabs, "line");
+		setter.colorblind_dowser = Symbol(setter.colorblind_dowser, prefabs, "dowser");
+		setter.colorblind_dot = Symbol(setter.colorblind_dot, prefabs, "dot");
+		setter.colorblind_halfMoon = Symbol(setter.colorblind_halfMoon, prefabs, "halfMoon");
 	}
 
-	static GameObject Symbol(Transform parent, string name)
+	/// <summary>A colour-blind symbol prefab: a spline with its ColorblindSymbol offsets.</summary>
+	static GameObject Symbol(GameObject go, Transform parent, string name)
 	{
-		GameObject go = Obj("colorblind_" + name, parent);
-		go.AddComponent<RageSpline>();
-		go.AddComponent<ColorblindSymbol>();
+		if (go == null)
+		{
+			go = Obj("colorblind_" + name, parent);
+		}
+		if (go.GetComponent<RageSpline>() == null)
+		{
+			go.AddComponent<RageSpline>();
+			go.AddComponent<ColorblindSymbol>();
+		}
 		go.SetActive(false);
 		return go;
 	}
@@ -492,7 +562,17 @@ public static class GameScene
 		player.GraphicalBodyRotator = rotator.transform;
 		GameObject graphics = Obj("GraphicalBody", rotator.transform);
 		player.GraphicalBody = graphics.AddComponent<GraphicsPlayerBody>();
-		player.opticalTrailController = Obj("Trail", go.transform).AddComponent<OpticalFollowingTrailController>();
+		player.GraphicalBody.bodyCenter = Obj("BodyCenter", graphics.transform).AddComponent<RageSpline>();
+		player.GraphicalBody.indicator = Obj("Indicator", graphics.transform, 0, 20).transform;
+		avatar.playerBody = player;
+		OpticalFollowingTrailController trail = Obj("Trail", go.transform).AddComponent<OpticalFollowingTrailController>();
+		trail.followedAvatar = go.transform;
+		trail.trailParts = new RageSpline[4];
+		for (int i = 0; i < trail.trailParts.Length; i++)
+		{
+			trail.trailParts[i] = Obj("TrailPart" + i, trail.transform).AddComponent<RageSpline>();
+		}
+		player.opticalTrailController = trail;
 		GameObject fade = Obj("FadeToDeathTrigger", go.transform);
 		fade.tag = DeathFadeTrigger.IdentifierTag;
 		fade.layer = FadeToDeathLayer;
@@ -552,7 +632,7 @@ public static class GameScene
 		go.layer = BlastLayer;
 		go.AddComponent<Rigidbody>().isKinematic = true;
 		Sphere(go, 15f, true);
-		go.AddComponent<BlastScript>();
+		go.AddComponent<BlastScript>().graphics = Obj("Graphics", go.transform).AddComponent<RageSpline>();
 		go.SetActive(false);
 		return go;
 	}
