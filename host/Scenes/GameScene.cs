@@ -13,7 +13,8 @@ using UnityEngine;
 public static class GameScene
 {
 	public const int PointsPerPlayerToWin = 3;
-	public const int DefaultLayer = 0, PlayerLayer = 10, DropletLayer = 11, Team1Layer = 20, Team2Layer = 22, NoCollisionLayer = 23, WallLayer = 26, Team2WallLayer = 28, RailLayer = 8, RailDetectorLayer = 12, FadeToDeathLayer = 15, BlastLayer = 16;
+	// Layers as the game's layer table (src/layers.txt) names them.
+	public const int WallLayer = 8, PlayerLayer = 10, DropletLayer = 11, DropletWallBumperLayer = 12, RailLayer = 14, RailDetectorLayer = 15, BlastLayer = 16, FadeToDeathLayer = 17, Team1Layer = 20, Team2Layer = 22, GoalWallLayer = 26;
 
 	public static GameObject Root;
 
@@ -216,7 +217,7 @@ public static class GameScene
 	{
 		GameObject wall = Obj(name, parent, x, y);
 		wall.tag = "Wall";
-		wall.layer = DefaultLayer;
+		wall.layer = WallLayer;
 		BoxCollider box = wall.AddComponent<BoxCollider>();
 		box.size = new Vector3(width, height, 10);
 	}
@@ -313,7 +314,7 @@ public static class GameScene
 		{
 			GameObject w = Obj("GoalWall" + i, goal.Team1WallParent, -40, -12 + 12 * i);
 			w.tag = "Wall";
-			w.layer = WallLayer;
+			w.layer = GoalWallLayer;
 			w.AddComponent<Rigidbody>().isKinematic = true;
 			Sphere(w, 4f, false);
 			GoalWall wall = w.AddComponent<GoalWall>();
@@ -602,7 +603,7 @@ public static class GameScene
 		droplet.team2Collider = DropletCollider(droplet, "Team2", Team2Layer, 8f);
 		droplet.graphicsParent = Obj("Graphics", go.transform).transform;
 		droplet.WallColliderForTrailsMode = Obj("WallColliderForTrails", go.transform);
-		droplet.WallColliderForTrailsMode.layer = DropletLayer;
+		droplet.WallColliderForTrailsMode.layer = DropletWallBumperLayer;
 		Sphere(droplet.WallColliderForTrailsMode, 4f, false);
 		GameObject sphere = Obj("InkDroppletSphere", parent);
 		InkDroppletSphereScript sphereScript = sphere.AddComponent<InkDroppletSphereScript>();
