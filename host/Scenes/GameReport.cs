@@ -106,9 +106,13 @@ public class GameReport : MonoBehaviour
 	void ReportWalls()
 	{
 		string walls = "";
-		if (GlobalData.GameMode == GameMode.RainPlay || GlobalData.GameMode == GameMode.RainPractice || GlobalData.GameMode == GameMode.GoalPlay || GlobalData.GameMode == GameMode.GoalPractice)
+		if (game.rainPointWallManager.gameObject.activeSelf)
 		{
-			walls = "walls left: team1 " + game.GoalsOrWallsLeftPerTeam(Teams.team1) + ", team2 " + game.GoalsOrWallsLeftPerTeam(Teams.team2);
+			walls = "walls gone: team1 " + game.rainPointWallManager.wallsGoneTeam1 + ", team2 " + game.rainPointWallManager.wallsGoneTeam2;
+		}
+		if (game.goalWallManager.gameObject.activeSelf)
+		{
+			walls = "goals gone: team1 " + game.goalWallManager.wallsGoneTeam1 + ", team2 " + game.goalWallManager.wallsGoneTeam2;
 		}
 		if (walls != lastWalls && walls != "")
 		{

@@ -225,29 +225,52 @@ public static class GameScene
 	/// <summary>The pause screen with its five buttons, and the fade in and out of the game.</summary>
 	static void BuildPauseScreen(MainMenuController m)
 	{
-		GameObject s = m.GamePauseMainParent = SceneKit.Obj("GamePauseScreen", m.theWholeMenu);
-		MenuAnimationControllerUniversal a = m.GamePauseMainAnimationController = SceneKit.Anim(m.theWholeMenu, "AnimationControllerGamePause", s);
-		FocusGuardianNormal g = m.GamePauseMainGuardian = SceneKit.Guardian(s, "GamePauseGuardian", a);
-		ButtonNormal resume = SceneKit.Button(s, "Resume", "Pause/Resume", g, 100);
-		ButtonNormal same = SceneKit.Button(s, "RestartSameMap", "Pause/RestartSameMap", g, 50);
-		ButtonNormal random = SceneKit.Button(s, "RestartRandomMap", "Pause/RestartRandomMap", g, 0);
-		ButtonNormal remap = SceneKit.Button(s, "RemapButtons", "Pause/RemapButtons", g, -50);
-		ButtonNormal quit = SceneKit.Button(s, "Quit", "Pause/Quit", g, -100);
-		SceneKit.Chain(resume, same, random, remap, quit);
-		g.initialFocusHolder = resume;
-		g.backButton = resume.gameObject;
+		GameObject s = m.GamePauseMainParent = Obj("GamePauseScreen", m.theWholeMenu.transform);
+		MenuAnimationControllerUniversal a = m.GamePauseMainAnimationController = Anim(m, "AnimationControllerGamePause", s);
+		FocusGuardianNormal g = m.GamePauseMainGuardian = Obj("GamePauseGuardian", s.transform).AddComponent<FocusGuardianNormal>();
+		g.animationController = a;
+		string[] names = { "Resume", "RestartSameMap", "RestartRandomMap", "RemapButtons", "Quit" };
+		ButtonNormal[] buttons = new ButtonNormal[names.Length];
+		for (int i = 0; i < names.Length; i++)
+		{
+			ButtonNormal b = buttons[i] = Obj(names[i], s.transform, 0, 100 - 50 * i).AddComponent<ButtonNormal>();
+			b.FocusGuardian = g;
+			b.dynamicLabel = Obj("Label", b.transform).AddComponent<DynamicText>();
+			b.localizationTerm = Term(b.gameObject, "Pause/" + names[i]);
+			b.gameObject.AddComponent<BoxCollider>().size = new Vector3(300, 48, 1);
+			g.possibleFocusHolders.Add(b);
+			if (i > 0)
+			{
+				buttons[i - 1].selectOnDown = b;
+				b.selectOnUp = buttons[i - 1];
+			}
+		}
+		g.initialFocusHolder = buttons[0];
+		g.backButton = buttons[0].gameObject;
 		g.reactToUserBackAction = true;
-		m.GamePause_Resume_Button = resume.gameObject;
-		m.GamePause_RestartSameMap_Button = same.gameObject;
-		m.GamePause_RestartRandomMap_Button = random.gameObject;
-		m.GamePause_RemapButtons_Button = remap.gameObject;
-		m.GamePause_Quit_Button = quit.gameObject;
-		m.gamePauseController = SceneKit.Add<GamePauseController>("GamePauseController", s);
+		m.GamePause_Resume_Button = buttons[0].gameObject;
+		m.GamePause_RestartSameMap_Button = buttons[1].gameObject;
+		m.GamePause_RestartRandomMap_Button = buttons[2].gameObject;
+		m.GamePause_RemapButtons_Button = buttons[3].gameObject;
+		m.GamePause_Quit_Button = buttons[4].gameObject;
+		m.gamePauseController = s.AddComponent<GamePauseController>();
 		m.gamePauseController.pauseGuardian = g;
-		m.gamePauseController.restartRandomMapButton = random;
+		m.gamePauseController.restartRandomMapButton = buttons[2];
 
-		m.fadeInAndOutOfGameParent = SceneKit.Obj("FadeInAndOutOfGame", m.theWholeMenu);
-		m.fadeInAndOutOfGameAnimationController = SceneKit.Anim(m.theWholeMenu, "AnimationControllerFadeInAndOutOfGame", m.fadeInAndOutOfGameParent);
+		m.fadeInAndOutOfGameParent = Obj("FadeInAndOutOfGame", m.theWholeMenu.transform);
+		m.fadeInAndOutOfGameAnimationController = Anim(m, "AnimationControllerFadeInAndOutOfGame", m.fadeInAndOutOfGameParent);
+	}
+
+	static MenuAnimationControllerUniversal Anim(MainMenuController m, string name, GameObject screen)
+	{
+		MenuAnimationControllerUniversal a = Obj(name, m.theWholeMenu.transform).AddComponent<MenuAnimationControllerUniversal>();
+		a.ScreenParent = screen;
+		a.useBlackBorder = false;
+		a.animationDurationAppearTotal = a.animationDurationDisappearTotal = a.onlyPauseMoveRightDisappearContinueDuration = 0.2f;
+		a.longerAnimationDurationAppearTotal = a.longerAnimationDurationDisappearTotal = 0.4f;
+		a.objectsMovingRight.Add(Obj("Slider", screen.transform));
+		a.objectsMovingRightMoveDistances.Add(800);
+		return a;
 	}
 
 	static void BuildCameras(MainMenuController m, Transform root)
