@@ -450,7 +450,7 @@ public class BlastSpawnHandler : MonoBehaviour
 
 	public void SpawnRandomBlastsForEndAnimation(ScoreBoardFinalMessage.FinalAnimationType animationType)
 	{
-		// Only these three final animations start the celebration. It runs until the next newGame.
+		// Only these final animations start the celebration. It runs until the next newGame.
 		if (animationType == ScoreBoardFinalMessage.FinalAnimationType.TeamEnd ||
 			animationType == ScoreBoardFinalMessage.FinalAnimationType.VersusEnd)
 		{
