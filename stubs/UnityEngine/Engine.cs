@@ -220,9 +220,9 @@ namespace UnityEngine
 			if (was != now) Propagate(g, now);
 		}
 
+		// The object itself changed state; of its children only those active in themselves follow.
 		static void Propagate(GameObject g, bool active)
 		{
-			if (!g.activeSelfFlag) return;
 			foreach (Component c in g.components.ToArray())
 				if (c is MonoBehaviour b && !b.destroyed && behaviours.Contains(b))
 				{
@@ -230,7 +230,7 @@ namespace UnityEngine
 					else Deactivate(b, true);
 				}
 			foreach (Transform child in g.transform.children.ToArray())
-				Propagate(child.go, active);
+				if (child.go.activeSelfFlag) Propagate(child.go, active);
 		}
 
 		internal static void Destroy(Object o, float delay)
