@@ -1,0 +1,567 @@
+using System.Collections.Generic;
+using UnityEngine;
+using static SceneKit;
+
+/// <summary>
+/// "PreloadingScene", menu side: every screen, guardian, button, option row and manager that
+/// MainMenuController's startup chain and the menu jobs use. GameScene.Build adds the game side.
+/// Objects are created in the order their Awake has to run (DemoMode and OneSwitchManager before
+/// MainMenuController).
+/// </summary>
+public static class MainScene
+{
+	public static void Build()
+	{
+		Add<DemoMode>("DemoMode");
+		var oneSwitch = OneSwitch();
+		var audio = Audio();
+		var m = Add<MainMenuController>("MainMenu");
+		m.oneSwitchManager = oneSwitch;
+		m.audioManager = audio;
+
+		m.rewiredNonNXinputManager = Add<RewiredNonNXinputManager>("RewiredNonNXinputManager");
+		m.nxInputManager = Add<NXinputManager>("NXinputManager");
+		m.nxHelper = Add<NXhelper>("NXhelper");
+		m.platformSimulator = Add<PlatformSimulator>("PlatformSimulator");
+		var iap = Add<InAppPurchaseManager>("InAppPurchaseManagerPrefab");
+		iap.gameObject.SetActive(false);
+		m.inAppPurchaseManagerPrefab = iap;
+		m.practiceScorePersistanceManager = Add<PracticeScorePersistanceManager>("PracticeScores");
+		m.globalVariablesSetter = Globals();
+		m.playerSelectStickVisualizerStart = Obj("StickHintStart");
+		m.playerSelectStickVisualizerBack = Obj("StickHintBack");
+
+		var cam = Add<Camera>("MenuBackgroundCamera");
+		m.menuBackgroundCamera = cam.gameObject.AddComponent<MenuBackgroundCamera>();
+		m.menuBackgroundCamera.backgroundCamera = cam;
+		cam.gameObject.AddComponent<UICamera>();
+
+		m.theWholeMenu = Obj("TheWholeMenu");
+		m.GeneralOpticsParent = Obj("GeneralOptics", m.theWholeMenu);
+		FirstScreen(m);
+		ModeScreens(m);
+		MapScreen(m);
+		PlayerSelect(m);
+		Options(m, oneSwitch);
+		DescriptionScreen(m);
+		SmallScreens(m);
+		Touch(m);
+		oneSwitch.firstMenuAnimationController = m.firstMenuAnimationController;
+
+		m.noTouchscreenBackgroundManager = Add<NoTochscreenBackground>("NoTouchscreenBackground");
+		GameScene.Build(m);
+		m.mapPresenter.mapManager = m.mapManager;
+		// The centre cells of the touch ring press the pause button.
+		m.microButtonManager.pauseButton = m.pauseButton.GetComponent<PauseButton>() ?? m.pauseButton.AddComponent<PauseButton>();
+		// More than five maps per mode, so the random pick (which skips the last five) finds one;
+		// the last one is only available in the paid version.
+		var paid = m.mapManager.allMaps[m.mapManager.allMaps.Count - 1];
+		typeof(Map).GetField("isOnlyAvailableInPaid", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(paid, true);
+		Watch(m);
+	}
+
+	/// <summary>What a run prints: the screen whose guardian takes input, the focus, and the values the game reads.</summary>
+	static void Watch(MainMenuController m)
+	{
+		m.gameObject.AddComponent<Reporter>()
+			.Watch("screen", () => m.currentGuardian != null && m.currentGuardian.activated ? m.currentGuardian.transform.parent.name : null)
+			.Watch("focus", () => m.currentGuardian.currentFocusHolder.name)
+			.Watch("control", () => MainMenuController.CurrentControlMethod)
+			.Watch("language", () => I2.Loc.LocalizationManager.CurrentLanguage)
+			.Watch("text", () => m.Main_Play_Button.GetComponent<ButtonNormal>().dynamicLabel.text)
+			.Watch("music volume", () => AudioManager.musicVolume)
+			.Watch("game mode", () => GlobalData.GameMode)
+			.Watch("map", () => m.mapPresenter.getCurrentMapIdentifier())
+			.Watch("arena rules", () => string.Join(" ", ArenaSphereQuantityDataController.SphereQuantity, ArenaSphereSpawnPositionDataController.SpawnPosition, ArenaBlastFrequencyDataController.BlastFrequency, ArenaPlayfieldsizeDataController.PlayfieldSize, ArenaDodgeDataController.DodgeBehavior))
+			.Watch("trails rules", () => string.Join(" ", TrailsSphereQuantityDataController.SphereQuantity, TrailsSphereSpawnPositionDataController.SpawnPosition, TrailsBlastFrequencyDataController.BlastFrequency, TrailsPlayfieldSizeDataController.PlayfieldSize, TrailsDodgeDataController.DodgeBehavior))
+			.Watch("rain rules", () => string.Join(" ", RainSphereQuantityDataController.SphereQuantity, RainCenterWallDataController.RainWallModification, RainGoldenGoalDataController.GoldenGoalModifier, RainPlayfieldsizeDataController.PlayfieldSize, RainDodgeDataController.DodgeBehavior))
+			.Watch("goal rules", () => string.Join(" ", GoalSphereQuantityDataController.SphereQuantity, GoalZentralBlastDataController.BlastFrequency, GoalGoldenGoalDataController.GoldenGoalModifier, GoalPlayfieldsizeDataController.PlayfieldSize, GoalDodgeDataController.DodgeBehavior))
+			.Watch("border", () => GlobalData.getGuiBorderPercentageSetByUser())
+			.Watch("colour-blind", () => GlobalData.IsColorblindModeActivated())
+			.Watch("one-switch", () => m.oneSwitchManager.getScanningSpeed() + " s scan, " + m.oneSwitchManager.getForcedInputDelay() + " s delay")
+			.Watch("players", () => PlayerSelectScreen.NumberOfSelectedPlayersInTeam1 + " + " + PlayerSelectScreen.NumberOfSelectedPlayersInTeam2)
+			.Watch("players in game", () => GlobalData.getPlayers().Count);
+	}
+
+	static OneSwitchManager OneSwitch()
+	{
+		var o = Add<OneSwitchManager>("OneSwitchManager");
+		o.textBackground = Add<RageSpline>("TextBackground", o.gameObject);
+		o.messageBarMover = Add<MoveInPlaceWithCurve>("MessageBar", o.gameObject);
+		o.messageBarMover.movementCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1));
+		o.messageBarMover.appearingDuration = 0.3f;
+		o.topLeftLabel = Text(o.messageBarMover.gameObject, "TopLeft");
+		o.topRightLabel = Text(o.messageBarMover.gameObject, "TopRight");
+		o.UIParent = o.messageBarMover.gameObject;
+		var space = Add<SingleKeyPressManager>("Space", o.gameObject);
+		typeof(OneSwitchManager).GetField("space", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(o, space);
+		o.OneSwitchEdition = Term(o.gameObject, "OneSwitch/Edition");
+		o.PressToActivate = Term(o.gameObject, "OneSwitch/PressToActivate");
+		o.ModeActive_OnlyModeActive = Term(o.gameObject, "OneSwitch/ModeActive");
+		o.ModeActive_KeepPressedToDisable = Term(o.gameObject, "OneSwitch/KeepPressedToDisable");
+		o.ModeActive_KeepPressedToPauseOnMenuEntry = Term(o.gameObject, "OneSwitch/KeepPressedToPause");
+		o.ModeActive_PlayerSelectAdvice = Term(o.gameObject, "OneSwitch/PlayerSelectAdvice");
+		o.ModeActive_PauseGameAdvice = Term(o.gameObject, "OneSwitch/PauseGameAdvice");
+		return o;
+	}
+
+	static AudioManager Audio()
+	{
+		var a = Add<AudioManager>("AudioManager");
+		a.musicActive = true;
+		a.soundEffectsActive = true;
+		a.sfxEventParent = Obj("SFX", a.gameObject);
+		foreach (SFXEventType t in System.Enum.GetValues(typeof(SFXEventType))) {
+			var e = Add<SFXEvent>(t.ToString(), a.sfxEventParent);
+			e.triggerEvent = t;
+			e.audioClip = new AudioClip();
+		}
+		a.musicEventParent = Obj("Music", a.gameObject);
+		foreach (MusicEventType t in System.Enum.GetValues(typeof(MusicEventType))) {
+			var e = Add<MusicEvent>(t.ToString(), a.musicEventParent);
+			e.triggerEvent = t;
+			e.music.Add(new AudioClip());
+		}
+		return a;
+	}
+
+	static GlobalVariablesSetter Globals()
+	{
+		var g = Add<GlobalVariablesSetter>("GlobalVariables");
+		var o = g.gameObject;
+		g.GeneralTeamNamePrefix = Term(o, "Team/Prefix");
+		g.teamNamePrefix = g.GeneralTeamNamePrefix;
+		g.brownLocalizations = new List<I2.Loc.Localize> { Term(o, "Color/Brown") };
+		g.cyan = Term(o, "Color/Cyan");
+		g.darkGreen = Term(o, "Color/DarkGreen");
+		g.darkRed = Term(o, "Color/DarkRed");
+		g.gold = Term(o, "Color/Gold");
+		g.indigo = Term(o, "Color/Indigo");
+		g.lightBlue = Term(o, "Color/LightBlue");
+		g.lightGreen = Term(o, "Color/LightGreen");
+		g.orange = Term(o, "Color/Orange");
+		g.pink = Term(o, "Color/Pink");
+		g.vermilion = Term(o, "Color/Vermilion");
+		g.violet = Term(o, "Color/Violet");
+		g.brown = g.brownLocalizations[0];
+		g.teamRed = Term(o, "Color/TeamRed");
+		g.teamBlue = Term(o, "Color/TeamBlue");
+		g.teamWhite = Term(o, "Color/TeamWhite");
+		g.teamBlack = Term(o, "Color/TeamBlack");
+		g.teamPink = Term(o, "Color/TeamPink");
+		g.teamGreen = Term(o, "Color/TeamGreen");
+		var linear = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1));
+		g.blastGrowingCurve = linear;
+		g.blastColorFadeCurve = linear;
+		g.blastDisappearInTrainingCurve = linear;
+		g.optionCirclerButtonCurve = linear;
+		g.pointsPerPlayerToWinRound = 10;
+		foreach (var name in new[] { "cross", "triangle", "line", "dowser", "dot", "halfMoon" }) {
+			var symbol = Obj("colorblind_" + name, o);
+			typeof(GlobalVariablesSetter).GetField("colorblind_" + name).SetValue(g, symbol);
+		}
+		return g;
+	}
+
+	static GameObject Screen(MainMenuController m, string name)
+	{
+		return Obj(name, m.theWholeMenu);
+	}
+
+	static void FirstScreen(MainMenuController m)
+	{
+		var s = m.FirstScreenParent = Screen(m, "FirstScreen");
+		var a = m.firstMenuAnimationController = Anim(m.theWholeMenu, "AnimationControllerFirst", s);
+		a.isMainMenuFirstScreen = true;
+		var g = m.FirstScreenGuardian = Guardian(s, "FirstScreenGuardian", a);
+		var play = Button(s, "Play", "Main/Play", g, 72);
+		var practice = Button(s, "Practice", "Main/Practice", g, -22);
+		var options = Button(s, "Options", "Main/Options", g, -92);
+		var nx = Button(s, "ManageControllers", "Main/ManageControllers", g, 120);
+		var quit = Button(s, "Quit", "Main/Quit", g, -162);
+		var removeAds = Button(s, "RemoveAds", "Main/RemoveAds", g, -162);
+		removeAds.isRemoveAdsButton = true;
+		removeAds.ThankYouForAddFreeBuylocalizationTerm = Term(removeAds.gameObject, "Main/ThankYou");
+		g.possibleFocusHolders.Remove(removeAds);
+		removeAds.gameObject.SetActive(false);
+		Chain(nx, play, practice, options, quit);
+		removeAds.selectOnUp = options;
+		g.initialFocusHolder = play;
+		g.quitButton = quit;
+		g.purchaseAdFreeButton = removeAds;
+		m.Main_Play_Button = play.gameObject;
+		m.Main_Practice_Button = practice.gameObject;
+		m.Main_Options_Button = options.gameObject;
+		m.Main_Quit_Button = quit.gameObject;
+		m.Main_Quit_Button_Button = quit;
+		m.Main_NX_manage_Controllers = nx.gameObject;
+		m.Main_NX_manage_Controllers_Button = nx;
+		m.Main_RemoveAdsButton = removeAds.gameObject;
+		m.Main_RemoveAdsButton_Button = removeAds;
+		// The between-rounds remove-ads button sits on the score board; GameScene may replace it.
+		var betweenRounds = Add<ButtonNormal>("BetweenRoundsRemoveAds", m.theWholeMenu);
+		betweenRounds.FocusGuardian = g;
+		betweenRounds.isRemoveAdsBetweenRoundsButton = true;
+		m.BetweenRounds_RemoveAdsButton = betweenRounds.gameObject;
+		m.BetweenRounds_RemoveAdsButton_Button = betweenRounds;
+	}
+
+	static void ModeScreens(MainMenuController m)
+	{
+		var s = m.ModeSelectionScreenParent = Screen(m, "ModeSelectionScreen");
+		var a = m.modeSelectAnimationController = Anim(m.theWholeMenu, "AnimationControllerModeSelect", s);
+		var g = m.ModeSelectionGuardian = Guardian(s, "ModeSelectionGuardian", a);
+		var arena = Button(s, "Arena", "Mode/Arena", g, 150);
+		var trails = Button(s, "Trails", "Mode/Trails", g, 100);
+		var arenaTeam = Button(s, "ArenaTeam", "Mode/ArenaTeam", g, 50);
+		var trailsTeam = Button(s, "TrailsTeam", "Mode/TrailsTeam", g, 0);
+		var rain = Button(s, "Rain", "Mode/Rain", g, -50);
+		var goal = Button(s, "Goal", "Mode/Goal", g, -100);
+		var back = Button(s, "Back", "Menu/Back", g, -170);
+		Chain(arena, trails, arenaTeam, trailsTeam, rain, goal, back);
+		g.initialFocusHolder = arena;
+		g.rememberLastFocusHolder = true;
+		g.backButton = back.gameObject;
+		g.reactToUserBackAction = true;
+		m.Mode_Arena_Button = arena.gameObject;
+		m.Mode_Trails_Button = trails.gameObject;
+		m.Mode_ArenaTeam_Button = arenaTeam.gameObject;
+		m.Mode_TrailsTeam_Button = trailsTeam.gameObject;
+		m.Mode_Rain_Button = rain.gameObject;
+		m.Mode_Goal_Button = goal.gameObject;
+		m.Mode_Back_Button = back.gameObject;
+
+		s = m.ModeSelectionTrainingScreenParent = Screen(m, "ModeSelectionTrainingScreen");
+		a = m.modeSelectTrainingAnimationController = Anim(m.theWholeMenu, "AnimationControllerModeSelectTraining", s);
+		g = m.ModeSelectionTrainingGuardian = Guardian(s, "ModeSelectionTrainingGuardian", a);
+		var tutorial = Button(s, "Tutorial", "Mode/Tutorial", g, 150);
+		arena = Button(s, "Arena", "Mode/Arena", g, 100);
+		trails = Button(s, "Trails", "Mode/Trails", g, 50);
+		rain = Button(s, "Rain", "Mode/Rain", g, 0);
+		back = Button(s, "Back", "Menu/Back", g, -170);
+		Chain(tutorial, arena, trails, rain, back);
+		g.initialFocusHolder = tutorial;
+		g.rememberLastFocusHolder = true;
+		g.backButton = back.gameObject;
+		g.reactToUserBackAction = true;
+		m.ModeTraining_Tutorial_Button = tutorial.gameObject;
+		m.ModeTraining_Arena_Button = arena.gameObject;
+		m.ModeTraining_Trails_Button = trails.gameObject;
+		m.ModeTraining_Rain_Button = rain.gameObject;
+		m.ModeTraining_Back_Button = back.gameObject;
+	}
+
+	/// <summary>Map select; GameScene builds the MapManager and the maps.</summary>
+	static void MapScreen(MainMenuController m)
+	{
+		var s = m.LevelSelectScreenParent = Screen(m, "MapSelectScreen");
+		var a = m.mapSelectAnimationController = Anim(m.theWholeMenu, "AnimationControllerMapSelect", s);
+		var g = m.MapSelectionGuardian = Guardian(s, "MapSelectionGuardian", a);
+		var presenter = m.mapPresenter = Add<MapPresenter>("MapPresenter", s, 0, 60);
+		presenter.focusGuardian = g;
+		presenter.buttonLeft = Arrow(presenter.gameObject, true);
+		presenter.buttonLeft.mapPresenter = presenter;
+		presenter.buttonRight = Arrow(presenter.gameObject, false);
+		presenter.buttonRight.mapPresenter = presenter;
+		g.possibleFocusHolders.Add(presenter);
+		g.mapPresenter = presenter;
+		var next = Button(s, "Next", "MapSelect/Next", g, -100);
+		var modifier = Button(s, "Modifier", "MapSelect/Modifier", g, -150);
+		var back = Button(s, "Back", "Menu/Back", g, -200);
+		Chain(presenter, next, modifier, back);
+		g.initialFocusHolder = presenter;
+		g.backButton = back.gameObject;
+		g.reactToUserBackAction = true;
+		g.isMapSelectScreen = true;
+		g.modifierButton = modifier;
+		g.nextButtonMover = next.gameObject;
+		g.nextButtonMoverStandardPosition = new Vector3(0, -100, 0);
+		g.nextButtonMoverPracticePosition = new Vector3(0, -125, 0);
+		g.finishMapSelectButton = next;
+		g.enterModificationMenu = modifier;
+		g.finishMapSelectButtonCover = Add<SimpleTurnerGeneral>("NextCover", next.gameObject);
+		g.enterModificationMenuCover = Add<SimpleTurnerGeneral>("ModifierCover", modifier.gameObject);
+		m.MapSelect_Next_Button = next.gameObject;
+		m.MapSelect_Modifier_Button = modifier.gameObject;
+		m.MapSelect_Back_Button = back.gameObject;
+
+	}
+
+	static void PlayerSelect(MainMenuController m)
+	{
+		var s = m.PlayerSelectScreenParent = Screen(m, "PlayerSelectScreen");
+		var a = m.playerSelectAnimationController = Anim(m.theWholeMenu, "AnimationControllerPlayerSelect", s);
+		var g = m.PlayerSelectionGuardian = Guardian(s, "PlayerSelectionGuardian", a);
+		var p = m.playerSelector = Add<PlayerSelectScreen>("PlayerSelector", s);
+		var start = Button(s, "Start", "PlayerSelect/Start", g, -100, 300);
+		var back = Button(s, "Back", "Menu/Back", g, -170, 300);
+		Chain(start, back);
+		g.initialFocusHolder = start;
+		g.startButton = start;
+		g.backButton = back.gameObject;
+		g.reactToUserBackAction = true;
+		g.playerSelectController = p;
+		m.PlayerSelect_StartGame_Button = start.gameObject;
+		m.PlayerSelect_Back_Button = back.gameObject;
+
+		p.focusGuardian = g;
+		p.GameStartButton = start;
+		p.GameStartButtonCover = Add<SimpleTurnerGeneral>("StartCover", start.gameObject);
+		p.playerSelectScreenParent = s;
+		p.normalScreenHeight = 500;
+		p.overlayZoom = 1;
+		p.playerIndicatorParent = Obj("PlayerIndicators", s);
+		var prefab = Add<PlayerIndicator2>("PlayerIndicatorPrefab", s);
+		p.PlayerIndicatorPrefab = prefab.gameObject;
+		p.team1Label = Obj("Team1Label", s);
+		p.team1LabelText = Add<DynamicTextAddon>("Text", p.team1Label);
+		p.team2Label = Obj("Team2Label", s);
+		p.team2LabelText = Add<DynamicTextAddon>("Text", p.team2Label);
+		p.playerSelectLabel = Obj("PlayerSelectLabel", s);
+		p.buttonRemapLabel = Obj("ButtonRemapLabel", s);
+		p.upperBorderFadeLine = Obj("UpperFadeLine", s);
+		p.bottomBorderFadeLine = Obj("BottomFadeLine", s);
+		p.playerRequirenmentMessages = Obj("RequirementMessages", s);
+		var r = p.playerRequirenmentMessages;
+		p.versusPlayRequirenmentMessage = Fade(r, "PlayerSelect/NeedTwoPlayers");
+		p.team1PlayRequirenmentMessage = Fade(r, "PlayerSelect/NeedTeam1");
+		p.team2PlayRequirenmentMessage = Fade(r, "PlayerSelect/NeedTeam2");
+		p.teamCenterPlayRequirenmentMessage = Fade(r, "PlayerSelect/NeedBothTeams");
+		p.practiceRequirenmentMessage = Fade(r, "PlayerSelect/NeedOnePlayer");
+		p.tutorialRequirenmentMessage = Fade(r, "PlayerSelect/NeedOnePlayer");
+		p.tutorialOneButtonMessage = Fade(s, "Tutorial/OneButton");
+		p.tutorialHowToJoinMessagePC = Fade(s, "Tutorial/HowToJoinPC");
+		p.tutorialHowToJoinMessageMobile = Fade(s, "Tutorial/HowToJoinMobile");
+		p.tutorialHowToJoinMessageNX = Fade(s, "Tutorial/HowToJoinPC");
+		p.tutorialHowToJoinMessageNXDocked = Fade(s, "Tutorial/HowToJoinPC");
+		p.allTutorialHowToJoinMessages = new List<FadeDynamicText> { p.tutorialHowToJoinMessagePC, p.tutorialHowToJoinMessageMobile, p.tutorialHowToJoinMessageNX, p.tutorialHowToJoinMessageNXDocked };
+		var info = p.playerSelectInfoText = Add<PlayerSelectInfoText>("InfoText", s);
+		foreach (var f in typeof(PlayerSelectInfoText).GetFields()) {
+			if (f.FieldType == typeof(TextCircler)) {
+				f.SetValue(info, Add<TextCircler>(f.Name, info.gameObject));
+			} else if (f.FieldType == typeof(DynamicTextForUnity.DynamicText)) {
+				f.SetValue(info, Text(info.gameObject, f.Name));
+			}
+		}
+		a.playerSelectInfoText = info;
+		p.oneSwitchSpacePlayerSelector = Add<OneSwitchSpacePlayerSelector>("OneSwitchSpace", s, 0, -50);
+		p.oneSwitchSpacePlayerSelector.gameObject.SetActive(false);
+		p.oneSwitchSpacePlayerSelector.selectOnDown = start;
+	}
+
+	static FadeDynamicText Fade(GameObject parent, string term)
+	{
+		var f = Add<FadeDynamicText>(term, parent);
+		f.gameObject.AddComponent<DynamicTextForUnity.DynamicText>();
+		f.gameObject.AddComponent<I2.Loc.Localize>().Term = term;
+		return f;
+	}
+
+	static void Options(MainMenuController m, OneSwitchManager oneSwitch)
+	{
+		var s = m.OptionsScreenParent = Screen(m, "OptionsScreen");
+		var a = m.optionsMainAnimationController = Anim(m.theWholeMenu, "AnimationControllerOptions", s);
+		a.shouldTriggerPlayerPrefsSaveUponCompletelyDisappearing = true;
+		var sel = m.optionMenuSelector = Add<OptionsMenuSelector>("OptionsMenuSelector", s);
+
+		// Main options
+		var page = Obj("MainOptions", s);
+		var g = m.OptionsMainGuardian = Guardian(page, "OptionsMainGuardian", a);
+		g.isMainOptionsMenu = true;
+		var language = Row<LanguageDataController>(page, "Language", g, 150, "Language/English", "Language/German");
+		language.isLanguageSelectionSpinner = true;
+		((LanguageDataController)language.dataController).languageOptions = new List<LocalizationHelper.RailsLanguage> { LocalizationHelper.RailsLanguage.English, LocalizationHelper.RailsLanguage.German };
+		var music = Row<MusicVolumeDataController>(page, "MusicVolume", g, 100, Terms("Volume/", 11));
+		((MusicVolumeDataController)music.dataController).audioManager = m.audioManager;
+		var sound = Row<SoundVolumeDataController>(page, "SoundVolume", g, 50, Terms("Volume/", 11));
+		((SoundVolumeDataController)sound.dataController).audioManager = m.audioManager;
+		var border = Row<ButtonBorderWidthDataController>(page, "BorderWidth", g, 0, Terms("Border/", 6));
+		var colorBlind = Row<ColorblindModeDataController>(page, "ColorBlindMode", g, -50, "Option/Off", "Option/On");
+		var back = Button(page, "Back", "Menu/Back", g, -200);
+		var scanning = Row<OneSwitchScanningSpeedController>(page, "ScanningSpeed", g, -100, Terms("Speed/", 7));
+		((OneSwitchScanningSpeedController)scanning.dataController).oneSwitchManager = oneSwitch;
+		var delay = Row<OneSwitchInputDelayDataController>(page, "InputDelay", g, -150, Terms("Delay/", 7));
+		((OneSwitchInputDelayDataController)delay.dataController).oneSwitchManager = oneSwitch;
+		var axis = Row<AxisAsInputDataController>(page, "AxisAsInput", g, -150, "Option/Off", "Option/On");
+		foreach (var hidden in new[] { scanning, delay, axis }) {
+			g.possibleFocusHolders.Remove(hidden);
+			hidden.gameObject.SetActive(false);
+		}
+		Chain(language, music, sound, border, colorBlind, back);
+		scanning.selectOnUp = sound;
+		delay.selectOnDown = colorBlind;
+		g.initialFocusHolder = language;
+		g.backButton = back.gameObject;
+		g.reactToUserBackAction = true;
+		g.LanguageSpinner = language;
+		g.MusicVolumeSpinner = music;
+		g.SoundVolumeSpinner = sound;
+		g.BorderWidthSpinner = border;
+		g.ColorBlindModeSpinner = colorBlind;
+		g.OSE_ScanningSpeedSpinner = scanning;
+		g.OSE_InputDelaySpinner = delay;
+		g.mainSpinnerPositionsNotOneSwitch = new List<float> { 150, 100, 50, 0, -50 };
+		g.mainSpinnerPositionsOneSwitch = new List<float> { 150, 100, 50, 0, -50, -100 };
+		oneSwitch.optionsMenuFocusGuardian = g;
+		oneSwitch.BorderWidthSpinner = border;
+		oneSwitch.OSE_ScanningSpeedSpinner = scanning;
+		oneSwitch.OSE_InputDelaySpinner = delay;
+		oneSwitch.AxisInputSpinner = axis;
+		oneSwitch.oneSwitchSpacePlayerSelector = m.playerSelector.oneSwitchSpacePlayerSelector;
+		oneSwitch.playerSelectionFocusGuardian = m.PlayerSelectionGuardian;
+		m.Options_Back_Button = back.gameObject;
+		sel.pages.Add(page);
+		sel.guardians.Add(g);
+
+		// Per-mode rule pages
+		m.Options_Back_ButtonArena = RulePage(s, a, sel, OptionsMenuSelector.OptionsMenuType.Arena, (page2, g2) => {
+			var preset = Row<ArenaPresetDataController>(page2, "ArenaPreset", g2, 150, Terms("Preset/", 11));
+			var p = (ArenaPresetDataController)preset.dataController;
+			p.ownOptionCircler = preset;
+			p.choiceText = preset.choiceText;
+			p.sphereQuantity = EnumRow<ArenaSphereQuantityDataController, SphereQuantityModification>(page2, "SphereQuantity", g2, 100, (d, o) => d.options = o);
+			p.sphereSpawnPosition = EnumRow<ArenaSphereSpawnPositionDataController, SphereSpawnPositionModification>(page2, "SphereSpawnPosition", g2, 50, (d, o) => d.options = o);
+			p.blastFrequency = EnumRow<ArenaBlastFrequencyDataController, BlastFrequencyModification>(page2, "BlastFrequency", g2, 0, (d, o) => d.options = o);
+			p.playfieldSize = EnumRow<ArenaPlayfieldsizeDataController, PlayfieldSizeModifier>(page2, "PlayfieldSize", g2, -50, (d, o) => d.options = o);
+			p.dodge = Row<ArenaDodgeDataController>(page2, "Dodge", g2, -100, "Dodge/Standard", "Dodge/Off");
+			return new[] { preset, p.sphereQuantity, p.sphereSpawnPosition, p.blastFrequency, p.playfieldSize, p.dodge };
+		});
+		m.Options_Back_ButtonTrails = RulePage(s, a, sel, OptionsMenuSelector.OptionsMenuType.Trails, (page2, g2) => {
+			var preset = Row<TrailsPresetDataController>(page2, "TrailsPreset", g2, 150, Terms("Preset/", 11));
+			var p = (TrailsPresetDataController)preset.dataController;
+			p.ownOptionCircler = preset;
+			p.choiceText = preset.choiceText;
+			p.sphereQuantity = EnumRow<TrailsSphereQuantityDataController, SphereQuantityModification>(page2, "SphereQuantity", g2, 100, (d, o) => d.options = o);
+			p.sphereSpawnPosition = EnumRow<TrailsSphereSpawnPositionDataController, SphereSpawnPositionModification>(page2, "SphereSpawnPosition", g2, 50, (d, o) => d.options = o);
+			p.blastFrequency = EnumRow<TrailsBlastFrequencyDataController, BlastFrequencyModification>(page2, "BlastFrequency", g2, 0, (d, o) => d.options = o);
+			p.playfieldSize = EnumRow<TrailsPlayfieldSizeDataController, PlayfieldSizeModifier>(page2, "PlayfieldSize", g2, -50, (d, o) => d.options = o);
+			p.dodge = Row<TrailsDodgeDataController>(page2, "Dodge", g2, -100, "Dodge/Standard", "Dodge/NoShots", "Dodge/OnlyShots", "Dodge/Off");
+			return new[] { preset, p.sphereQuantity, p.sphereSpawnPosition, p.blastFrequency, p.playfieldSize, p.dodge };
+		});
+		m.Options_Back_ButtonRain = RulePage(s, a, sel, OptionsMenuSelector.OptionsMenuType.Rain, (page2, g2) => {
+			var preset = Row<RainPresetDataController>(page2, "RainPreset", g2, 150, Terms("Preset/", 11));
+			var p = (RainPresetDataController)preset.dataController;
+			p.ownOptionCircler = preset;
+			p.choiceText = preset.choiceText;
+			p.sphereQuantity = EnumRow<RainSphereQuantityDataController, SphereQuantityModification>(page2, "SphereQuantity", g2, 100, (d, o) => d.options = o);
+			p.centerWall = EnumRow<RainCenterWallDataController, RainWallModification>(page2, "CenterWall", g2, 50, (d, o) => d.options = o);
+			p.goldenGoal = EnumRow<RainGoldenGoalDataController, GoldenGoalModification>(page2, "GoldenGoal", g2, 0, (d, o) => d.options = o);
+			p.playfieldSize = EnumRow<RainPlayfieldsizeDataController, PlayfieldSizeModifier>(page2, "PlayfieldSize", g2, -50, (d, o) => d.options = o);
+			p.dodge = Row<RainDodgeDataController>(page2, "Dodge", g2, -100, "Dodge/Standard", "Dodge/Fly", "Dodge/Off");
+			return new[] { preset, p.sphereQuantity, p.centerWall, p.goldenGoal, p.playfieldSize, p.dodge };
+		});
+		m.Options_Back_ButtonGoal = RulePage(s, a, sel, OptionsMenuSelector.OptionsMenuType.Goal, (page2, g2) => {
+			var preset = Row<GoalPresetDataController>(page2, "GoalPreset", g2, 150, Terms("Preset/", 11));
+			var p = (GoalPresetDataController)preset.dataController;
+			p.ownOptionCircler = preset;
+			p.choiceText = preset.choiceText;
+			p.sphereQuantity = EnumRow<GoalSphereQuantityDataController, SphereQuantityModification>(page2, "SphereQuantity", g2, 100, (d, o) => d.options = o);
+			p.zentralBlast = EnumRow<GoalZentralBlastDataController, BlastFrequencyModification>(page2, "ZentralBlast", g2, 50, (d, o) => d.options = o);
+			p.goldenGoal = EnumRow<GoalGoldenGoalDataController, GoldenGoalModification>(page2, "GoldenGoal", g2, 0, (d, o) => d.options = o);
+			p.playfieldSize = EnumRow<GoalPlayfieldsizeDataController, PlayfieldSizeModifier>(page2, "PlayfieldSize", g2, -50, (d, o) => d.options = o);
+			p.dodge = Row<GoalDodgeDataController>(page2, "Dodge", g2, -100, "Dodge/Standard", "Dodge/Fly", "Dodge/Off");
+			return new[] { preset, p.sphereQuantity, p.zentralBlast, p.goldenGoal, p.playfieldSize, p.dodge };
+		});
+	}
+
+	/// <summary>A rules page: its rows (the preset first, saved through it) and a back button.</summary>
+	static GameObject RulePage(GameObject screen, MenuAnimationControllerUniversal a, OptionsMenuSelector sel, OptionsMenuSelector.OptionsMenuType type, System.Func<GameObject, FocusGuardianNormal, OptionCircler[]> rows)
+	{
+		var page = Obj(type + "Options", screen);
+		var g = Guardian(page, type + "OptionsGuardian", a);
+		var list = new List<MenuItemInterface>(rows(page, g));
+		var preset = (SavingDataController)((OptionCircler)list[0]).dataController;
+		g.savingDataController = preset;
+		for (int i = 1; i < list.Count; i++) {
+			((OptionCircler)list[i]).savingDataController = preset;
+		}
+		var back = Button(page, "Back", "Menu/Back", g, -200);
+		list.Add(back);
+		Chain(list.ToArray());
+		g.initialFocusHolder = list[0];
+		g.backButton = back.gameObject;
+		g.reactToUserBackAction = true;
+		sel.pages.Add(page);
+		sel.guardians.Add(g);
+		return back.gameObject;
+	}
+
+	static void DescriptionScreen(MainMenuController m)
+	{
+		var s = m.DescriptionLoadingScreenParent = Screen(m, "DescriptionLoadingScreen");
+		var a = m.descriptionLoadingAnimationController = Anim(m.theWholeMenu, "AnimationControllerDescriptionLoading", s);
+		a.isLoadingDescriptionScreen = true;
+		a.waitForLoadingAnimationDuration = 0.2f;
+		a.onlyRightMovingObject = Obj("RightMover", s);
+		a.onlyUpMovingObject = Obj("UpMover", s);
+		a.objectsMovingUpMoveDistances.Add(400);
+		a.loadingDescriptionController = Add<LoadingDescriptionScreenController>("DescriptionController", s);
+		var g = m.DescriptionLoadingGuardian = Guardian(s, "DescriptionLoadingGuardian", a);
+		var start = Button(s, "Start", "Description/Start", g, -150);
+		g.initialFocusHolder = start;
+		g.alwaysActivateInitialFocusHolderOnPress = true;
+		a.loadingDescriptionButton = Combiner(s, start);
+		m.DescripionLoading_Start_Button = start.gameObject;
+	}
+
+	public static LoadingDescriptionButtonCombiner Combiner(GameObject screen, ButtonNormal start)
+	{
+		var c = Add<LoadingDescriptionButtonCombiner>("StartButtonCombiner", screen);
+		c.startButton = start.gameObject;
+		c.loadingPlaceholder = Fade(screen, "Loading/Message").gameObject;
+		return c;
+	}
+
+	static void SmallScreens(MainMenuController m)
+	{
+		var s = m.RemoveAdsOniOSScreenParent = Screen(m, "RemoveAdsOniOSScreen");
+		var a = m.RemoveAdsOniOSAnimationController = Anim(m.theWholeMenu, "AnimationControllerRemoveAds", s);
+		var g = m.RemoveAdsOniOSGuardian = Guardian(s, "RemoveAdsOniOSGuardian", a);
+		var remove = Button(s, "RemoveAds", "Main/RemoveAds", g, 50);
+		var restore = Button(s, "Restore", "RemoveAds/Restore", g, 0);
+		var back = Button(s, "Back", "Menu/Back", g, -100);
+		back.isBackButtonOnRemoveAdsiOSScreen = true;
+		Chain(remove, restore, back);
+		g.initialFocusHolder = remove;
+		g.backButton = back.gameObject;
+		g.reactToUserBackAction = true;
+		m.RemoveAdsOniOS_RemoveAds_Button = remove.gameObject;
+		m.RemoveAdsOniOS_RestorePurchase_Button = restore.gameObject;
+		m.RemoveAdsOniOS_Back_Button = back.gameObject;
+
+		s = m.TutorialSpecialOfferScreenParent = Screen(m, "TutorialSpecialOfferScreen");
+		a = m.TutorialSpecialOfferAnimationController = Anim(m.theWholeMenu, "AnimationControllerTutorialOffer", s);
+		g = m.TutorialSpecialOfferGuardian = Guardian(s, "TutorialSpecialOfferGuardian", a);
+		var tutorial = Button(s, "Tutorial", "Mode/Tutorial", g, 50);
+		var play = Button(s, "Play", "Main/Play", g, 0);
+		back = Button(s, "Back", "Menu/Back", g, -100);
+		Chain(tutorial, play, back);
+		g.initialFocusHolder = tutorial;
+		g.backButton = back.gameObject;
+		g.reactToUserBackAction = true;
+		m.TutorialSpecialOffer_Tutorial_Button = tutorial.gameObject;
+		m.TutorialSpecialOffer_Play_Button = play.gameObject;
+		m.TutorialSpecialOffer_Back_Button = back.gameObject;
+	}
+
+	/// <summary>The touch ring: a cell and a big-button original that MicroButtonManager copies.</summary>
+	static void Touch(MainMenuController m)
+	{
+		var t = m.microButtonManager = Add<MicroButtonManager>("MicroButtonManager");
+		t.useBlackBorder = false;
+		t.MicroButtonsParent = Obj("MicroButtons", t.gameObject);
+		t.BigTouchButtonsParent = Obj("BigTouchButtons", t.gameObject);
+		var cell = t.MicroTouchButtonOriginal = Add<MicroButton>("MicroButtonOriginal", t.gameObject);
+		cell.mover = Obj("Mover", cell.gameObject);
+		cell.background = Add<RageSpline>("Background", cell.mover);
+		cell.gameObject.SetActive(false);
+		var big = t.bigTouchButtonOriginal = Add<BigTouchButton>("BigTouchButtonOriginal", t.gameObject);
+		big.bigBackground = Add<RageSpline>("Background", big.gameObject);
+		big.gameObject.SetActive(false);
+		t.playerSelectCamera = m.menuBackgroundCamera.backgroundCamera;
+		t.playerSelectButtonBlocker = Add<BoxCollider>("PlayerSelectButtonBlocker", m.PlayerSelectScreenParent, 300, -135);
+		t.playerSelectButtonBlocker.size = new Vector3(200, 150, 1);
+		t.playerSelectScreen = m.playerSelector;
+		m.playerSelector.touchButtonManager = t;
+	}
+}
