@@ -4,8 +4,7 @@ using static SceneKit;
 /// <summary>
 /// Build index 1: the loading screen, or for the route without a loading screen StartMainMenuScene,
 /// which loads "PreloadingScene" on its third update. Everything that must outlive the load of "PreloadingScene"
-/// hangs under LoadingScreenParent, which LoadingScreenMenuController keeps; the sound device is
-/// kept too.
+/// hangs under LoadingScreenParent, which LoadingScreenMenuController keeps.
 /// </summary>
 public static class LoadingScene
 {
@@ -16,7 +15,6 @@ public static class LoadingScene
 
 	public static void Build()
 	{
-		SoundDevice();
 		var parent = Obj("LoadingScreenParent");
 		var c = Add<LoadingScreenMenuController>("LoadingScreenMenuController", parent);
 		c.LoadingScreenParent = parent;
@@ -47,13 +45,9 @@ public static class LoadingScene
 		music.triggerEvent = MusicEventType.MainMenu;
 		music.music.Add(new AudioClip());
 		music.fadeTimeWithinEvent = 1f;
-	}
-
-	/// <summary>The Sound Manager device, kept across loads like the real one; made once per run.</summary>
-	public static void SoundDevice()
-	{
-		if (SoundManager.Instance == null) {
-			Object.DontDestroyOnLoad(Add<SoundManager>("SoundManager").gameObject);
-		}
+		parent.AddComponent<Reporter>()
+			.Watch("loading screen", () => g.activated ? "takes input" : a.animationState == MenuAnimationControllerUniversal.AnimationState.done ? null : a.animationState.ToString())
+			.Watch("loading message", () => c.startButtonCombiner.loadingPlaceholder.activeInHierarchy ? "shown" : null)
+			.Watch("start button", () => start.gameObject.activeInHierarchy ? "shown" : null);
 	}
 }

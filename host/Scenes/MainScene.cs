@@ -48,10 +48,13 @@ public static class MainScene
 		Touch(m);
 		oneSwitch.firstMenuAnimationController = m.firstMenuAnimationController;
 
-		m.noTouchscreenBackgroundManager = Add<NoTochscreenBackground>("NoTouchscreenBackground");
+		var noTouch = m.noTouchscreenBackgroundManager = Add<NoTochscreenBackground>("NoTouchscreenBackground");
+		noTouch.leftPanel = Add<RageSpline>("LeftPanel", noTouch.gameObject);
+		noTouch.rightPanel = Add<RageSpline>("RightPanel", noTouch.gameObject);
 		GameScene.Build(m);
 		m.mapPresenter.mapManager = m.mapManager;
-		// The centre cells of the touch ring press the pause button.
+		// The centre cells of the touch ring press the pause button, shown only while a game runs.
+		m.pauseButton.SetActive(false);
 		m.microButtonManager.pauseButton = m.pauseButton.GetComponent<PauseButton>() ?? m.pauseButton.AddComponent<PauseButton>();
 		// More than five maps per mode, so the random pick (which skips the last five) finds one;
 		// the last one is only available in the paid version.
@@ -339,21 +342,71 @@ public static class MainScene
 		foreach (var f in typeof(PlayerSelectInfoText).GetFields()) {
 			if (f.FieldType == typeof(TextCircler)) {
 				f.SetValue(info, Add<TextCircler>(f.Name, info.gameObject));
-			} else if (f.FieldType == typeof(DynamicTextForUnity.DynamicText)) {
+			} else if (f.FieldType == typeof(DynamicText)) {
 				f.SetValue(info, Text(info.gameObject, f.Name));
 			}
 		}
 		a.playerSelectInfoText = info;
+		Overlay(a, start, back);
 		p.oneSwitchSpacePlayerSelector = Add<OneSwitchSpacePlayerSelector>("OneSwitchSpace", s, 0, -50);
 		p.oneSwitchSpacePlayerSelector.gameObject.SetActive(false);
 		p.oneSwitchSpacePlayerSelector.selectOnDown = start;
 	}
 
+	/// <summary>The player select overlay that its animation controller lays out for the screen size.</summary>
+	static void Overlay(MenuAnimationControllerUniversal a, ButtonNormal start, ButtonNormal back)
+	{
+		var s = a.ScreenParent;
+		a.adjustOverlayZoomGraphicToScreenSize = true;
+		a.overlayZoomGraphicScreenShareNormal = 0.8f;
+		a.overlayZoomGraphicLocalScaleScaleFactor = 20;
+		a.OverlayZoomGraphic = Obj("Overlay", s);
+		a.OverlayZoomGraphicManipulator = Shape(a.OverlayZoomGraphic, "Shape");
+		a.blackBorderManipulator = Shape(s, "BlackBorder");
+		a.fadeLines.Add(Obj("FadeLineTop", s));
+		a.fadeLines.Add(Obj("FadeLineBottom", s));
+		a.playerSelectNextButton = start;
+		a.playerSelectBackButton = back;
+		a.playerSelectNextButtonBackground = Shape(start.gameObject, "Background");
+		a.playerSelectNextButtonSpreader = Obj("Spreader", start.gameObject);
+		a.playerSelectNextButtonBackgroundCollider = start.GetComponent<BoxCollider>();
+		a.playerSelectBackButtonBackground = Shape(back.gameObject, "Background");
+		a.playerSelectBackButtonSpreader = Obj("Spreader", back.gameObject);
+		a.playerSelectBackButtonBackgroundCollider = back.GetComponent<BoxCollider>();
+		a.playerSelectNextGreyButton = Add<ButtonNormal>("StartGrey", s);
+		a.playerSelectNextGreyButtonBackground = Shape(a.playerSelectNextGreyButton.gameObject, "Background");
+		a.playerSelectNextGreyButtonSpreader = Obj("Spreader", a.playerSelectNextGreyButton.gameObject);
+		a.playerSelectNextOrangeButton = Add<ButtonNormal>("StartOrange", s);
+		a.playerSelectNextOrangeButtonSpreader = Obj("Spreader", a.playerSelectNextOrangeButton.gameObject);
+		a.playerSelectStartButtonOverlayGrower = Add<PlayerSelectBackButtonOverlayGrower>("Grower", a.playerSelectNextOrangeButton.gameObject);
+		a.playerSelectStartButtonOverlayGrower.shape = Shape(a.playerSelectStartButtonOverlayGrower.gameObject, "Shape");
+		a.playerSelectBackOrangeButton = Add<ButtonNormal>("BackOrange", s);
+		a.playerSelectBackOrangeButtonSpreader = Obj("Spreader", a.playerSelectBackOrangeButton.gameObject);
+		a.playerSelectBackButtonOverlayGrower = Add<PlayerSelectBackButtonOverlayGrower>("Grower", a.playerSelectBackOrangeButton.gameObject);
+		a.playerSelectBackButtonOverlayGrower.shape = Shape(a.playerSelectBackButtonOverlayGrower.gameObject, "Shape");
+		a.blockingColliderButtons = Add<BoxCollider>("ButtonBlocker", s);
+	}
+
+	static RageSplineManipulator Shape(GameObject parent, string name)
+	{
+		var m = Add<RageSplineManipulator>(name, parent);
+		m.spline = m.gameObject.AddComponent<RageSpline>();
+		return m;
+	}
+
+	/// <summary>A text that shows its term in the current language.</summary>
+	static GameObject Label(GameObject parent, string name, string term)
+	{
+		var go = Obj(name, parent);
+		go.AddComponent<DynamicText>();
+		go.AddComponent<I2.Loc.Localize>().Term = term;
+		return go;
+	}
+
 	static FadeDynamicText Fade(GameObject parent, string term)
 	{
-		var f = Add<FadeDynamicText>(term, parent);
-		f.gameObject.AddComponent<DynamicTextForUnity.DynamicText>();
-		f.gameObject.AddComponent<I2.Loc.Localize>().Term = term;
+		var f = Label(parent, term, term).AddComponent<FadeDynamicText>();
+		f.text = f.GetComponent<DynamicText>();
 		return f;
 	}
 
@@ -495,7 +548,11 @@ public static class MainScene
 		a.onlyRightMovingObject = Obj("RightMover", s);
 		a.onlyUpMovingObject = Obj("UpMover", s);
 		a.objectsMovingUpMoveDistances.Add(400);
-		a.loadingDescriptionController = Add<LoadingDescriptionScreenController>("DescriptionController", s);
+		var d = a.loadingDescriptionController = Add<LoadingDescriptionScreenController>("DescriptionController", s);
+		foreach (var mode in System.Enum.GetNames(typeof(MainMenuController.GameModeMenu))) {
+			d.playDescriptions.Add(Label(d.gameObject, "Play " + mode, "Mode/" + mode));
+			d.practiceDescriptions.Add(Label(d.gameObject, "Practice " + mode, "Mode/" + mode));
+		}
 		var g = m.DescriptionLoadingGuardian = Guardian(s, "DescriptionLoadingGuardian", a);
 		var start = Button(s, "Start", "Description/Start", g, -150);
 		g.initialFocusHolder = start;

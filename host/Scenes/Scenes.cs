@@ -9,6 +9,6 @@ public static class Scenes
 	{
 		Engine.RegisterScene(0, "IntroScene", IntroScene.Build);
 		Engine.RegisterScene(1, "LoadingScene", noLoadingScreen ? (System.Action)LoadingScene.BuildWithoutLoadingScreen : LoadingScene.Build);
-		Engine.RegisterScene(2, "PreloadingScene", PreloadingScene.Build);
+		Engine.RegisterScene(2, "PreloadingScene", MainScene.Build);
 	}
 }
