@@ -9,6 +9,7 @@ using UnityEngine;
 ///   axis NAME VALUE            an input axis keeps the value
 ///   mouse X Y                  mouse position in pixels
 ///   touch ID PHASE X Y         a finger; stays (Stationary) until a touch with Ended or Canceled
+///   pad PLAYER ACTION VALUE    a Rewired pad's action: an axis reads VALUE, a button is down while VALUE is not 0
 ///   focus true|false, pause true|false   OnApplicationFocus / OnApplicationPause
 /// </summary>
 public class InputScript
@@ -61,6 +62,7 @@ public class InputScript
 					touches.TryGetValue(fid, out Touch old);
 					touches[fid] = new Touch { fingerId = fid, phase = (TouchPhase)Enum.Parse(typeof(TouchPhase), a[1], true), position = pos, deltaPosition = pos - old.position, tapCount = 1 };
 					break;
+				case "pad": Pad(int.Parse(a[0])).SetAxis(int.Parse(a[1]), F(a[2])); Pad(int.Parse(a[0])).SetButton(int.Parse(a[1]), F(a[2]) != 0); break;
 				case "focus": Engine.SendApplicationFocus(bool.Parse(a[0])); break;
 				case "pause": Engine.SendApplicationPause(bool.Parse(a[0])); break;
 				default: throw new FormatException("Input script: unknown event " + e.what);
@@ -69,6 +71,14 @@ public class InputScript
 		var list = new List<Touch>(touches.Values);
 		list.Sort((x, y) => x.fingerId.CompareTo(y.fingerId));
 		UnityEngine.Input.SetTouches(list.ToArray());
+	}
+
+	/// The Rewired joystick of a player, connected on first use.
+	static Rewired.Joystick Pad(int player)
+	{
+		var p = Rewired.ReInput.players.GetPlayer(player);
+		if (p.controllers.joystickCount == 0) p.controllers.AddJoystick(new Rewired.Joystick("pad " + player));
+		return p.controllers.Joysticks[0];
 	}
 
 	static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);

@@ -32,6 +32,7 @@ public static class MainScene
 		m.playerSelectStickVisualizerBack = Obj("StickHintBack");
 
 		var cam = Add<Camera>("MenuBackgroundCamera");
+		cam.orthographicSize = 540;
 		m.menuBackgroundCamera = cam.gameObject.AddComponent<MenuBackgroundCamera>();
 		m.menuBackgroundCamera.backgroundCamera = cam;
 		cam.gameObject.AddComponent<UICamera>();
@@ -69,6 +70,8 @@ public static class MainScene
 		m.gameObject.AddComponent<Reporter>()
 			.Watch("screen", () => m.currentGuardian != null && m.currentGuardian.activated ? m.currentGuardian.transform.parent.name : null)
 			.Watch("focus", () => m.currentGuardian.currentFocusHolder.name)
+			.Watch("DEBUG selected", () => UICamera.selectedObject.name)
+			.Watch("DEBUG mode guardian", () => { var g = m.ModeSelectionGuardian; var t = typeof(MonoBehaviour); return g.gameObject.activeSelf + " " + g.gameObject.activeInHierarchy + " " + t.GetField("live", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(g) + " " + t.GetField("started", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(g) + " " + g.enabled; })
 			.Watch("control", () => MainMenuController.CurrentControlMethod)
 			.Watch("language", () => I2.Loc.LocalizationManager.CurrentLanguage)
 			.Watch("text", () => m.Main_Play_Button.GetComponent<ButtonNormal>().dynamicLabel.text)
