@@ -58,7 +58,8 @@ public static class MainScene
 		m.pauseButton.SetActive(false);
 		m.microButtonManager.pauseButton = m.pauseButton.GetComponent<PauseButton>() ?? m.pauseButton.AddComponent<PauseButton>();
 		// More than five maps per mode, so the random pick (which skips the last five) finds one;
-		// the last one is only available in the paid version.
+		// choosing the first means a random map, and the last one is only available in the paid version.
+		m.mapManager.allMaps[0].RepresentsRandomMap = true;
 		var paid = m.mapManager.allMaps[m.mapManager.allMaps.Count - 1];
 		typeof(Map).GetField("isOnlyAvailableInPaid", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(paid, true);
 		Watch(m);
@@ -70,8 +71,6 @@ public static class MainScene
 		m.gameObject.AddComponent<Reporter>()
 			.Watch("screen", () => m.currentGuardian != null && m.currentGuardian.activated ? m.currentGuardian.transform.parent.name : null)
 			.Watch("focus", () => m.currentGuardian.currentFocusHolder.name)
-			.Watch("DEBUG selected", () => UICamera.selectedObject.name)
-			.Watch("DEBUG mode guardian", () => { var g = m.ModeSelectionGuardian; var t = typeof(MonoBehaviour); return g.gameObject.activeSelf + " " + g.gameObject.activeInHierarchy + " " + t.GetField("live", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(g) + " " + t.GetField("started", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(g) + " " + g.enabled; })
 			.Watch("control", () => MainMenuController.CurrentControlMethod)
 			.Watch("language", () => I2.Loc.LocalizationManager.CurrentLanguage)
 			.Watch("text", () => m.Main_Play_Button.GetComponent<ButtonNormal>().dynamicLabel.text)
@@ -318,6 +317,14 @@ public static class MainScene
 		p.overlayZoom = 1;
 		p.playerIndicatorParent = Obj("PlayerIndicators", s);
 		var prefab = Add<PlayerIndicator2>("PlayerIndicatorPrefab", s);
+		prefab.colorNameLabel = Text(prefab.gameObject, "ColorName");
+		prefab.inputLabel = Text(prefab.gameObject, "Input");
+		var part = Add<SimpleTurner>("Part", prefab.gameObject);
+		part.spline = part.gameObject.AddComponent<RageSpline>();
+		part.isLastPartOfIndicator = true;
+		part.playerIndicator = prefab;
+		prefab.turningParts.Add(part);
+		prefab.coloredParts.Add(part.spline);
 		p.PlayerIndicatorPrefab = prefab.gameObject;
 		p.team1Label = Obj("Team1Label", s);
 		p.team1LabelText = Add<DynamicTextAddon>("Text", p.team1Label);
