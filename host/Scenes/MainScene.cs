@@ -63,6 +63,7 @@ public static class MainScene
 		var paid = m.mapManager.allMaps[m.mapManager.allMaps.Count - 1];
 		typeof(Map).GetField("isOnlyAvailableInPaid", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(paid, true);
 		Watch(m);
+		PlatformParts.Add(m);
 	}
 
 	/// <summary>What a run prints: the screen whose guardian takes input, the focus, and the values the game reads.</summary>
