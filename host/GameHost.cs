@@ -16,6 +16,7 @@ public static class GameHost
 		public string DataPath;
 		public int ScreenWidth = 1920, ScreenHeight = 1080;
 		public int Seed = 1;
+		public RuntimePlatform Platform = RuntimePlatform.LinuxPlayer;
 		public bool Echo = true;
 		/// A Steam client is there (SteamManager.Initialized); the main scene wipes the settings on start.
 		public bool Steam, DeleteSettingsOnStart;
@@ -39,6 +40,7 @@ public static class GameHost
 		Engine.Reset();
 		Engine.Output = Print;
 		if (options.DataPath != null) Application.persistentDataPath = options.DataPath;
+		Application.platform = options.Platform;
 		// The settings file store when GAME_SETTINGS_FILE names its file, else Unity's PlayerPrefs.
 		PlayerPrefsWrapper.SetPlayerPrefsSimulator(Environment.GetEnvironmentVariable("GAME_SETTINGS_FILE") != null ? new PlayerPrefsSimulatorFileWindows() : new PlayerPrefsSimulatorNoChange());
 		SteamManager.Initialized = options.Steam;

@@ -4,7 +4,7 @@ using System.IO;
 public static class Program
 {
 	/// dotnet run --project host -- [--frames N] [--input "SCRIPT" | --input-file FILE] [--no-loading-screen]
-	///                                [--data DIR] [--screen WxH] [--seed N]
+	///                                [--data DIR] [--screen WxH] [--seed N] [--platform Android]
 	///                                [--settings-file FILE] [--delete-settings] [--steam]
 	public static int Main(string[] args)
 	{
@@ -19,6 +19,7 @@ public static class Program
 				case "--no-loading-screen": o.NoLoadingScreen = true; break;
 				case "--data": o.DataPath = args[++i]; break;
 				case "--seed": o.Seed = int.Parse(args[++i]); break;
+				case "--platform": o.Platform = (UnityEngine.RuntimePlatform)Enum.Parse(typeof(UnityEngine.RuntimePlatform), args[++i]); break;
 				case "--screen":
 					string[] wh = args[++i].Split('x');
 					o.ScreenWidth = int.Parse(wh[0]);

@@ -1055,7 +1055,7 @@ public class PlayerSelectScreen : MonoBehaviour {
         // The pruned copy replaces the list.
         List<SingleButtonInput> stillHeldDownInputsToBeReleased = new List<SingleButtonInput>(inputsToBeReleased);
 
-        for (int i = 0; i < stillHeldDownInputsToBeReleased.Count; i++)
+        for (int i = stillHeldDownInputsToBeReleased.Count - 1; i >= 0; i--)
         {
             if (!stillHeldDownInputsToBeReleased[i].seriouslyDudeIsSomeonePushingYouRightNow())
             {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using I2.Loc;
 using static SceneKit;
 
 /// <summary>
@@ -76,6 +77,7 @@ public static class MainScene
 			.Watch("language", () => I2.Loc.LocalizationManager.CurrentLanguage)
 			.Watch("text", () => m.Main_Play_Button.GetComponent<ButtonNormal>().dynamicLabel.text)
 			.Watch("music volume", () => AudioManager.musicVolume)
+			.Watch("sound volume", () => typeof(AudioManager).GetField("soundVolume", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(m.audioManager))
 			.Watch("game mode", () => GlobalData.GameMode)
 			.Watch("map", () => m.mapPresenter.getCurrentMapIdentifier())
 			.Watch("arena rules", () => string.Join(" ", ArenaSphereQuantityDataController.SphereQuantity, ArenaSphereSpawnPositionDataController.SpawnPosition, ArenaBlastFrequencyDataController.BlastFrequency, ArenaPlayfieldsizeDataController.PlayfieldSize, ArenaDodgeDataController.DodgeBehavior))
@@ -86,7 +88,18 @@ public static class MainScene
 			.Watch("colour-blind", () => GlobalData.IsColorblindModeActivated())
 			.Watch("one-switch", () => m.oneSwitchManager.getScanningSpeed() + " s scan, " + m.oneSwitchManager.getForcedInputDelay() + " s delay")
 			.Watch("players", () => PlayerSelectScreen.NumberOfSelectedPlayersInTeam1 + " + " + PlayerSelectScreen.NumberOfSelectedPlayersInTeam2)
-			.Watch("players in game", () => GlobalData.getPlayers().Count);
+			.Watch("requirement", () => RequirementShown(m.playerSelector))
+			.Watch("players in game", () => string.Join(", ", GlobalData.getPlayers().ConvertAll(p => LocalizationManager.GetTermTranslation(p.Color.GetTranslationTerm()) + " (" + p.Input.getDescription() + ", " + p.Team.TeamNumber + ")")));
+	}
+
+	static string RequirementShown(PlayerSelectScreen p)
+	{
+		foreach (Transform t in p.playerRequirenmentMessages.transform) {
+			if (t.gameObject.activeInHierarchy) {
+				return t.GetComponent<DynamicText>().text;
+			}
+		}
+		return null;
 	}
 
 	static OneSwitchManager OneSwitch()
@@ -328,9 +341,9 @@ public static class MainScene
 		prefab.coloredParts.Add(part.spline);
 		p.PlayerIndicatorPrefab = prefab.gameObject;
 		p.team1Label = Obj("Team1Label", s);
-		p.team1LabelText = Add<DynamicTextAddon>("Text", p.team1Label);
+		p.team1LabelText = Text(p.team1Label).gameObject.AddComponent<DynamicTextAddon>();
 		p.team2Label = Obj("Team2Label", s);
-		p.team2LabelText = Add<DynamicTextAddon>("Text", p.team2Label);
+		p.team2LabelText = Text(p.team2Label).gameObject.AddComponent<DynamicTextAddon>();
 		p.playerSelectLabel = Obj("PlayerSelectLabel", s);
 		p.buttonRemapLabel = Obj("ButtonRemapLabel", s);
 		p.upperBorderFadeLine = Obj("UpperFadeLine", s);
@@ -360,6 +373,7 @@ public static class MainScene
 		a.playerSelectInfoText = info;
 		Overlay(a, start, back);
 		p.oneSwitchSpacePlayerSelector = Add<OneSwitchSpacePlayerSelector>("OneSwitchSpace", s, 0, -50);
+		p.oneSwitchSpacePlayerSelector.highlight = p.oneSwitchSpacePlayerSelector.gameObject.AddComponent<RageSpline>();
 		p.oneSwitchSpacePlayerSelector.gameObject.SetActive(false);
 		p.oneSwitchSpacePlayerSelector.selectOnDown = start;
 	}
@@ -418,6 +432,7 @@ public static class MainScene
 	{
 		var f = Label(parent, term, term).AddComponent<FadeDynamicText>();
 		f.text = f.GetComponent<DynamicText>();
+		f.gameObject.SetActive(false);
 		return f;
 	}
 
@@ -486,7 +501,7 @@ public static class MainScene
 			p.sphereQuantity = EnumRow<ArenaSphereQuantityDataController, SphereQuantityModification>(page2, "SphereQuantity", g2, 100, (d, o) => d.options = o);
 			p.sphereSpawnPosition = EnumRow<ArenaSphereSpawnPositionDataController, SphereSpawnPositionModification>(page2, "SphereSpawnPosition", g2, 50, (d, o) => d.options = o);
 			p.blastFrequency = EnumRow<ArenaBlastFrequencyDataController, BlastFrequencyModification>(page2, "BlastFrequency", g2, 0, (d, o) => d.options = o);
-			p.playfieldSize = EnumRow<ArenaPlayfieldsizeDataController, PlayfieldSizeModifier>(page2, "PlayfieldSize", g2, -50, (d, o) => d.options = o);
+			p.playfieldSize = EnumRow<ArenaPlayfieldsizeDataController, PlayfieldSizeModifier>(page2, "PlayfieldSize", g2, -50, (d, o) => d.options = o, Sizes);
 			p.dodge = Row<ArenaDodgeDataController>(page2, "Dodge", g2, -100, "Dodge/Standard", "Dodge/Off");
 			return new[] { preset, p.sphereQuantity, p.sphereSpawnPosition, p.blastFrequency, p.playfieldSize, p.dodge };
 		});
@@ -498,7 +513,7 @@ public static class MainScene
 			p.sphereQuantity = EnumRow<TrailsSphereQuantityDataController, SphereQuantityModification>(page2, "SphereQuantity", g2, 100, (d, o) => d.options = o);
 			p.sphereSpawnPosition = EnumRow<TrailsSphereSpawnPositionDataController, SphereSpawnPositionModification>(page2, "SphereSpawnPosition", g2, 50, (d, o) => d.options = o);
 			p.blastFrequency = EnumRow<TrailsBlastFrequencyDataController, BlastFrequencyModification>(page2, "BlastFrequency", g2, 0, (d, o) => d.options = o);
-			p.playfieldSize = EnumRow<TrailsPlayfieldSizeDataController, PlayfieldSizeModifier>(page2, "PlayfieldSize", g2, -50, (d, o) => d.options = o);
+			p.playfieldSize = EnumRow<TrailsPlayfieldSizeDataController, PlayfieldSizeModifier>(page2, "PlayfieldSize", g2, -50, (d, o) => d.options = o, Sizes);
 			p.dodge = Row<TrailsDodgeDataController>(page2, "Dodge", g2, -100, "Dodge/Standard", "Dodge/NoShots", "Dodge/OnlyShots", "Dodge/Off");
 			return new[] { preset, p.sphereQuantity, p.sphereSpawnPosition, p.blastFrequency, p.playfieldSize, p.dodge };
 		});
@@ -510,7 +525,7 @@ public static class MainScene
 			p.sphereQuantity = EnumRow<RainSphereQuantityDataController, SphereQuantityModification>(page2, "SphereQuantity", g2, 100, (d, o) => d.options = o);
 			p.centerWall = EnumRow<RainCenterWallDataController, RainWallModification>(page2, "CenterWall", g2, 50, (d, o) => d.options = o);
 			p.goldenGoal = EnumRow<RainGoldenGoalDataController, GoldenGoalModification>(page2, "GoldenGoal", g2, 0, (d, o) => d.options = o);
-			p.playfieldSize = EnumRow<RainPlayfieldsizeDataController, PlayfieldSizeModifier>(page2, "PlayfieldSize", g2, -50, (d, o) => d.options = o);
+			p.playfieldSize = EnumRow<RainPlayfieldsizeDataController, PlayfieldSizeModifier>(page2, "PlayfieldSize", g2, -50, (d, o) => d.options = o, Sizes);
 			p.dodge = Row<RainDodgeDataController>(page2, "Dodge", g2, -100, "Dodge/Standard", "Dodge/Fly", "Dodge/Off");
 			return new[] { preset, p.sphereQuantity, p.centerWall, p.goldenGoal, p.playfieldSize, p.dodge };
 		});
@@ -522,11 +537,14 @@ public static class MainScene
 			p.sphereQuantity = EnumRow<GoalSphereQuantityDataController, SphereQuantityModification>(page2, "SphereQuantity", g2, 100, (d, o) => d.options = o);
 			p.zentralBlast = EnumRow<GoalZentralBlastDataController, BlastFrequencyModification>(page2, "ZentralBlast", g2, 50, (d, o) => d.options = o);
 			p.goldenGoal = EnumRow<GoalGoldenGoalDataController, GoldenGoalModification>(page2, "GoldenGoal", g2, 0, (d, o) => d.options = o);
-			p.playfieldSize = EnumRow<GoalPlayfieldsizeDataController, PlayfieldSizeModifier>(page2, "PlayfieldSize", g2, -50, (d, o) => d.options = o);
+			p.playfieldSize = EnumRow<GoalPlayfieldsizeDataController, PlayfieldSizeModifier>(page2, "PlayfieldSize", g2, -50, (d, o) => d.options = o, Sizes);
 			p.dodge = Row<GoalDodgeDataController>(page2, "Dodge", g2, -100, "Dodge/Standard", "Dodge/Fly", "Dodge/Off");
 			return new[] { preset, p.sphereQuantity, p.zentralBlast, p.goldenGoal, p.playfieldSize, p.dodge };
 		});
 	}
+
+	/// <summary>Playfield sizes, standard first, then in the order the game maps them to a zoom.</summary>
+	static readonly PlayfieldSizeModifier[] Sizes = { PlayfieldSizeModifier.standard, PlayfieldSizeModifier.big, PlayfieldSizeModifier.huge, PlayfieldSizeModifier.small, PlayfieldSizeModifier.tiny };
 
 	/// <summary>A rules page: its rows (the preset first, saved through it) and a back button.</summary>
 	static GameObject RulePage(GameObject screen, MenuAnimationControllerUniversal a, OptionsMenuSelector sel, OptionsMenuSelector.OptionsMenuType type, System.Func<GameObject, FocusGuardianNormal, OptionCircler[]> rows)

@@ -110,10 +110,13 @@ public static class SceneKit
 		return a;
 	}
 
-	/// <summary>A row whose data controller takes an options list of every value of the enum, in order.</summary>
-	public static OptionCircler EnumRow<T, E>(GameObject parent, string name, FocusGuardianNormal guardian, float y, Action<T, List<E>> setOptions) where T : DataController where E : struct, Enum
+	/// <summary>
+	/// A row whose data controller takes an options list of the given values, else of every value of
+	/// the enum in order; the first is the standard one.
+	/// </summary>
+	public static OptionCircler EnumRow<T, E>(GameObject parent, string name, FocusGuardianNormal guardian, float y, Action<T, List<E>> setOptions, params E[] order) where T : DataController where E : struct, Enum
 	{
-		var values = Enum.GetValues(typeof(E)).Cast<E>().ToList();
+		var values = order.Length > 0 ? order.ToList() : Enum.GetValues(typeof(E)).Cast<E>().ToList();
 		var row = Row<T>(parent, name, guardian, y, values.Select(v => "Option/" + v).ToArray());
 		setOptions((T)row.dataController, values);
 		return row;

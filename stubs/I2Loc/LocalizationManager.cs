@@ -12,7 +12,9 @@ namespace I2.Loc
 	{
 		public static event OnLocalizeCallback OnLocalizeEvent;
 
-		private static string currentLanguage = "English";
+		// Null until read: the language chosen last time, kept in PlayerPrefs as I2 keeps it.
+		private static string currentLanguage;
+		private const string SaveKey = "I2 Language";
 		private static string termsFile;
 		private static List<string> languages;
 		private static Dictionary<string, string[]> terms;
@@ -20,20 +22,21 @@ namespace I2.Loc
 
 		static LocalizationManager() {
 			UnityEngine.Engine.Resetting += () => {
-				currentLanguage = "English";
+				currentLanguage = null;
 				enabledLocalizes.Clear();
 				OnLocalizeEvent = null;
 			};
 		}
 
-		/// <summary>Setting a different language re-localizes every enabled Localize, then raises OnLocalizeEvent.</summary>
+		/// <summary>Setting a different language saves it, re-localizes every enabled Localize, then raises OnLocalizeEvent.</summary>
 		public static string CurrentLanguage {
-			get { return currentLanguage; }
+			get { return currentLanguage ??= UnityEngine.PlayerPrefs.GetString(SaveKey, "English"); }
 			set {
-				if (value == currentLanguage) {
+				if (value == CurrentLanguage) {
 					return;
 				}
 				currentLanguage = value;
+				UnityEngine.PlayerPrefs.SetString(SaveKey, value);
 				foreach (Localize localize in enabledLocalizes.ToArray()) {
 					localize.OnLocalize();
 				}
@@ -45,7 +48,7 @@ namespace I2.Loc
 
 		/// <summary>Of the game's languages, only Arabic is written right to left.</summary>
 		public static bool IsRight2Left {
-			get { return currentLanguage == "Arabic"; }
+			get { return CurrentLanguage == "Arabic"; }
 		}
 
 		/// <summary>
@@ -78,7 +81,7 @@ namespace I2.Loc
 			if (!terms.TryGetValue(term, out row)) {
 				return term;
 			}
-			int column = languages.IndexOf(currentLanguage);
+			int column = languages.IndexOf(CurrentLanguage);
 			if (column >= 0 && column < row.Length && row[column] != "") {
 				return row[column];
 			}
