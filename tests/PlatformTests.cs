@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -98,5 +101,69 @@ public class PlatformTests
 			Steamworks.SteamUserStats.GetAchievement("ACHIEVEMENT_" + n, out bool achieved);
 			return achieved.ToString();
 		}));
+	}
+
+	// Runs the program in its own process (the game keeps its state in statics) and returns its lines.
+	static List<string> Start(string data, string script, int frames, params string[] options)
+	{
+		var start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, UseShellExecute = false };
+		foreach (string a in new[] { Path.Combine(AppContext.BaseDirectory, "Host.dll"), "--frames", frames.ToString(), "--data", data,
+			"--settings-file", Path.Combine(data, "settings.txt"), "--input", script }.Concat(options))
+			start.ArgumentList.Add(a);
+		using Process p = Process.Start(start);
+		List<string> lines = p.StandardOutput.ReadToEnd().Split('\n').Select(l => l.TrimEnd('\r')).ToList();
+		p.WaitForExit();
+		return lines;
+	}
+
+	// Asserts that the lines hold each of these, in this order.
+	static void Printed(List<string> log, params string[] inOrder)
+	{
+		int at = 0;
+		foreach (string line in inOrder) {
+			int i = log.FindIndex(at, l => l.Contains(line));
+			Assert.True(i >= 0, "not printed after line " + at + ": " + line + "\n" + string.Join("\n", log));
+			at = i + 1;
+		}
+	}
+
+	static string Presses(int from, int count)
+	{
+		return string.Concat(Enumerable.Range(0, count).Select(i => (from + i * 10) + " down Space; " + (from + i * 10 + 4) + " up Space; "));
+	}
+
+	[Fact]
+	public void MenuOptionsAreInTheSettingsFileAfterATransitionComeBackOnTheNextStartAndAreWipedOnStart()
+	{
+		string data = Directory.CreateTempSubdirectory("platform").FullName;
+		// Main menu: Down twice to Options, Return; Down to music volume, Right wraps 10 to 0, Right again is 1; Escape back.
+		Printed(Start(data, "40 press DownArrow; 50 press DownArrow; 60 press Return; 120 press DownArrow; 130 press RightArrow; 140 press RightArrow; 200 press Escape", 300, "--no-loading-screen"),
+			"music volume: 0.1", "screen: FirstScreen");
+		Assert.Contains("musicVolumeSaveKey;;;1;;;Int", File.ReadAllText(Path.Combine(data, "settings.txt")));
+		Printed(Start(data, "", 30, "--no-loading-screen"), "music volume: 0.1", "settings file: NextIngameMusicIndexKey;;;4;;;Int, musicVolumeSaveKey;;;1;;;Int");
+		Printed(Start(data, "", 30, "--no-loading-screen", "--delete-settings"), "music volume: 0.1", "settings file: empty");
+	}
+
+	[Fact]
+	public void OneSwitchModeTurnsOnAtTheTenthReleaseScansAcceptsIsSavedAndTurnsOffAfterAFourSecondHold()
+	{
+		string data = Directory.CreateTempSubdirectory("platform").FullName;
+		List<string> log = Start(data, Presses(60, 10) + "220 press Space", 240, "--no-loading-screen");
+		Printed(log, "[104] one-switch hint: Press space to turn on one-switch mode  -  5", "[144] one-switch hint: Press space to turn on one-switch mode  -  1",
+			"[154] Log: activating one switch mode", "one-switch: 1 s scan", "one-switch mode: on", "IsOneSwitchModeActivatedKey;;;1;;;Int",
+			"[215] focus: Options", "[221] focus: Language");
+		Assert.Equal(5, log.Count(l => l.Contains("Press space to turn on")));
+		Printed(Start(data, "40 down Space; 300 up Space", 300, "--no-loading-screen"),
+			"[5] one-switch mode: on", "[100] one-switch hint: Hold space to turn it off  -  3", "[280] Log: disabling one switch mode", "IsOneSwitchModeActivatedKey;;;0;;;Int");
+	}
+
+	[Fact]
+	public void AHoldUnderFourSecondsKeepsOneSwitchModeAndIsNotAcceptedAsAPress()
+	{
+		string data = Directory.CreateTempSubdirectory("platform").FullName;
+		File.WriteAllText(Path.Combine(data, "settings.txt"), "IsOneSwitchModeActivatedKey;;;1;;;Int\n");
+		List<string> log = Start(data, "40 down Space; 274 up Space", 300, "--no-loading-screen");
+		Printed(log, "[5] one-switch mode: on", "[220] one-switch hint: Hold space to turn it off  -  1", "[274] one-switch hint: Hold space to turn it off");
+		Assert.DoesNotContain(log, l => l.Contains("disabling") || l.Contains("focus: Arena") || l.Contains("focus: Tutorial"));
 	}
 }

@@ -16,6 +16,10 @@ public static class PlatformParts
 		if (GameHost.Current.DeleteSettingsOnStart) {
 			new GameObject("DeletePlayerPrefsOnStart").AddComponent<DeletePlayerPrefsOnStart>();
 		}
+		OneSwitchSpacePlayerSelector spaceItem = m.oneSwitchManager.oneSwitchSpacePlayerSelector;
+		if (spaceItem.highlight == null) {
+			spaceItem.highlight = spaceItem.gameObject.AddComponent<RageSpline>();
+		}
 		AudioManager audio = m.audioManager;
 		foreach (SFXEvent e in audio.sfxEventParent.GetComponentsInChildren<SFXEvent>(true)) {
 			e.audioClip.name = e.triggerEvent.ToString();
@@ -43,8 +47,8 @@ public static class PlatformParts
 			.Watch("one-switch mode", () => m.oneSwitchManager.oneSwitchModeActive ? "on" : "off")
 			.Watch("one-switch hint", () => m.oneSwitchManager.topRightLabel.gameObject.activeSelf ? m.oneSwitchManager.topRightLabel.text : null)
 			.Watch("achieved", () => SteamManager.Initialized ? Achieved() : null)
-			.Watch("settings file", () => settingsFile == null ? null : File.Exists(settingsFile) ? string.Join(", ", File.ReadAllLines(settingsFile).Where(l => l != "")) : "none")
-			.Watch("rails", () => Rails(m));
+			.Watch("settings file", () => settingsFile == null ? null : File.Exists(settingsFile) ? string.Join(", ", File.ReadAllLines(settingsFile).Where(l => l != "").DefaultIfEmpty("empty")) : "none")
+			.Watch("rail graphics", () => Rails(m));
 	}
 
 	static string Achieved()
@@ -59,8 +63,8 @@ public static class PlatformParts
 	/// The first rail of the map on screen: its density and anti-aliasing width.
 	static string Rails(MainMenuController m)
 	{
-		Map map = m.mapManager.allMaps.FirstOrDefault(x => x.gameObject.activeInHierarchy);
+		Map map = m.mapManager.allMaps.FirstOrDefault(x => x.gameObject.activeSelf);
 		RageSpline rail = map == null ? null : map.rails.GetComponentInChildren<RageSpline>(true);
-		return rail == null ? null : map.name + " density " + rail.VertexDensity + ", aa " + rail.GetAntialiasingWidth();
+		return rail == null ? null : map.name + ", screen " + Screen.height + " px high: density " + rail.VertexDensity + ", aa " + rail.GetAntialiasingWidth();
 	}
 }
