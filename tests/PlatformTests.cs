@@ -104,12 +104,16 @@ public class PlatformTests
 	}
 
 	// Runs the program in its own process (the game keeps its state in statics) and returns its lines.
-	static List<string> Start(string data, string script, int frames, params string[] options)
+	// With settings, the game's settings go to settings.txt in the data folder.
+	static List<string> Start(string data, string script, int frames, bool settings, params string[] options)
 	{
 		var start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, UseShellExecute = false };
-		foreach (string a in new[] { Path.Combine(AppContext.BaseDirectory, "Host.dll"), "--frames", frames.ToString(), "--data", data,
-			"--settings-file", Path.Combine(data, "settings.txt"), "--input", script }.Concat(options))
+		foreach (string a in new[] { Path.Combine(AppContext.BaseDirectory, "Host.dll"), "--frames", frames.ToString(), "--data", data, "--input", script }.Concat(options))
 			start.ArgumentList.Add(a);
+		if (settings) {
+			start.ArgumentList.Add("--settings-file");
+			start.ArgumentList.Add(Path.Combine(data, "settings.txt"));
+		}
 		using Process p = Process.Start(start);
 		List<string> lines = p.StandardOutput.ReadToEnd().Split('\n').Select(l => l.TrimEnd('\r')).ToList();
 		p.WaitForExit();
@@ -137,23 +141,23 @@ public class PlatformTests
 	{
 		string data = Directory.CreateTempSubdirectory("platform").FullName;
 		// Main menu: Down twice to Options, Return; Down to music volume, Right wraps 10 to 0, Right again is 1; Escape back.
-		Printed(Start(data, "40 press DownArrow; 50 press DownArrow; 60 press Return; 120 press DownArrow; 130 press RightArrow; 140 press RightArrow; 200 press Escape", 300, "--no-loading-screen"),
+		Printed(Start(data, "40 press DownArrow; 50 press DownArrow; 60 press Return; 120 press DownArrow; 130 press RightArrow; 140 press RightArrow; 200 press Escape", 300, true, "--no-loading-screen"),
 			"music volume: 0.1", "screen: FirstScreen");
 		Assert.Contains("musicVolumeSaveKey;;;1;;;Int", File.ReadAllText(Path.Combine(data, "settings.txt")));
-		Printed(Start(data, "", 30, "--no-loading-screen"), "music volume: 0.1", "settings file: NextIngameMusicIndexKey;;;4;;;Int, musicVolumeSaveKey;;;1;;;Int");
-		Printed(Start(data, "", 30, "--no-loading-screen", "--delete-settings"), "music volume: 0.1", "settings file: empty");
+		Printed(Start(data, "", 30, true, "--no-loading-screen"), "music volume: 0.1", "settings file: NextIngameMusicIndexKey;;;4;;;Int, musicVolumeSaveKey;;;1;;;Int");
+		Printed(Start(data, "", 30, true, "--no-loading-screen", "--delete-settings"), "music volume: 0.1", "settings file: empty");
 	}
 
 	[Fact]
 	public void OneSwitchModeTurnsOnAtTheTenthReleaseScansAcceptsIsSavedAndTurnsOffAfterAFourSecondHold()
 	{
 		string data = Directory.CreateTempSubdirectory("platform").FullName;
-		List<string> log = Start(data, Presses(60, 10) + "220 press Space", 240, "--no-loading-screen");
+		List<string> log = Start(data, Presses(60, 10) + "220 press Space", 240, true, "--no-loading-screen");
 		Printed(log, "[104] one-switch hint: Press space to turn on one-switch mode  -  5", "[144] one-switch hint: Press space to turn on one-switch mode  -  1",
 			"[154] Log: activating one switch mode", "one-switch: 1 s scan", "one-switch mode: on", "IsOneSwitchModeActivatedKey;;;1;;;Int",
 			"[215] focus: Options", "[221] focus: Language");
 		Assert.Equal(5, log.Count(l => l.Contains("Press space to turn on")));
-		Printed(Start(data, "40 down Space; 300 up Space", 300, "--no-loading-screen"),
+		Printed(Start(data, "40 down Space; 300 up Space", 300, true, "--no-loading-screen"),
 			"[5] one-switch mode: on", "[100] one-switch hint: Hold space to turn it off  -  3", "[280] Log: disabling one switch mode", "IsOneSwitchModeActivatedKey;;;0;;;Int");
 	}
 
@@ -162,8 +166,40 @@ public class PlatformTests
 	{
 		string data = Directory.CreateTempSubdirectory("platform").FullName;
 		File.WriteAllText(Path.Combine(data, "settings.txt"), "IsOneSwitchModeActivatedKey;;;1;;;Int\n");
-		List<string> log = Start(data, "40 down Space; 274 up Space", 300, "--no-loading-screen");
+		List<string> log = Start(data, "40 down Space; 274 up Space", 300, true, "--no-loading-screen");
 		Printed(log, "[5] one-switch mode: on", "[220] one-switch hint: Hold space to turn it off  -  1", "[274] one-switch hint: Hold space to turn it off");
 		Assert.DoesNotContain(log, l => l.Contains("disabling") || l.Contains("focus: Arena") || l.Contains("focus: Tutorial"));
+	}
+
+	// Main menu to map select: Play, past the tutorial offer (Down, Play), Arena.
+	const string ToMapSelect = "40 press Return; 90 press DownArrow; 100 press Return; 160 press Return; ";
+
+	[Fact]
+	public void RailsGetTheTablesDensityAndAntiAliasingWidthForTheScreenScale()
+	{
+		string data = Directory.CreateTempSubdirectory("platform").FullName;
+		var lines = new List<string>();
+		foreach (int height in new[] { 1080, 720 }) {
+			string line = Start(data, ToMapSelect, 170, false, "--no-loading-screen", "--screen", height * 16 / 9 + "x" + height).First(l => l.Contains("rail graphics:"));
+			float units = float.Parse(line.Split(" units")[0].Split(' ').Last(), System.Globalization.CultureInfo.InvariantCulture);
+			// The map presenter shows each map at half the screen height, against a 1400 px reference.
+			DensityAndAliasingData d = DensityAndAliasingChooser.getRailChooser().getBestDensityAndAliasingDataFor(units * height * 0.5f / 1400f);
+			Assert.EndsWith("density " + d.VertexDensity + ", aa " + d.AliasingWidth, line);
+			lines.Add(line.Split(": ")[1]);
+		}
+		Assert.NotEqual(lines[0], lines[1]);
+	}
+
+	[Fact]
+	public void SoundEffectsFollowTheSoundVolumeMusicSwitchesStopsAtZeroAndTheNextSongIsRemembered()
+	{
+		string data = Directory.CreateTempSubdirectory("platform").FullName;
+		// Loading screen; Options: sound volume down one, music volume 10 -> 0 -> 1; back; Arena play with A and L; Return on the description.
+		const string script = "100 press Return; 160 press DownArrow; 170 press DownArrow; 180 press Return; 240 press DownArrow; 250 press DownArrow; 260 press LeftArrow; "
+			+ "280 press UpArrow; 290 press RightArrow; 300 press RightArrow; 360 press Escape; 420 press Return; 470 press DownArrow; 480 press Return; 540 press Return; "
+			+ "600 press DownArrow; 610 press Return; 660 press A; 670 press L; 700 press Return; 820 press Return";
+		Printed(Start(data, script, 830, false), "[2] Log: Music: MainMenu0", "sound: ButtonActivated at 0.4", "sound volume: 0.9", "sound: SpinnerButtonActivated at 0.45",
+			"Log: Music: stopped", "Log: Music: MainMenu0", "music out: MainMenu0 at 0.05", "Log: Music: Game1", "next in-game song: 1");
+		Printed(Start(data, script, 830, false), "music out: MainMenu0 at 0.05", "Log: Music: Game2", "next in-game song: 2");
 	}
 }

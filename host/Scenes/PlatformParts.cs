@@ -65,6 +65,6 @@ public static class PlatformParts
 	{
 		Map map = m.mapManager.allMaps.FirstOrDefault(x => x.gameObject.activeSelf);
 		RageSpline rail = map == null ? null : map.rails.GetComponentInChildren<RageSpline>(true);
-		return rail == null ? null : map.name + ", screen " + Screen.height + " px high: density " + rail.VertexDensity + ", aa " + rail.GetAntialiasingWidth();
+		return rail == null ? null : map.name + " rail " + rail.transform.lossyScale.x.ToString("0.####") + " units on " + Screen.height + " px: density " + rail.VertexDensity + ", aa " + rail.GetAntialiasingWidth();
 	}
 }
