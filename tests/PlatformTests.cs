@@ -202,4 +202,23 @@ public class PlatformTests
 			"Log: Music: stopped", "Log: Music: MainMenu0", "music out: MainMenu0 at 0.05", "Log: Music: Game1", "next in-game song: 1");
 		Printed(Start(data, script, 830, false), "music out: MainMenu0 at 0.05", "Log: Music: Game2", "next in-game song: 2");
 	}
+
+	// From the main menu: Arena play on the second map with A and L, started from the description screen.
+	const string ArenaGame = ToMapSelect + "220 press DownArrow; 230 press Return; 280 press A; 290 press L; 320 press Return; 440 press Return; ";
+
+	[Fact]
+	public void CollisionSoundOptionIsSavedAndAvatarsHittingWallsStaySilent()
+	{
+		Engine.Reset();
+		PlayerPrefsWrapper.SetPlayerPrefsSimulator(new PlayerPrefsSimulatorNoChange());
+		CollisionSoundDataController option = new GameObject("CollisionSound").AddComponent<CollisionSoundDataController>();
+		Assert.Equal(1, option.getInitialSelection());
+		option.reactToSelection(null, 0);
+		Assert.Equal(0, option.getInitialSelection());
+		// Nothing passes the option on: AudioManager's collision flag is never set, so wall hits play no sound.
+		List<string> log = Start(Directory.CreateTempSubdirectory("platform").FullName, ArenaGame, 900, false, "--no-loading-screen");
+		Printed(log, "Log: game: state running", "wall touched by:");
+		Assert.Contains(log, l => l.Contains("sound: AvatarStartsDodge") || l.Contains("sound: DroppletSpawning"));
+		Assert.DoesNotContain(log, l => l.Contains("sound: AvatarHit"));
+	}
 }

@@ -48,7 +48,8 @@ public static class PlatformParts
 			.Watch("one-switch hint", () => m.oneSwitchManager.topRightLabel.gameObject.activeSelf ? m.oneSwitchManager.topRightLabel.text : null)
 			.Watch("achieved", () => SteamManager.Initialized ? Achieved() : null)
 			.Watch("settings file", () => settingsFile == null ? null : File.Exists(settingsFile) ? string.Join(", ", File.ReadAllLines(settingsFile).Where(l => l != "").DefaultIfEmpty("empty")) : "none")
-			.Watch("rail graphics", () => Rails(m));
+			.Watch("rail graphics", () => Rails(m))
+			.Watch("wall touched by", () => WallTouchedBy(m));
 	}
 
 	static string Achieved()
@@ -58,6 +59,13 @@ public static class PlatformParts
 			Steamworks.SteamUserStats.GetAchievement(n, out bool achieved);
 			return achieved;
 		}));
+	}
+
+	/// The avatars that hit a wall this game (collision sounds stay off, see AudioManager).
+	static string WallTouchedBy(MainMenuController m)
+	{
+		string names = string.Join(", ", m.universalGameController.playerAvatars.Where(a => a.playerBody.GetPlayerTouchedAWallDuringThisGame()).Select(a => a.Player.Color.getName()));
+		return names == "" ? null : names;
 	}
 
 	/// The first rail of the map on screen: its density and anti-aliasing width.
