@@ -221,4 +221,15 @@ public class PlatformTests
 		Assert.Contains(log, l => l.Contains("sound: AvatarStartsDodge") || l.Contains("sound: DroppletSpawning"));
 		Assert.DoesNotContain(log, l => l.Contains("sound: AvatarHit"));
 	}
+
+	[Fact]
+	public void AnAchievementEarnedInAGameIsSetStoredAndReadBackAsAchieved()
+	{
+		// Map select's Modifier page: the fifth preset (a modification, and short rounds); then an Arena game to its winner.
+		const string script = ToMapSelect + "220 press DownArrow; 230 press DownArrow; 240 press Return; 300 press RightArrow; 310 press RightArrow; 320 press RightArrow; "
+			+ "330 press RightArrow; 340 press RightArrow; 360 press Escape; 440 press DownArrow; 450 press Return; 500 press A; 510 press L; 530 press Return; 650 press Return";
+		Printed(Start(Directory.CreateTempSubdirectory("platform").FullName, script, 4500, false, "--no-loading-screen", "--steam"),
+			"achieved: ", "Log: Received stats and achievements from Steam", "arena rules: More standard Masses tiny standard", "Log: game: ArenaPlay",
+			"achieved: ACHIEVEMENT_Modification", "Log: StoreStats - success", "Log: Achievement 'ACHIEVEMENT_Modification' unlocked!");
+	}
 }
