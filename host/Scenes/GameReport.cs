@@ -14,7 +14,8 @@ public class GameReport : MonoBehaviour
 	public static int Rounds;
 
 	UniversalGameController.Gamestate lastState = UniversalGameController.Gamestate.paused;
-	bool wasActive;
+	bool wasActive, roundStarted;
+	static readonly System.Reflection.FieldInfo firstRoundStarted = typeof(UniversalGameController).GetField("firstRoundStarted", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
 	string lastCountdown = "", lastFinal = "", lastTutorial = "", lastWalls = "", lastPractice = "";
 	int lastBlasts;
 	readonly HashSet<PlayerAvatarScript> dead = new HashSet<PlayerAvatarScript>();
@@ -36,13 +37,15 @@ public class GameReport : MonoBehaviour
 			wasActive = false;
 			return;
 		}
-		if (!wasActive)
+		bool started = (bool)firstRoundStarted.GetValue(game);
+		if (!wasActive || (roundStarted && !started))
 		{
 			wasActive = true;
 			Rounds = 0;
 			lastState = UniversalGameController.Gamestate.paused;
 			Print("game: " + GlobalData.GameMode + " on " + GlobalData.getChosenMapIdentifier() + " with " + Names(GlobalData.getPlayers()));
 		}
+		roundStarted = started;
 		ReportCountdown();
 		ReportDeaths();
 		ReportBlasts();
@@ -96,7 +99,7 @@ public class GameReport : MonoBehaviour
 	void ReportBlasts()
 	{
 		int blasts = GlobalPrefabManager.getBlastManager().getNumberOfActiveObjects();
-		if (blasts > lastBlasts)
+		if (blasts > lastBlasts && game.gamestate == UniversalGameController.Gamestate.running)
 		{
 			Print("blast spawned (" + blasts + " active)");
 		}

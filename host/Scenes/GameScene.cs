@@ -83,7 +83,6 @@ public static class GameScene
 		menu.pauseButton.AddComponent<PauseButton>();
 		game.PauseGui = menu.PauseGui;
 		game.pauseButton = menu.pauseButton;
-		BuildPauseScreen(menu);
 		BuildCameras(menu, root);
 		game.arenaOptionCirclers = Circlers(menu, "ArenaOptions", root);
 		game.trailsOptionCirclers = Circlers(menu, "TrailsOptions", root);
@@ -96,6 +95,7 @@ public static class GameScene
 		teach.fullMessage.appearingDuration = 0.3f;
 		teach.fullMessage.invisiblePosition = new Vector3(0, -2000, 0);
 		game.teachPlayerToPauseByTouch = teach;
+		BuildPauseScreen(menu, teach, root);
 		game.noTouchscreenBackground = menu.noTouchscreenBackgroundManager;
 
 		DynamicText practiceLabel = Obj("PracticeScoreLabel", menu.mapManager.practiceScoreLabelParent.transform).AddComponent<DynamicText>();
@@ -223,10 +223,10 @@ public static class GameScene
 	}
 
 	/// <summary>The pause screen with its five buttons, and the fade in and out of the game.</summary>
-	static void BuildPauseScreen(MainMenuController m)
+	static void BuildPauseScreen(MainMenuController m, TeachPlayerToPauseByTouch teach, Transform root)
 	{
-		GameObject s = m.GamePauseMainParent = Obj("GamePauseScreen", m.theWholeMenu.transform);
-		MenuAnimationControllerUniversal a = m.GamePauseMainAnimationController = Anim(m, "AnimationControllerGamePause", s);
+		GameObject s = m.GamePauseMainParent = Obj("GamePauseScreen", root);
+		MenuAnimationControllerUniversal a = m.GamePauseMainAnimationController = Anim(root, "AnimationControllerGamePause", s);
 		FocusGuardianNormal g = m.GamePauseMainGuardian = Obj("GamePauseGuardian", s.transform).AddComponent<FocusGuardianNormal>();
 		g.animationController = a;
 		string[] names = { "Resume", "RestartSameMap", "RestartRandomMap", "RemapButtons", "Quit" };
@@ -256,20 +256,26 @@ public static class GameScene
 		m.gamePauseController = s.AddComponent<GamePauseController>();
 		m.gamePauseController.pauseGuardian = g;
 		m.gamePauseController.restartRandomMapButton = buttons[2];
+		a.gamePauseScreenAnimationController = true;
+		a.teachPlayerToPauseByTouch = teach;
 
-		m.fadeInAndOutOfGameParent = Obj("FadeInAndOutOfGame", m.theWholeMenu.transform);
-		m.fadeInAndOutOfGameAnimationController = Anim(m, "AnimationControllerFadeInAndOutOfGame", m.fadeInAndOutOfGameParent);
+		m.fadeInAndOutOfGameParent = Obj("FadeInAndOutOfGame", root);
+		m.fadeInAndOutOfGameAnimationController = Anim(root, "AnimationControllerFadeInAndOutOfGame", m.fadeInAndOutOfGameParent);
+		m.fadeInAndOutOfGameAnimationController.isFadeInAndOutOfGameController = true;
 	}
 
-	static MenuAnimationControllerUniversal Anim(MainMenuController m, string name, GameObject screen)
+	/// <summary>A menu animation outside the menu, so it runs while the game is on.</summary>
+	static MenuAnimationControllerUniversal Anim(Transform root, string name, GameObject screen)
 	{
-		MenuAnimationControllerUniversal a = Obj(name, m.theWholeMenu.transform).AddComponent<MenuAnimationControllerUniversal>();
+		MenuAnimationControllerUniversal a = Obj(name, root).AddComponent<MenuAnimationControllerUniversal>();
 		a.ScreenParent = screen;
 		a.useBlackBorder = false;
 		a.animationDurationAppearTotal = a.animationDurationDisappearTotal = a.onlyPauseMoveRightDisappearContinueDuration = 0.2f;
 		a.longerAnimationDurationAppearTotal = a.longerAnimationDurationDisappearTotal = 0.4f;
 		a.objectsMovingRight.Add(Obj("Slider", screen.transform));
 		a.objectsMovingRightMoveDistances.Add(800);
+		a.OverlayZoomGraphic = Obj("OverlayZoom", a.objectsMovingRight[0].transform);
+		a.overlayZoomGraphicLocalScaleScaleFactor = 20;
 		return a;
 	}
 
@@ -418,6 +424,7 @@ public static class GameScene
 		points.rotateInPlaceEverything.appearingDuration = 0.3f;
 		points.rotateInPlaceEverything.rotationCurve = Linear();
 		points.message = Obj("Message", points.rotateInPlaceEverything.transform).AddComponent<DynamicTextAddon>();
+		points.message.gameObject.AddComponent<DynamicText>();
 		points.normalMessageTerm = Term(points.gameObject, "ScoreBoard/PointsToWin");
 		points.onlyOneLeftTerm = Term(points.gameObject, "ScoreBoard/OnePointToWin");
 		points.tooCloseTooCallMessageTerm = Term(points.gameObject, "ScoreBoard/TooCloseToCall");
