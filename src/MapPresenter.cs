@@ -15,22 +15,21 @@ public class MapPresenter : MenuItemInterface {
 	/// </summary>
 	public float percentageOfScreenHeight = 0.5f;
 
-	private bool mapsPreparedForPresentation;
-
 	public MapManager MapManagerCopy {
 		get { return mapManager; }
 	}
 
+	/// <summary>
+	/// Prepares the maps at once: a game started without map select (the tutorial) still asks for
+	/// the presented map.
+	/// </summary>
 	public override void CustomStart(){
 		buttonLeft.CustomStart();
 		buttonRight.CustomStart();
+		mapManager.prepareForMapPresentations(percentageOfScreenHeight);
 	}
 
 	public void initializeForCurrentMode(){
-		if (!mapsPreparedForPresentation){
-			mapManager.prepareForMapPresentations(percentageOfScreenHeight);
-			mapsPreparedForPresentation = true;
-		}
 		mapManager.initializeForCurrentPresentingMode();
 		UpdatePaidVersionBackground();
 	}

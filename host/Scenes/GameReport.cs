@@ -73,10 +73,14 @@ public class GameReport : MonoBehaviour
 	void ReportCountdown()
 	{
 		string text = "";
-		if (game.StartCountdownVisible())
+		foreach (StartCounterDynamic counter in game.startCountdownLabel.transform.parent.GetComponentsInChildren<StartCounterDynamic>(true))
 		{
-			text = game.startCountdownLabel.text;
+			if (!counter.IsHidden())
+			{
+				text += (counter.position == StartCounterDynamic.CountdownPosition.center ? "" : counter.position + " ") + counter.GetComponent<DynamicText>().text + " ";
+			}
 		}
+		text = text.Trim();
 		if (text != lastCountdown && text != "")
 		{
 			Print("countdown " + text);
@@ -88,7 +92,11 @@ public class GameReport : MonoBehaviour
 	{
 		foreach (PlayerAvatarScript avatar in game.playerAvatars)
 		{
-			if (avatar.IsDead && dead.Add(avatar))
+			if (!avatar.IsDead)
+			{
+				dead.Remove(avatar);
+			}
+			else if (dead.Add(avatar))
 			{
 				string killer = avatar.Killer == null ? "" : " by " + Name(avatar.Killer.Player);
 				Print("died: " + Name(avatar.Player) + killer);

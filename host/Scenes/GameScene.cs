@@ -127,8 +127,15 @@ public static class GameScene
 			map.arenaOrder = map.trailsOrder = map.rainOrder = map.goalOrder = i;
 			mapManager.allMaps.Add(map);
 		}
+		// The tutorial maps are in the list too (MapManager switches only listed maps on) but suit no mode.
 		mapManager.tutorialMap_01 = BuildMap(parent, "tutorial01", new[] { R(-20, 0, 5), R(20, 0, 5) });
 		mapManager.tutorialMap_02 = BuildMap(parent, "tutorial02", new float[0][]);
+		foreach (Map tutorial in new[] { mapManager.tutorialMap_02, mapManager.tutorialMap_01 })
+		{
+			tutorial.suitableForArenaPlay = tutorial.suitableForTrailsPlay = tutorial.suitableForRainPlay = tutorial.suitableForGoalPlay = false;
+			tutorial.suitableForArenaPractice = tutorial.suitableForTrailsPractice = tutorial.suitableForRainPractice = false;
+			mapManager.allMaps.Insert(0, tutorial);
+		}
 
 		Transform playfield = parent;
 		if (mapManager.PlayfieldBackground == null)
@@ -315,37 +322,37 @@ public static class GameScene
 
 	static void BuildWalls(UniversalGameController game, Transform root)
 	{
-		// Rain: five point walls along the bottom for team 1; the manager clones them turned 180° for team 2.
+		// Rain: five point walls down the left edge for team 1 (whose avatars start on the left); the
+		// manager clones them turned 180° for team 2 on the right. Droplets fall down the middle.
 		RainPointWallManager rain = Obj("RainPointWallManager", root).AddComponent<RainPointWallManager>();
 		rain.Team1WallParent = Obj("Team1Walls", rain.transform).transform;
 		rain.originalTeam1Walls = new List<RainPointWall>();
 		for (int i = 0; i < 5; i++)
 		{
-			GameObject w = Obj("RainPointWall" + i, rain.Team1WallParent, -32 + 16 * i, -19.5f);
-			w.transform.localScale = new Vector3(16, 1, 1);
+			GameObject w = Obj("RainPointWall" + i, rain.Team1WallParent, -39.5f, -16 + 8 * i);
 			w.AddComponent<Rigidbody>().isKinematic = true;
 			RainPointWall wall = w.AddComponent<RainPointWall>();
 			wall.isGoldenGoalWall = i == 2;
 			wall.graphics = Obj("graphics", w.transform).AddComponent<RageSpline>();
 			wall.wallCollider = Obj("collider", w.transform);
 			wall.wallCollider.tag = "Wall";
-			wall.wallCollider.AddComponent<BoxCollider>().size = new Vector3(1, 1, 10);
+			wall.wallCollider.AddComponent<BoxCollider>().size = new Vector3(1, 8, 10);
 			rain.originalTeam1Walls.Add(wall);
 		}
 		rain.gameObject.SetActive(false);
 		game.rainPointWallManager = rain;
 
-		// Goal: three goals on the left for team 1; the manager clones them turned 180° for team 2.
+		// Goal: three goals covering the left edge for team 1; the manager clones them turned 180° for team 2.
 		GoalWallManager goal = Obj("GoalWallManager", root).AddComponent<GoalWallManager>();
 		goal.Team1WallParent = Obj("Team1Goals", goal.transform).transform;
 		goal.team1Walls = new List<GoalWall>();
 		for (int i = 0; i < 3; i++)
 		{
-			GameObject w = Obj("GoalWall" + i, goal.Team1WallParent, -40, -12 + 12 * i);
+			GameObject w = Obj("GoalWall" + i, goal.Team1WallParent, -40, -13.3f + 13.3f * i);
 			w.tag = "Wall";
 			w.layer = GoalWallLayer;
 			w.AddComponent<Rigidbody>().isKinematic = true;
-			Sphere(w, 4f, false);
+			Sphere(w, 6.6f, false);
 			GoalWall wall = w.AddComponent<GoalWall>();
 			wall.isGoldenGoalWall = i == 0;
 			wall.maxFadingZoom = 2f;
@@ -473,12 +480,12 @@ public static class GameScene
 		game.TutorialTextCirclesAndJumps02Fader = game.TutorialTextCirclesAndJumps02.AddComponent<FadeDynamicText>();
 		game.TutorialTextCirclesAndJumps02Fader.text = game.TutorialTextCirclesAndJumps02.AddComponent<DynamicText>();
 
-		// Markers for the side start (map 02) and the rail stages (map 01), in map units.
+		// Markers for the side start (map 02): the avatars start on the left, their droplets wait on the right.
 		Transform side = maps.tutorialMap_02.transform;
-		game.tutorialPhase1TopStartPosition = droplets.tutorialPhase1TopStartPosition = Obj("Phase1Top", side, -34, 16).transform;
-		game.tutorialPhase1BottomStartPosition = droplets.tutorialPhase1BottomStartPosition = Obj("Phase1Bottom", side, -34, -16).transform;
-		game.tutorialPhase2TopStartPosition = droplets.tutorialPhase2TopStartPosition = Obj("Phase2Top", side, -34, 16).transform;
-		game.tutorialPhase2BottomStartPosition = droplets.tutorialPhase2BottomStartPosition = Obj("Phase2Bottom", side, -34, -16).transform;
+		game.tutorialPhase1TopStartPosition = game.tutorialPhase2TopStartPosition = Obj("StartTop", side, -34, 16).transform;
+		game.tutorialPhase1BottomStartPosition = game.tutorialPhase2BottomStartPosition = Obj("StartBottom", side, -34, -16).transform;
+		droplets.tutorialPhase1TopStartPosition = droplets.tutorialPhase2TopStartPosition = Obj("TargetTop", side, 34, 16).transform;
+		droplets.tutorialPhase1BottomStartPosition = droplets.tutorialPhase2BottomStartPosition = Obj("TargetBottom", side, 34, -16).transform;
 		droplets.tutorialSpawnPoint11 = Obj("Spawn11", side, -6, 0).transform;
 		droplets.tutorialSpawnPoint13 = Obj("Spawn13", side, 6, 0).transform;
 
