@@ -127,14 +127,15 @@ public static class GameScene
 			map.arenaOrder = map.trailsOrder = map.rainOrder = map.goalOrder = i;
 			mapManager.allMaps.Add(map);
 		}
-		// The tutorial maps are in the list too (MapManager switches only listed maps on) but suit no mode.
+		// The tutorial maps are in the list too (MapManager switches only listed maps on) but suit no
+		// mode; they go after the first map, as MainScene takes the first and the last for its own.
 		mapManager.tutorialMap_01 = BuildMap(parent, "tutorial01", new[] { R(-20, 0, 5), R(20, 0, 5) });
 		mapManager.tutorialMap_02 = BuildMap(parent, "tutorial02", new float[0][]);
 		foreach (Map tutorial in new[] { mapManager.tutorialMap_02, mapManager.tutorialMap_01 })
 		{
 			tutorial.suitableForArenaPlay = tutorial.suitableForTrailsPlay = tutorial.suitableForRainPlay = tutorial.suitableForGoalPlay = false;
 			tutorial.suitableForArenaPractice = tutorial.suitableForTrailsPractice = tutorial.suitableForRainPractice = false;
-			mapManager.allMaps.Insert(0, tutorial);
+			mapManager.allMaps.Insert(1, tutorial);
 		}
 
 		Transform playfield = parent;
