@@ -171,6 +171,17 @@ public class PlatformTests
 		Assert.DoesNotContain(log, l => l.Contains("disabling") || l.Contains("focus: Arena") || l.Contains("focus: Tutorial"));
 	}
 
+	[Fact]
+	public void InOneSwitchModeAHoldOfOneAndAHalfSecondsPausesAGameAndQuittingBringsBackTheMenuMusic()
+	{
+		string data = Directory.CreateTempSubdirectory("platform").FullName;
+		File.WriteAllText(Path.Combine(data, "settings.txt"), "IsOneSwitchModeActivatedKey;;;1;;;Int\n");
+		// Space on Practice, Arena, Next; A joins; Space on Start and on the description screen; hold from frame 1000; Space on Quit.
+		List<string> log = Start(data, "100 press Space; 230 press Space; 350 press Space; 380 press A; 420 press Space; 560 press Space; 1000 down Space; 1100 up Space; 1380 press Space", 1410, true, "--no-loading-screen");
+		Printed(log, "Log: game: ArenaPractice", "Log: Music: Game1", "Log: game: state running", "[1090] focus: Resume", "music out: Game1 at 0.2", "screen: GamePauseScreen",
+			"focus: Quit", "Log: Music: MainMenu0", "Log: game: left");
+	}
+
 	// Main menu to map select: Play, past the tutorial offer (Down, Play), Arena.
 	const string ToMapSelect = "40 press Return; 90 press DownArrow; 100 press Return; 160 press Return; ";
 
