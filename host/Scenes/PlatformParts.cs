@@ -16,10 +16,6 @@ public static class PlatformParts
 		if (GameHost.Current.DeleteSettingsOnStart) {
 			new GameObject("DeletePlayerPrefsOnStart").AddComponent<DeletePlayerPrefsOnStart>();
 		}
-		OneSwitchSpacePlayerSelector spaceItem = m.oneSwitchManager.oneSwitchSpacePlayerSelector;
-		if (spaceItem.highlight == null) {
-			spaceItem.highlight = spaceItem.gameObject.AddComponent<RageSpline>();
-		}
 		AudioManager audio = m.audioManager;
 		foreach (SFXEvent e in audio.sfxEventParent.GetComponentsInChildren<SFXEvent>(true)) {
 			e.audioClip.name = e.triggerEvent.ToString();
