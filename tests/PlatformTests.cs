@@ -195,7 +195,9 @@ public class PlatformTests
 			float units = float.Parse(line.Split(" units")[0].Split(' ').Last(), System.Globalization.CultureInfo.InvariantCulture);
 			// The map presenter shows each map at half the screen height, against a 1400 px reference.
 			DensityAndAliasingData d = DensityAndAliasingChooser.getRailChooser().getBestDensityAndAliasingDataFor(units * height * 0.5f / 1400f);
-			Assert.EndsWith("density " + d.VertexDensity + ", aa " + d.AliasingWidth, line);
+			// Points the chooser added earlier in this process are rounded to four decimals, so the width may differ a little.
+			Assert.Contains("density " + d.VertexDensity + ", aa ", line);
+			Assert.Equal(d.AliasingWidth, float.Parse(line.Split(", aa ")[1], System.Globalization.CultureInfo.InvariantCulture), 2);
 			lines.Add(line.Split(": ")[1]);
 		}
 		Assert.NotEqual(lines[0], lines[1]);
