@@ -58,8 +58,19 @@ public static class GameHost
 			Engine.Step();
 		}
 		PlayerPrefs.Save();
+		PrintScores();
 		Print(Engine.QuitRequested ? "Quit" : "Stopped after " + frame + " frames");
 		return log;
+	}
+
+	/// The short summary at the end: each player's score, and the two teams' in a team mode.
+	static void PrintScores()
+	{
+		var players = GlobalData.getPlayers();
+		if (players.Count == 0) return;
+		Print("Scores: " + string.Join(", ", players.ConvertAll(p => p.Color.getName() + " " + p.Score)));
+		if (GlobalData.CurrentModeIsTeamMode() && GlobalData.Team1 != null && GlobalData.Team2 != null)
+			Print("Team scores: " + GlobalData.Team1.Score + " : " + GlobalData.Team2.Score);
 	}
 
 	/// Prints a line with the current frame number and keeps it in the run's log.
