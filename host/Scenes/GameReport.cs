@@ -19,6 +19,8 @@ public class GameReport : MonoBehaviour
 	string lastCountdown = "", lastFinal = "", lastTutorial = "", lastWalls = "", lastPractice = "";
 	int lastBlasts;
 	readonly HashSet<PlayerAvatarScript> dead = new HashSet<PlayerAvatarScript>();
+	readonly HashSet<InkDroppletScript> shots = new HashSet<InkDroppletScript>();
+	readonly Dictionary<PlayerAvatarScript, int> trails = new Dictionary<PlayerAvatarScript, int>();
 
 	public static void Print(string line)
 	{
@@ -49,6 +51,7 @@ public class GameReport : MonoBehaviour
 		ReportCountdown();
 		ReportDeaths();
 		ReportBlasts();
+		ReportTrails();
 		ReportWalls();
 		ReportTutorial();
 		ReportPractice();
@@ -112,6 +115,36 @@ public class GameReport : MonoBehaviour
 			Print("blast spawned (" + blasts + " active)");
 		}
 		lastBlasts = blasts;
+	}
+
+	/// <summary>In the trails modes: each trail's length as it changes, and each droplet shot.</summary>
+	void ReportTrails()
+	{
+		if (GlobalData.GameMode != GameMode.TrailsPlay && GlobalData.GameMode != GameMode.TrailsTeamPlay && GlobalData.GameMode != GameMode.TrailsPractice)
+		{
+			return;
+		}
+		foreach (PlayerAvatarScript avatar in game.playerAvatars)
+		{
+			int length = avatar.playerBody.followers == null ? 0 : avatar.playerBody.followers.Count;
+			int last;
+			if (trails.TryGetValue(avatar, out last) && last != length)
+			{
+				Print("trail: " + Name(avatar.Player) + " " + length);
+			}
+			trails[avatar] = length;
+		}
+		foreach (InkDroppletScript droplet in GlobalPrefabManager.getInkDroppletManager().GetActiveObjects())
+		{
+			if (droplet.followingState == InkDroppletScript.FollowerState.shotSharp && droplet.getOwner() != null && shots.Add(droplet))
+			{
+				Print("shot by " + Name(droplet.getOwner().Player));
+			}
+			else if (droplet.followingState != InkDroppletScript.FollowerState.shotSharp)
+			{
+				shots.Remove(droplet);
+			}
+		}
 	}
 
 	void ReportWalls()

@@ -1,0 +1,141 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+/// <summary>
+/// The game jobs, each played from the start by the host with an input script, then the rules
+/// they rest on, read from what the game printed. Every run is its own process (the game keeps
+/// state in statics); a run that two tests read is played once.
+/// </summary>
+public class GameTests
+{
+	// Loading screen, Play, past the tutorial offer, to the mode screen (focus on Arena, frame 201).
+	const string ToModes = "90 press Return;130 press Return;170 press DownArrow;175 press Return;";
+	// Map select's Next, players on A and L, Start, then Start on the description screen.
+	const string Start = "270 press DownArrow;275 press Return;330 press A;340 press L;360 press Return;460 press Return;";
+	// The same in a team mode: A joins team 1, L joins and moves on to team 2.
+	const string StartTeams = "270 press DownArrow;275 press Return;330 press A;340 press L;345 press L;360 press Return;460 press Return;";
+	// Practice: Practice, Down from the tutorial to the mode, map select's Next, one player on A.
+	const string ToPractice = "90 press Return;130 press DownArrow;135 press Return;";
+	const string PracticeStart = "185 press Return;230 press DownArrow;235 press Return;290 press A;310 press Return;410 press Return;";
+
+	static readonly ConcurrentDictionary<string, Lazy<List<string>>> runs = new ConcurrentDictionary<string, Lazy<List<string>>>();
+
+	/// <summary>The lines the game printed (host's "Log: " lines, without frame and prefix) in a run from the start.</summary>
+	public static List<string> Play(string script, int frames, string data = null)
+	{
+		return runs.GetOrAdd(script + frames + data, _ => new Lazy<List<string>>(() => Host(script, frames, data))).Value;
+	}
+
+	static List<string> Host(string script, int frames, string data)
+	{
+		var start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, UseShellExecute = false };
+		start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Host.dll"));
+		foreach (string a in new[] { "--frames", frames.ToString(), "--data", data ?? Directory.CreateTempSubdirectory("game").FullName, "--input", script })
+		{
+			start.ArgumentList.Add(a);
+		}
+		using (Process p = Process.Start(start))
+		{
+			List<string> lines = p.StandardOutput.ReadToEnd().Split('\n').Where(l => l.Contains("] Log: ")).Select(l => l.Substring(l.IndexOf("] Log: ") + 7).TrimEnd('\r')).ToList();
+			p.WaitForExit();
+			return lines;
+		}
+	}
+
+	/// <summary>Asserts the lines appear in this order (each by a part) and returns the rest after the last.</summary>
+	public static List<string> Printed(List<string> log, params string[] inOrder)
+	{
+		foreach (string line in inOrder)
+		{
+			int i = log.FindIndex(l => l.Contains(line));
+			Assert.True(i >= 0, "never printed: " + line + "\n" + string.Join("\n", log.Where(l => !l.StartsWith("blast"))));
+			log = log.Skip(i + 1).ToList();
+		}
+		return log;
+	}
+
+	/// <summary>A press of each key every period frames from a frame on: the players playing.</summary>
+	public static string Presses(int from, int to, params (string key, int period)[] keys)
+	{
+		return string.Concat(keys.SelectMany(k => Enumerable.Range(0, (to - from) / k.period).Select(i => (from + i * k.period) + " press " + k.key + ";")));
+	}
+
+	/// <summary>The mode screen's n-th mode (Arena, Trails, Arena team, Trails team, Rain, Goal).</summary>
+	static string Mode(int n)
+	{
+		return ToModes + string.Concat(Enumerable.Range(0, n).Select(i => (203 + 2 * i) + " press DownArrow;")) + "220 press Return;";
+	}
+
+	/// <summary>From map select to the mode's rules: Right a number of times on each row (from the top); back; players on A and L (L on team 2).</summary>
+	static string Rules(params int[] rights)
+	{
+		string s = "270 press DownArrow;275 press DownArrow;280 press Return;";
+		for (int row = 0, f = 330; row < rights.Length; row++, f += 6)
+		{
+			s += f + " press DownArrow;" + string.Concat(Enumerable.Range(0, rights[row]).Select(i => (f + 2 + 2 * i) + " press RightArrow;"));
+		}
+		return s + "370 press Escape;420 press DownArrow;425 press Return;480 press A;490 press L;495 press L;510 press Return;610 press Return;";
+	}
+
+	static string Arena => Mode(0) + Start;
+
+	[Fact]
+	public void ArenaFreeForAllIsPlayedToAWinner()
+	{
+		Printed(Play(Arena, 25000), "game: ArenaPlay", "state running", "died: ", "round 1 over", "final message: Dark red / ");
+	}
+
+	[Fact]
+	public void ASurvivorScoresOneForEachDeathButNotADyingOne()
+	{
+		List<string> log = Play(Arena, 25000);
+		Assert.Equal("died: Dark red by Vermilion", log.First(l => l.StartsWith("died: ")));
+		Assert.Equal("round 1 over: Vermilion 1 (+1) Dark red 0 (+0)", log.First(l => l.StartsWith("round 1 over")));
+		// Round 2: Vermilion dies too, while Dark red is still fading out: no point for Dark red.
+		Printed(log, "round 1 over", "died: Dark red by Vermilion", "died: Vermilion by Dark red", "round 2 over: Vermilion 2 (+1) Dark red 0 (+0)");
+	}
+
+	[Fact]
+	public void AFreeForAllGameEndsOnlyWithEnoughPointsAndALeadOfTwo()
+	{
+		// Three points to win with two players: 3:3 and 3:4 play on, 3:5 ends it.
+		List<string> rounds = Play(Arena, 25000).Where(l => l.StartsWith("round ") || l.StartsWith("final")).ToList();
+		Assert.EndsWith("Vermilion 3 (+0) Dark red 3 (+1)", rounds[rounds.Count - 4]);
+		Assert.EndsWith("Vermilion 3 (+0) Dark red 4 (+1)", rounds[rounds.Count - 3]);
+		Assert.EndsWith("Vermilion 3 (+0) Dark red 5 (+1)", rounds[rounds.Count - 2]);
+		Assert.StartsWith("final message: Dark red", rounds.Last());
+	}
+
+	[Fact]
+	public void TrailsDropletsFollowAndTheButtonShootsTheFrontOne()
+	{
+		Printed(Play(Mode(1) + Start + Presses(1000, 9000, ("A", 97), ("L", 131)), 9000), "game: TrailsPlay", "state running", "trail: ", "shot by ", "died: ", "round 1 over");
+	}
+
+	[Fact]
+	public void TeamRoundsEndWhenOneTeamIsOutAndCountForTheTeam()
+	{
+		Printed(Play(Mode(2) + StartTeams, 8000), "game: ArenaTeamPlay", "died: ", "round 1 over: team1 ", "round 2 over: team1 ");
+		Printed(Play(Mode(3) + StartTeams + Presses(1000, 12000, ("A", 97), ("L", 131)), 12000), "game: TrailsTeamPlay", "trail: ", "died: ", "round 1 over: team1 ");
+	}
+
+	[Fact]
+	public void RainEndsWhenATeamsPointWallsAreGone()
+	{
+		// Team 2's fifth wall falls: team 1 (red here) wins the one round, its player scores.
+		Printed(Play(Mode(4) + StartTeams, 8000), "game: RainPlay", "countdown left 3 right 3", "state running", "walls gone: team1 1", "walls gone: team1 3, team2 5",
+			"round 1 over: team1 0, team2 0; Light green[team1] 1 (+0) Vermilion[team2] 0 (+0)", "final message: Team Red");
+	}
+
+	[Fact]
+	public void GoldenGoalDecidesOnTheFirstHit()
+	{
+		// Goal rules: spheres "Masses", golden goal on. One goal down decides the game.
+		Printed(Play(Mode(5) + Rules(2, 0, 1), 4000), "game: GoalPlay", "state running", "goals gone: team1 0, team2 1", "round 1 over", "final message: Team Blue");
+	}
+}
