@@ -28,7 +28,7 @@ public class GlobalPrefabManager
     {
         if (!PlatformHelper.IsEditorOrLiveNXPlatform())
         {
-            initialNumberOfInkDropplets = 150;
+            currentNumberOfDropplets = initialNumberOfInkDropplets = 150;
         }
     }
 

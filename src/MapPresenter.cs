@@ -27,6 +27,7 @@ public class MapPresenter : MenuItemInterface {
 		buttonLeft.CustomStart();
 		buttonRight.CustomStart();
 		mapManager.prepareForMapPresentations(percentageOfScreenHeight);
+		initializeForCurrentMode();
 	}
 
 	public void initializeForCurrentMode(){

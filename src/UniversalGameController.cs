@@ -1487,7 +1487,7 @@ public class UniversalGameController : MonoBehaviour
     {
         // Freezes the practice labels at their final value. newRound clears this again.
         finalPracticeScoreAlreadySetThisRound = true;
-        if (scoredAsTeamReachingSpecificEndGoal)
+        if (scoredAsTeamReachingSpecificEndGoal && !duringGameStart)
         {
             for (int i = 0; i < playerAvatars.Count; i++)
             {

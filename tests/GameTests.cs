@@ -19,9 +19,9 @@ public class GameTests
 	const string Start = "270 press DownArrow;275 press Return;330 press A;340 press L;360 press Return;460 press Return;";
 	// The same in a team mode: A joins team 1, L joins and moves on to team 2.
 	const string StartTeams = "270 press DownArrow;275 press Return;330 press A;340 press L;345 press L;360 press Return;460 press Return;";
-	// Practice: Practice, Down from the tutorial to the mode, map select's Next, one player on A.
-	const string ToPractice = "90 press Return;130 press DownArrow;135 press Return;";
-	const string PracticeStart = "185 press Return;230 press DownArrow;235 press Return;290 press A;310 press Return;410 press Return;";
+	// Practice Arena on map 2 with one player on A; the tutorial with one player on A, dodging twice in the jump stage.
+	const string Practice = "90 press Return;130 press DownArrow;135 press Return;180 press DownArrow;185 press Return;230 press RightArrow;240 press DownArrow;245 press Return;300 press A;320 press Return;420 press Return;";
+	const string Tutorial = "90 press Return;130 press Return;175 press Return;230 press A;260 press Return;360 press Return;1400 press A;1434 press A;";
 
 	static readonly ConcurrentDictionary<string, Lazy<List<string>>> runs = new ConcurrentDictionary<string, Lazy<List<string>>>();
 
@@ -71,15 +71,15 @@ public class GameTests
 		return ToModes + string.Concat(Enumerable.Range(0, n).Select(i => (203 + 2 * i) + " press DownArrow;")) + "220 press Return;";
 	}
 
-	/// <summary>From map select to the mode's rules: Right a number of times on each row (from the top); back; players on A and L (L on team 2).</summary>
-	static string Rules(params int[] rights)
+	/// <summary>From map select to the mode's rules: Right a number of times on each row (from the top); back; players on A and L (L on team 2 if teams).</summary>
+	static string Rules(bool teams, params int[] rights)
 	{
 		string s = "270 press DownArrow;275 press DownArrow;280 press Return;";
 		for (int row = 0, f = 330; row < rights.Length; row++, f += 6)
 		{
 			s += f + " press DownArrow;" + string.Concat(Enumerable.Range(0, rights[row]).Select(i => (f + 2 + 2 * i) + " press RightArrow;"));
 		}
-		return s + "370 press Escape;420 press DownArrow;425 press Return;480 press A;490 press L;495 press L;510 press Return;610 press Return;";
+		return s + "370 press Escape;420 press DownArrow;425 press Return;480 press A;490 press L;" + (teams ? "495 press L;" : "") + "510 press Return;610 press Return;";
 	}
 
 	static string Arena => Mode(0) + Start;
@@ -136,6 +136,61 @@ public class GameTests
 	public void GoldenGoalDecidesOnTheFirstHit()
 	{
 		// Goal rules: spheres "Masses", golden goal on. One goal down decides the game.
-		Printed(Play(Mode(5) + Rules(2, 0, 1), 4000), "game: GoalPlay", "state running", "goals gone: team1 0, team2 1", "round 1 over", "final message: Team Blue");
+		Printed(Play(Mode(5) + Rules(true, 2, 0, 1), 4000), "game: GoalPlay", "state running", "goals gone: team1 0, team2 1", "round 1 over", "final message: Team Blue");
+	}
+
+	[Fact]
+	public void GoalsDestroyWallsUntilASideHasNone()
+	{
+		// Spheres "Masses". The second game (the restart after the countdown) starts without the first winner's point.
+		Printed(Play(Mode(5) + Rules(true, 2), 12000), "game: GoalPlay", "goals gone: team1 1", "goals gone: team1 3, team2 0", "round 1 over: team1 0, team2 0; Light green[team1] 0 (+0) Vermilion[team2] 1 (+0)",
+			"final message: Team Red", "game: GoalPlay", "goals gone: team1 1, team2 3", "round 1 over: team1 0, team2 0; Light green[team1] 1 (+0) Vermilion[team2] 0 (+0)");
+	}
+
+	[Fact]
+	public void PracticeScoresAndTheBestScoreIsKept()
+	{
+		string data = Directory.CreateTempSubdirectory("practice").FullName;
+		Printed(Play(Practice, 3500, data), "game: ArenaPractice on map02", "practice score 1", "died: Vermilion by evil", "final message: 7 points / New record!");
+		// The same game again: the record is kept, and 7 is one short of beating it.
+		Printed(Play(Practice + " ", 3500, data), "final message: 7 points / Only one more for the record!");
+	}
+
+	[Fact]
+	public void TheTutorialStagesAdvanceToTheFinalText()
+	{
+		Printed(Play(Tutorial, 4000), "tutorial stage: TutorialAutomaticVictory", "tutorial stage: TutorialOnlyJumps", "tutorial stage: TutorialOnlyCircles",
+			"tutorial stage: TutorialCirclesAndJumps01", "tutorial stage: TutorialCirclesAndJumps02", "final message: Well done!");
+	}
+
+	[Fact]
+	public void EachRoundStartsWithACountdownAndEndsOnTheScoreBoard()
+	{
+		Printed(Play(Arena, 25000), "state scoreboardWaitingForCountdown", "countdown 3", "state respawning", "countdown 2", "countdown 1", "state running",
+			"round 1 over", "state scoreboardWaitingForCountdown", "countdown 3", "final message: Dark red / wins!");
+	}
+
+	const string Pauses = "1000 press Escape;1100 press Return;1600 press Escape;1650 press DownArrow;1660 press Return;2400 press Escape;2450 press DownArrow;2455 press DownArrow;2460 press Return;3200 press Escape;3250 press DownArrow;3252 press DownArrow;3254 press DownArrow;3256 press DownArrow;3260 press Return;";
+
+	[Fact]
+	public void PauseResumesWithACountdownRestartsAndQuits()
+	{
+		Printed(Play(Arena + Pauses, 3400), "state running", "game: paused", "countdown 3", "state restartingAfterPauseWithCountdown", "countdown 1", "game: resumed", "state running",
+			"game: paused", "game: ArenaPlay on map02", "state running", "game: paused", "game: ArenaPlay on map04", "state running", "game: paused", "game: left");
+	}
+
+	[Fact]
+	public void PausingDuringTheStartCountdownRestartsIt()
+	{
+		Printed(Play(Arena + "560 press Escape;600 press Return;", 900), "countdown 3", "game: paused", "game: resumed", "countdown 3", "countdown 2", "countdown 1", "state running");
+	}
+
+	[Fact]
+	public void RandomBlastsFollowTheBlastFrequencyOption()
+	{
+		// Arena rules, blast frequency: standard, None (Right once), Masses (three times).
+		int[] counts = new[] { 0, 1, 3 }.Select(r => Play(Mode(0) + Rules(false, 0, 0, 0, r), 6000).Count(l => l.StartsWith("blast spawned"))).ToArray();
+		Assert.Equal(0, counts[1]);
+		Assert.True(counts[2] > counts[0] && counts[0] > 0, string.Join(" ", counts));
 	}
 }

@@ -14,7 +14,7 @@ public class GameReport : MonoBehaviour
 	public static int Rounds;
 
 	UniversalGameController.Gamestate lastState = UniversalGameController.Gamestate.paused;
-	bool wasActive, roundStarted;
+	bool wasActive, roundStarted, paused;
 	static readonly System.Reflection.FieldInfo firstRoundStarted = typeof(UniversalGameController).GetField("firstRoundStarted", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
 	string lastCountdown = "", lastFinal = "", lastTutorial = "", lastWalls = "", lastPractice = "";
 	int lastBlasts;
@@ -45,9 +45,14 @@ public class GameReport : MonoBehaviour
 			wasActive = true;
 			Rounds = 0;
 			lastState = UniversalGameController.Gamestate.paused;
-			Print("game: " + GlobalData.GameMode + " on " + GlobalData.getChosenMapIdentifier() + " with " + Names(GlobalData.getPlayers()));
+			Print("game: " + GlobalData.GameMode + " on " + GlobalData.getChosenMapIdentifier() + " with " + Names(GlobalData.getPlayers()) + "; droplet pool " + GlobalPrefabManager.CurrentNumberOfDropplets);
 		}
 		roundStarted = started;
+		if (GlobalData.isGamePaused() != paused)
+		{
+			paused = !paused;
+			Print(paused ? "game: paused" : "game: resumed");
+		}
 		ReportCountdown();
 		ReportDeaths();
 		ReportBlasts();

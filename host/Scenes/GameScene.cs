@@ -265,6 +265,7 @@ public static class GameScene
 		m.gamePauseController.pauseGuardian = g;
 		m.gamePauseController.restartRandomMapButton = buttons[2];
 		a.gamePauseScreenAnimationController = true;
+		a.gameController = m.universalGameController;
 		a.teachPlayerToPauseByTouch = teach;
 
 		m.fadeInAndOutOfGameParent = Obj("FadeInAndOutOfGame", root);
@@ -490,11 +491,12 @@ public static class GameScene
 		droplets.tutorialSpawnPoint11 = Obj("Spawn11", side, -6, 0).transform;
 		droplets.tutorialSpawnPoint13 = Obj("Spawn13", side, 6, 0).transform;
 
+		// Rail stages (map 01): both droplet columns on the left rail's line; the avatars come down it.
 		Transform rails = maps.tutorialMap_01.transform;
 		droplets.tutorialSpawnPoint01 = Obj("Spawn01", rails, -20, 12).transform;
 		droplets.tutorialSpawnPoint02 = Obj("Spawn02", rails, -20, -12).transform;
-		droplets.tutorialSpawnPoint04 = Obj("Spawn04", rails, 20, 0).transform;
-		droplets.tutorialPhaseCirclesAndJumps02BlackSpawnLinePosition = Obj("BlackLine", rails, 0, 0).transform;
+		droplets.tutorialSpawnPoint04 = Obj("Spawn04", rails, -20, 0).transform;
+		droplets.tutorialPhaseCirclesAndJumps02BlackSpawnLinePosition = Obj("BlackLine", rails, 10, 0).transform;
 		droplets.tutorialPhaseCirclesAndJumps01BlackSpawnPositons = new List<Transform>
 		{
 			Obj("Black0", rails, 0, 8).transform,
@@ -502,13 +504,10 @@ public static class GameScene
 		};
 		for (int i = 0; i < 12; i++)
 		{
-			// Alternating above and below the middle, facing it; x spread along the left rail.
-			float y = (i % 2 == 0 ? -1 : 1) * (10 + i);
-			float x = -34 + 2 * (i / 2);
-			game.tutorialCirclesOnlyStartPositionsEven.Add(Obj("CirclesEven" + i, rails, x, y).transform);
-			game.tutorialCirclesOnlyStartPositionsUneven.Add(Obj("CirclesUneven" + i, rails, x, -y).transform);
-			game.tutorialCircles02StartPositionsEven.Add(Obj("Circles02Even" + i, rails, x, y).transform);
-			game.tutorialCircles02StartPositionsUneven.Add(Obj("Circles02Uneven" + i, rails, x, -y).transform);
+			game.tutorialCirclesOnlyStartPositionsEven.Add(Obj("CirclesEven" + i, rails, -20 - 3 * i, 17).transform);
+			game.tutorialCirclesOnlyStartPositionsUneven.Add(Obj("CirclesUneven" + i, rails, -20 - 3 * i, 17).transform);
+			game.tutorialCircles02StartPositionsEven.Add(Obj("Circles02Even" + i, rails, -20 - 3 * i, 17).transform);
+			game.tutorialCircles02StartPositionsUneven.Add(Obj("Circles02Uneven" + i, rails, -20 - 3 * i, 17).transform);
 		}
 		for (int i = 0; i < 9; i++)
 		{
