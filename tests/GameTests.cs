@@ -71,7 +71,7 @@ public class GameTests
 		return ToModes + string.Concat(Enumerable.Range(0, n).Select(i => (203 + 2 * i) + " press DownArrow;")) + "220 press Return;";
 	}
 
-	/// <summary>From map select to the mode's rules: Right a number of times on each row (from the top); back; players on A and L (L on team 2 if teams).</summary>
+	/// <summary>From map select to the mode's rules: Right a number of times on each row below the preset; back; players on A and L (L on team 2 if teams).</summary>
 	static string Rules(bool teams, params int[] rights)
 	{
 		string s = "270 press DownArrow;275 press DownArrow;280 press Return;";
@@ -189,7 +189,7 @@ public class GameTests
 	public void RandomBlastsFollowTheBlastFrequencyOption()
 	{
 		// Arena rules, blast frequency: standard, None (Right once), Masses (three times).
-		int[] counts = new[] { 0, 1, 3 }.Select(r => Play(Mode(0) + Rules(false, 0, 0, 0, r), 6000).Count(l => l.StartsWith("blast spawned"))).ToArray();
+		int[] counts = new[] { 0, 1, 3 }.Select(r => Play(Mode(0) + Rules(false, 0, 0, r), 6000).Count(l => l.StartsWith("blast spawned"))).ToArray();
 		Assert.Equal(0, counts[1]);
 		Assert.True(counts[2] > counts[0] && counts[0] > 0, string.Join(" ", counts));
 	}
