@@ -120,8 +120,15 @@ public class GameTests
 	[Fact]
 	public void TeamRoundsEndWhenOneTeamIsOutAndCountForTheTeam()
 	{
-		Printed(Play(Mode(2) + StartTeams, 8000), "game: ArenaTeamPlay", "died: ", "round 1 over: team1 ", "round 2 over: team1 ");
+		Printed(Play(Mode(2) + StartTeams, 10500), "game: ArenaTeamPlay", "died: ", "round 1 over: team1 ", "round 2 over: team1 ");
 		Printed(Play(Mode(3) + StartTeams + Presses(1000, 12000, ("A", 97), ("L", 131)), 12000), "game: TrailsTeamPlay", "trail: ", "died: ", "round 1 over: team1 ");
+	}
+
+	[Fact]
+	public void ATeamGameEndsWithEnoughPointsAndALeadOfTwo()
+	{
+		// Three points to win: 1:2 plays on (too few), 1:3 ends it.
+		Printed(Play(Mode(2) + StartTeams, 10500), "round 3 over: team1 1, team2 2;", "state running", "round 4 over: team1 1, team2 3;", "final message: Team Red");
 	}
 
 	[Fact]
