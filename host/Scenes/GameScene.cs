@@ -522,10 +522,6 @@ public static class GameScene
 		setter.blastGrowingCurve = Linear();
 		setter.blastColorFadeCurve = Linear();
 		setter.blastDisappearInTrainingCurve = Linear();
-		if (setter.optionCirclerButtonCurve == null)
-		{
-			setter.optionCirclerButtonCurve = Linear();
-		}
 		Transform prefabs = Obj("Prefabs", go.transform).transform;
 		setter.playerAvatarPrefab = BuildAvatarPrefab(prefabs);
 		setter.inkDroppletPrefab = BuildDropletPrefab(prefabs);

@@ -169,12 +169,8 @@ public static class MainScene
 		g.teamBlack = Term(o, "Color/TeamBlack");
 		g.teamPink = Term(o, "Color/TeamPink");
 		g.teamGreen = Term(o, "Color/TeamGreen");
-		var linear = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1));
-		g.blastGrowingCurve = linear;
-		g.blastColorFadeCurve = linear;
-		g.blastDisappearInTrainingCurve = linear;
-		g.optionCirclerButtonCurve = linear;
-		g.pointsPerPlayerToWinRound = 10;
+		// The blast curves and the points to win are the game part's (GameScene).
+		g.optionCirclerButtonCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1));
 		foreach (var name in new[] { "cross", "triangle", "line", "dowser", "dot", "halfMoon" }) {
 			var symbol = Obj("colorblind_" + name, o);
 			typeof(GlobalVariablesSetter).GetField("colorblind_" + name).SetValue(g, symbol);
