@@ -23,13 +23,7 @@ public static class GameScene
 		Root = Obj("Game", null);
 		Transform root = Root.transform;
 
-		GlobalVariablesSetter setter = menu.globalVariablesSetter;
-		if (setter == null)
-		{
-			setter = Obj("GlobalVariablesSetter", root).AddComponent<GlobalVariablesSetter>();
-			menu.globalVariablesSetter = setter;
-		}
-		FillGlobalVariablesSetter(setter);
+		FillGlobalVariablesSetter(menu.globalVariablesSetter);
 
 		if (menu.mapManager == null)
 		{
@@ -526,57 +520,8 @@ public static class GameScene
 		setter.playerAvatarPrefab = BuildAvatarPrefab(prefabs);
 		setter.inkDroppletPrefab = BuildDropletPrefab(prefabs);
 		setter.blastPrefab = BuildBlastPrefab(prefabs);
-		if (setter.touchInputBorderPrefab == null)
-		{
-			setter.touchInputBorderPrefab = Obj("TouchInputBorder", prefabs);
-			setter.touchInputBorderPrefab.AddComponent<TouchInputBorder>();
-		}
-		if (setter.vermilion == null)
-		{
-			setter.vermilion = Term(go, "Colors/Vermilion");
-			setter.darkRed = Term(go, "Colors/DarkRed");
-			setter.lightGreen = Term(go, "Colors/LightGreen");
-			setter.orange = Term(go, "Colors/Orange");
-			setter.pink = Term(go, "Colors/Pink");
-			setter.lightBlue = Term(go, "Colors/LightBlue");
-			setter.darkGreen = Term(go, "Colors/DarkGreen");
-			setter.indigo = Term(go, "Colors/Indigo");
-			setter.cyan = Term(go, "Colors/Cyan");
-			setter.violet = Term(go, "Colors/Violet");
-			setter.gold = Term(go, "Colors/Gold");
-			setter.brown = Term(go, "Colors/Brown");
-			setter.brownLocalizations = new List<Localize> { setter.brown };
-			setter.teamBlue = Term(go, "Colors/TeamBlue");
-			setter.teamRed = Term(go, "Colors/TeamRed");
-			setter.teamBlack = Term(go, "Colors/TeamBlack");
-			setter.teamWhite = Term(go, "Colors/TeamWhite");
-			setter.teamPink = Term(go, "Colors/TeamPink");
-			setter.teamGreen = Term(go, "Colors/TeamGreen");
-			setter.teamNamePrefix = Term(go, "Teams/Prefix");
-			setter.GeneralTeamNamePrefix = setter.teamNamePrefix;
-		}
-		setter.colorblind_cross = Symbol(setter.colorblind_cross, prefabs, "cross");
-		setter.colorblind_triangle = Symbol(setter.colorblind_triangle, prefabs, "triangle");
-		setter.colorblind_line = Symbol(setter.colorblind_line, prefabs, "line");
-		setter.colorblind_dowser = Symbol(setter.colorblind_dowser, prefabs, "dowser");
-		setter.colorblind_dot = Symbol(setter.colorblind_dot, prefabs, "dot");
-		setter.colorblind_halfMoon = Symbol(setter.colorblind_halfMoon, prefabs, "halfMoon");
-	}
-
-	/// <summary>A colour-blind symbol prefab: a spline with its ColorblindSymbol offsets.</summary>
-	static GameObject Symbol(GameObject go, Transform parent, string name)
-	{
-		if (go == null)
-		{
-			go = Obj("colorblind_" + name, parent);
-		}
-		if (go.GetComponent<RageSpline>() == null)
-		{
-			go.AddComponent<RageSpline>();
-			go.AddComponent<ColorblindSymbol>();
-		}
-		go.SetActive(false);
-		return go;
+		setter.touchInputBorderPrefab = Obj("TouchInputBorder", prefabs);
+		setter.touchInputBorderPrefab.AddComponent<TouchInputBorder>();
 	}
 
 	/// <summary>The avatar: a 40-unit body with PlayerBody and PlayerAvatarScript, its graphics, trail, rail detector and death fade.</summary>

@@ -172,7 +172,11 @@ public static class MainScene
 		// The blast curves and the points to win are the game part's (GameScene).
 		g.optionCirclerButtonCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1));
 		foreach (var name in new[] { "cross", "triangle", "line", "dowser", "dot", "halfMoon" }) {
+			// A colour-blind symbol prefab: a spline with its ColorblindSymbol offsets.
 			var symbol = Obj("colorblind_" + name, o);
+			symbol.AddComponent<RageSpline>();
+			symbol.AddComponent<ColorblindSymbol>();
+			symbol.SetActive(false);
 			typeof(GlobalVariablesSetter).GetField("colorblind_" + name).SetValue(g, symbol);
 		}
 		return g;
