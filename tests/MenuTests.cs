@@ -185,6 +185,31 @@ public class MenuTests
 		Assert.DoesNotContain(After(log, "players: 1 + 0").TakeWhile(l => l != "players: 1 + 1"), l => l.Contains("screen: DescriptionLoadingScreen"));
 	}
 
+	[Fact]
+	public void MapSelectShowsTheMapNameTheRulesAndThePracticeRecords()
+	{
+		// Arena's map select in Play: right, left, left, then a rule row changed on its rules page.
+		Printed(Play(ToMaps + "270 press RightArrow; 280 press LeftArrow; 290 press LeftArrow; 300 press DownArrow; 305 press DownArrow; 310 press Return;"
+			+ "360 press DownArrow; 365 press RightArrow; 380 press Escape", 430),
+			"map name: Map 1", "rules shown: Standard rules", "map name: Map 2", "map name: Map 1", "map name: Map 7", "screen: ArenaOptions", "rules shown: Modified rules");
+		// Practice Arena on map 2 with one player, played to its end (7 points); Quit on the pause screen, then back to map select.
+		string none = string.Join(" ", Enumerable.Repeat("-", 12));
+		Printed(Play(Enter + "130 press DownArrow; 135 press Return; 180 press DownArrow; 185 press Return; 230 press RightArrow; 240 press DownArrow; 245 press Return;"
+			+ "300 press A; 320 press Return; 420 press Return; 3150 press Escape; 3200 press DownArrow; 3210 press DownArrow; 3220 press DownArrow; 3230 press DownArrow;"
+			+ "3250 press Return; 3310 press Return; 3360 press RightArrow", 3400),
+			"best scores: " + none, "final message: 7 points", "map name: Map 2", "best scores: 7 " + string.Join(" ", Enumerable.Repeat("-", 11)), "map name: Map 3", "best scores: " + none);
+	}
+
+	[Fact]
+	public void ModeDescriptionsFollowTheFocusShowTeamModesBlockedWithAdsAndAPressChooses()
+	{
+		// Trails, Arena team (blocked while ad-supported), back to Trails, then a touch on the panel beside the buttons.
+		Printed(Play(ToModes + "220 press DownArrow; 260 press DownArrow; 300 press UpArrow; 340 touch 0 Began 600 540; 341 touch 0 Ended 600 540", 380, platform: "Android"),
+			"mode description: Everyone against everyone", "mode description: Everyone against everyone, with trails",
+			"mode description: Team modes come with the ad-free version / Remove ads", "mode description: Everyone against everyone, with trails",
+			"game mode: TrailsPlay", "screen: MapSelectScreen");
+	}
+
 	static List<string> Play(string script, int frames = 300, string data = null, bool noLoadingScreen = false, string platform = null)
 	{
 		data ??= Directory.CreateTempSubdirectory("menu").FullName;

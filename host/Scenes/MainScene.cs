@@ -55,6 +55,11 @@ public static class MainScene
 		noTouch.rightPanel = Add<RageSpline>("RightPanel", noTouch.gameObject);
 		GameScene.Build(m);
 		m.mapPresenter.mapManager = m.mapManager;
+		var rules = m.mapSelectAnimationController.modifierDisplay;
+		rules.arenaOptionCirclers = m.universalGameController.arenaOptionCirclers;
+		rules.trailsOptionCirclers = m.universalGameController.trailsOptionCirclers;
+		rules.rainOptionCirclers = m.universalGameController.rainOptionCirclers;
+		rules.goalOptionCirclers = m.universalGameController.multiballOptionCirclers;
 		// The centre cells of the touch ring press the pause button, shown only while a game runs.
 		m.pauseButton.SetActive(false);
 		m.microButtonManager.pauseButton = m.pauseButton.GetComponent<PauseButton>() ?? m.pauseButton.AddComponent<PauseButton>();
@@ -70,6 +75,7 @@ public static class MainScene
 	/// <summary>What a run prints: the screen whose guardian takes input, the focus, and the values the game reads.</summary>
 	static void Watch(MainMenuController m)
 	{
+		var map = m.mapSelectAnimationController;
 		m.gameObject.AddComponent<Reporter>()
 			.Watch("screen", () => m.currentGuardian != null && m.currentGuardian.activated ? m.currentGuardian.transform.parent.name : null)
 			.Watch("focus", () => m.currentGuardian.currentFocusHolder.name)
@@ -80,6 +86,10 @@ public static class MainScene
 			.Watch("sound volume", () => typeof(AudioManager).GetField("soundVolume", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(m.audioManager))
 			.Watch("game mode", () => GlobalData.GameMode)
 			.Watch("map", () => m.mapPresenter.getCurrentMapIdentifier())
+			.Watch("map name", () => Shown(m.MapSelectionGuardian, map.mapNameDisplayNormal.mapNameText) ?? Shown(m.MapSelectionGuardian, map.mapNameDisplayPractice.mapNameText))
+			.Watch("rules shown", () => Shown(m.MapSelectionGuardian, map.modifierDisplay.modifierText))
+			.Watch("best scores", () => m.MapSelectionGuardian.activated && map.mapSelectScoreTables.gameObject.activeInHierarchy ? string.Join(" ", map.mapSelectScoreTables.scoresPerPlayerCount.ConvertAll(t => t.text)) : null)
+			.Watch("mode description", () => DescriptionShown(m.ModeSelectionGuardian) ?? DescriptionShown(m.ModeSelectionTrainingGuardian))
 			.Watch("arena rules", () => string.Join(" ", ArenaSphereQuantityDataController.SphereQuantity, ArenaSphereSpawnPositionDataController.SpawnPosition, ArenaBlastFrequencyDataController.BlastFrequency, ArenaPlayfieldsizeDataController.PlayfieldSize, ArenaDodgeDataController.DodgeBehavior))
 			.Watch("trails rules", () => string.Join(" ", TrailsSphereQuantityDataController.SphereQuantity, TrailsSphereSpawnPositionDataController.SpawnPosition, TrailsBlastFrequencyDataController.BlastFrequency, TrailsPlayfieldSizeDataController.PlayfieldSize, TrailsDodgeDataController.DodgeBehavior))
 			.Watch("rain rules", () => string.Join(" ", RainSphereQuantityDataController.SphereQuantity, RainCenterWallDataController.RainWallModification, RainGoldenGoalDataController.GoldenGoalModifier, RainPlayfieldsizeDataController.PlayfieldSize, RainDodgeDataController.DodgeBehavior))
@@ -90,6 +100,27 @@ public static class MainScene
 			.Watch("players", () => PlayerSelectScreen.NumberOfSelectedPlayersInTeam1 + " + " + PlayerSelectScreen.NumberOfSelectedPlayersInTeam2)
 			.Watch("requirement", () => RequirementShown(m.playerSelector))
 			.Watch("players in game", () => string.Join(", ", GlobalData.getPlayers().ConvertAll(p => LocalizationManager.GetTermTranslation(p.Color.GetTranslationTerm()) + " (" + p.Input.getDescription() + ", " + p.Team.TeamNumber + ")")));
+	}
+
+	/// <summary>A text while it is shown on the screen whose guardian takes input.</summary>
+	static string Shown(FocusGuardianNormal screen, DynamicText text)
+	{
+		return screen.activated && text.gameObject.activeInHierarchy ? text.text : null;
+	}
+
+	/// <summary>The texts of the description that the slider has come to rest on.</summary>
+	static string DescriptionShown(FocusGuardianNormal screen)
+	{
+		if (!screen.activated) {
+			return null;
+		}
+		var c = screen.modeDescriptionController;
+		foreach (var d in c.DescriptionSlider.GetComponentsInChildren<ModeDescription>()) {
+			if (d.transform.localPosition.y + c.DescriptionSlider.transform.localPosition.y == 0) {
+				return string.Join(" / ", System.Array.ConvertAll(d.GetComponentsInChildren<DynamicText>(), t => t.text));
+			}
+		}
+		return null;
 	}
 
 	static string RequirementShown(PlayerSelectScreen p)
@@ -249,6 +280,7 @@ public static class MainScene
 		m.Mode_Rain_Button = rain.gameObject;
 		m.Mode_Goal_Button = goal.gameObject;
 		m.Mode_Back_Button = back.gameObject;
+		Descriptions(s, g, true, arena, trails, arenaTeam, trailsTeam, rain, goal);
 
 		s = m.ModeSelectionTrainingScreenParent = Screen(m, "ModeSelectionTrainingScreen");
 		a = m.modeSelectTrainingAnimationController = Anim(m.theWholeMenu, "AnimationControllerModeSelectTraining", s);
@@ -268,6 +300,40 @@ public static class MainScene
 		m.ModeTraining_Trails_Button = trails.gameObject;
 		m.ModeTraining_Rain_Button = rain.gameObject;
 		m.ModeTraining_Back_Button = back.gameObject;
+		Descriptions(s, g, false, tutorial, arena, trails, rain);
+	}
+
+	/// <summary>
+	/// The panel beside a mode screen's buttons: its slider holds a description per mode, 500 apart in
+	/// the buttons' order, and slides to the highlighted one; a press on the panel chooses that mode.
+	/// On Play the team modes also have a blocked text for an ad-supported game.
+	/// </summary>
+	static void Descriptions(GameObject screen, FocusGuardianNormal g, bool play, params ButtonNormal[] modes)
+	{
+		var c = g.modeDescriptionController = Add<ModeDescriptionController>("ModeDescriptions", screen);
+		c.isPlayModeSelectionScreen = play;
+		c.DescriptionSlider = Obj("DescriptionSlider", c.gameObject);
+		c.RainPreview = Obj("RainPreview", c.gameObject);
+		// Behind the mode buttons (larger z), so where the two overlap a press goes to the button.
+		var choose = Add<ChooseModeButton>("ChooseModeButton", c.gameObject);
+		choose.transform.localPosition = new Vector3(0, 0, 10);
+		choose.gameObject.AddComponent<BoxCollider>().size = new Vector3(400, 400, 1);
+		choose.focusGuardian = g;
+		c.playButtons = new List<ChooseModeButton> { choose };
+		var type = typeof(ModeDescriptionController);
+		for (int i = 0; i < modes.Length; i++) {
+			string mode = modes[i].name;
+			var d = Add<ModeDescription>(mode + "Description", c.DescriptionSlider, 0, -500 * i);
+			d.normalTextDescription = Label(d.gameObject, "Text", "ModeDescription/" + (play ? "" : "Practice") + mode);
+			if (play && mode.EndsWith("Team")) {
+				d.blockedModeTextDescription = Label(d.gameObject, "BlockedText", "ModeDescription/Blocked");
+				d.normalTextFallbackButton = Label(d.gameObject, "FallbackButton", "ModeDescription/Choose");
+				d.blockedModeTextFallbackButton = Label(d.gameObject, "BlockedFallbackButton", "ModeDescription/Unlock");
+			}
+			type.GetField(mode + "Description").SetValue(c, d);
+			type.GetField(mode + "Button").SetValue(c, modes[i].gameObject);
+			type.GetField(char.ToLower(mode[0]) + mode.Substring(1) + "Height").SetValue(c, 500f * i);
+		}
 	}
 
 	/// <summary>Map select; GameScene builds the MapManager and the maps.</summary>
@@ -304,6 +370,21 @@ public static class MainScene
 		m.MapSelect_Modifier_Button = modifier.gameObject;
 		m.MapSelect_Back_Button = back.gameObject;
 
+		// Above the presenter: in Play the map's name and, below it, standard or modified rules; in
+		// Practice the name and the best score for each player count. The rule rows come with GameScene.
+		var shown = a.mapAndModifierDisplay = Add<MapAndModifierDisplay>("MapAndModifierDisplay", s, 0, 160);
+		shown.mapNameDisplay = a.mapNameDisplayNormal = Add<MapNameDisplay>("MapName", shown.gameObject);
+		a.mapNameDisplayNormal.mapNameText = a.mapNameDisplayNormal.gameObject.AddComponent<DynamicText>();
+		shown.modifierDisplay = a.modifierDisplay = Add<ModifierDisplay>("Rules", shown.gameObject, 0, -30);
+		a.modifierDisplay.modifierText = a.modifierDisplay.gameObject.AddComponent<DynamicText>();
+		a.modifierDisplay.standardRulesTerm = Term(a.modifierDisplay.gameObject, "MapSelect/StandardRules");
+		a.modifierDisplay.modifiedRulesTerm = Term(a.modifierDisplay.gameObject, "MapSelect/ModifiedRules");
+		a.mapNameDisplayPractice = Add<MapNameDisplay>("PracticeMapName", s, 0, 160);
+		a.mapNameDisplayPractice.mapNameText = a.mapNameDisplayPractice.gameObject.AddComponent<DynamicText>();
+		a.mapSelectScoreTables = Add<MapSelectScoreTables>("ScoreTables", s, 300, 60);
+		for (int i = 0; i < 12; i++) {
+			a.mapSelectScoreTables.scoresPerPlayerCount.Add(Text(a.mapSelectScoreTables.gameObject, "Players" + (i + 1)));
+		}
 	}
 
 	static void PlayerSelect(MainMenuController m)
