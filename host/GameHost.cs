@@ -20,6 +20,8 @@ public static class GameHost
 		public bool Echo = true;
 		/// A Steam client is there (SteamManager.Initialized); the main scene wipes the settings on start.
 		public bool Steam, DeleteSettingsOnStart;
+		/// The main scene's DemoMode is set as a demo build's scene sets it (--demo).
+		public bool Demo;
 	}
 
 	/// The options of the run in progress (scene builders read them).

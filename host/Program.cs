@@ -5,7 +5,7 @@ public static class Program
 {
 	/// dotnet run --project host -- [--frames N] [--input "SCRIPT" | --input-file FILE] [--no-loading-screen]
 	///                                [--data DIR] [--screen WxH] [--seed N] [--platform Android]
-	///                                [--settings-file FILE] [--delete-settings] [--steam]
+	///                                [--settings-file FILE] [--delete-settings] [--steam] [--demo]
 	public static int Main(string[] args)
 	{
 		var o = new GameHost.Options();
@@ -28,6 +28,7 @@ public static class Program
 				case "--settings-file": Environment.SetEnvironmentVariable("GAME_SETTINGS_FILE", args[++i]); break;
 				case "--delete-settings": o.DeleteSettingsOnStart = true; break;
 				case "--steam": o.Steam = true; break;
+				case "--demo": o.Demo = true; break;
 				default:
 					Console.Error.WriteLine("unknown option " + args[i]);
 					return 2;

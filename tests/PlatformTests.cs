@@ -245,4 +245,18 @@ public class PlatformTests
 			"achieved: ", "Log: Received stats and achievements from Steam", "arena rules: More standard Masses tiny standard", "Log: game: ArenaPlay",
 			"achieved: ACHIEVEMENT_Modification", "Log: StoreStats - success", "Log: Achievement 'ACHIEVEMENT_Modification' unlocked!");
 	}
+
+	[Fact]
+	public void DemoStartHasNoQuitPressesTouchButtonsUntilItsKeyAndBlocksDeathsUntilItsKey()
+	{
+		static int Frame(string l) => int.Parse(l.Substring(1, l.IndexOf(']') - 1));
+		// Player select with nobody pressing: touch players come and go until LeftWindows at 350.
+		List<string> select = Start(Directory.CreateTempSubdirectory("platform").FullName, ToMapSelect + "220 press DownArrow; 230 press Return; 350 press LeftWindows", 500, false, "--no-loading-screen", "--demo");
+		Printed(select, "first screen buttons: Play Practice Options", "screen: PlayerSelectScreen", "players: 1 + 0", "players: 2 + 0", "players: 1 + 0");
+		Assert.DoesNotContain(select, l => l.Contains("Quit") || l.Contains("players: ") && Frame(l) > 351);
+		// A and L play Arena (without --demo Dark red dies at frame 2026); deaths only after LeftAlt at 2100.
+		List<string> game = Start(Directory.CreateTempSubdirectory("platform").FullName, "100 press LeftWindows; " + ArenaGame + "2100 press LeftAlt", 2400, false, "--no-loading-screen", "--demo");
+		Printed(game, "players in game: Vermilion (A, team1), Dark red (L, team1)", "Log: game: state running", "Log: died: ");
+		Assert.True(Frame(game.First(l => l.Contains("Log: died: "))) > 2100);
+	}
 }

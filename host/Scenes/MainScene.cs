@@ -13,7 +13,15 @@ public static class MainScene
 {
 	public static void Build()
 	{
-		Add<DemoMode>("DemoMode");
+		var demo = Add<DemoMode>("DemoMode");
+		if (GameHost.Current.Demo) {
+			// As a demo build's scene: demo mode on, no Quit button, and three keys the game reads for nothing else.
+			Demo(demo, "demoModeActive", true);
+			Demo(demo, "hideQuitButton", true);
+			Demo(demo, "inputForSimulatedInput", KeyCode.LeftWindows);
+			Demo(demo, "inputForDeathAllowed", KeyCode.LeftAlt);
+			Demo(demo, "inputForForceCircleStay", KeyCode.RightWindows);
+		}
 		var oneSwitch = OneSwitch();
 		var audio = Audio();
 		var m = Add<MainMenuController>("MainMenu");
@@ -67,12 +75,18 @@ public static class MainScene
 		PlatformParts.Add(m);
 	}
 
+	static void Demo(DemoMode demo, string field, object value)
+	{
+		typeof(DemoMode).GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(demo, value);
+	}
+
 	/// <summary>What a run prints: the screen whose guardian takes input, the focus, and the values the game reads.</summary>
 	static void Watch(MainMenuController m)
 	{
 		m.gameObject.AddComponent<Reporter>()
 			.Watch("screen", () => m.currentGuardian != null && m.currentGuardian.activated ? m.currentGuardian.transform.parent.name : null)
 			.Watch("focus", () => m.currentGuardian.currentFocusHolder.name)
+			.Watch("first screen buttons", () => string.Join(" ", m.FirstScreenGuardian.possibleFocusHolders.FindAll(b => b.IsActive).ConvertAll(b => b.name)))
 			.Watch("control", () => MainMenuController.CurrentControlMethod)
 			.Watch("language", () => I2.Loc.LocalizationManager.CurrentLanguage)
 			.Watch("text", () => m.Main_Play_Button.GetComponent<ButtonNormal>().dynamicLabel.text)
