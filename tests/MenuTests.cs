@@ -131,6 +131,26 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void ArrowsStepOptionAndRuleRowsByMouseAndTouchAndTheValuesAreKept()
+	{
+		string data = Directory.CreateTempSubdirectory("menu").FullName;
+		// Rows sit 222 px right of the centre, their arrows 100 px either side. Mouse: Options; music's
+		// right arrow, sound's left arrow, border's middle; Back; by keys to Arena's rules, then the
+		// preset's left arrow (the fifth custom preset) and sphere quantity's right arrow.
+		var log = Play(Enter + "130 mouse 960 470; 140 press Mouse0; 200 mouse 1282 640; 210 press Mouse0; 220 mouse 1082 590; 230 press Mouse0;"
+			+ "240 mouse 1182 540; 250 press Mouse0; 260 mouse 960 340; 270 press Mouse0; 330 press DownArrow; 335 press Return; 380 press DownArrow; 385 press Return;"
+			+ "430 press Return; 480 press DownArrow; 485 press DownArrow; 490 press Return; 560 mouse 1082 690; 570 press Mouse0; 580 mouse 1282 640; 590 press Mouse0; 600 press Escape", 640, data);
+		Printed(log, "screen: MainOptions", "music volume: 0", "sound volume: 0.9", "focus: BorderWidth", "screen: FirstScreen", "screen: ArenaOptions",
+			"arena rules: quartered standard standard standard standard", "screen: MapSelectScreen");
+		Assert.DoesNotContain(After(log, "focus: BorderWidth").TakeWhile(l => !l.Contains("screen: FirstScreen")), l => l.StartsWith("border: "));
+		// Android, touches: the values came back; the custom preset brings back its row, whose left arrow steps it back.
+		Printed(Play(ToMaps + "270 press DownArrow; 275 press DownArrow; 280 press Return; 340 touch 0 Began 1082 690; 341 touch 0 Ended 1082 690;"
+			+ "360 touch 0 Began 1082 640; 361 touch 0 Ended 1082 640", 380, data, platform: "Android"),
+			"music volume: 0", "sound volume: 0.9", "screen: ArenaOptions", "control: touch", "arena rules: quartered standard standard standard standard",
+			"arena rules: standard standard standard standard standard");
+	}
+
+	[Fact]
 	public void KeysPadMouseAndTouchJoinAndLeaveAndStartWritesThePlayers()
 	{
 		var log = Play(ToModes + "220 press DownArrow; 225 press Return; 270 press DownArrow; 275 press Return; 330 press A; 340 press Return; 360 press A;"

@@ -182,6 +182,18 @@ public class PlatformTests
 			"focus: Quit", "Log: Music: MainMenu0", "Log: game: left");
 	}
 
+	[Fact]
+	public void OneSwitchScanComesRoundFromQuitAndReachesTheSpacePlayer()
+	{
+		string data = Directory.CreateTempSubdirectory("platform").FullName;
+		File.WriteAllText(Path.Combine(data, "settings.txt"), "IsOneSwitchModeActivatedKey;;;1;;;Int\nOneSwitchScanningSpeed;;;0;;;Int\n");
+		// Space on Play after the scan came round, on Play of the offer, Arena and Next; on the Space item; A joins; Space on Start and on the description screen.
+		List<string> log = Start(data, "160 press Space; 230 press Space; 270 press Space; 340 press Space; 440 press Space; 450 press A; 485 press Space; 600 press Space", 640, true, "--no-loading-screen");
+		Printed(log, "focus: Quit", "focus: Play", "screen: TutorialSpecialOfferScreen", "screen: PlayerSelectScreen", "focus: Back", "focus: OneSwitchSpace",
+			"players: 1 + 0", "players: 2 + 0", "focus: Start", "players in game: ", "Log: game: state");
+		Assert.Contains(log, l => l.Contains("players in game: ") && l.Contains("(Space, team1)") && l.Contains("(A, team1)"));
+	}
+
 	// Main menu to map select: Play, past the tutorial offer (Down, Play), Arena.
 	const string ToMapSelect = "40 press Return; 90 press DownArrow; 100 press Return; 160 press Return; ";
 

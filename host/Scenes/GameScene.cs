@@ -247,6 +247,8 @@ public static class GameScene
 				b.selectOnUp = buttons[i - 1];
 			}
 		}
+		buttons[names.Length - 1].selectOnDown = buttons[0];
+		buttons[0].selectOnUp = buttons[names.Length - 1];
 		g.initialFocusHolder = buttons[0];
 		g.backButton = buttons[0].gameObject;
 		g.reactToUserBackAction = true;

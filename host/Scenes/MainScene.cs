@@ -205,6 +205,7 @@ public static class MainScene
 		removeAds.gameObject.SetActive(false);
 		Chain(nx, play, practice, options, quit);
 		removeAds.selectOnUp = options;
+		removeAds.selectOnDown = nx;
 		g.initialFocusHolder = play;
 		g.quitButton = quit;
 		g.purchaseAdFreeButton = removeAds;
@@ -376,6 +377,7 @@ public static class MainScene
 		p.oneSwitchSpacePlayerSelector.highlight = p.oneSwitchSpacePlayerSelector.gameObject.AddComponent<RageSpline>();
 		p.oneSwitchSpacePlayerSelector.gameObject.SetActive(false);
 		p.oneSwitchSpacePlayerSelector.selectOnDown = start;
+		p.oneSwitchSpacePlayerSelector.selectOnUp = back;
 	}
 
 	/// <summary>The player select overlay that its animation controller lays out for the screen size.</summary>

@@ -46,12 +46,12 @@ public static class SceneKit
 		return b;
 	}
 
-	/// <summary>Links the items top to bottom through selectOnUp/selectOnDown.</summary>
+	/// <summary>Links the items top to bottom through selectOnUp/selectOnDown; the last leads down to the first.</summary>
 	public static void Chain(params MenuItemInterface[] items)
 	{
-		for (int i = 0; i + 1 < items.Length; i++) {
-			items[i].selectOnDown = items[i + 1];
-			items[i + 1].selectOnUp = items[i];
+		for (int i = 0; i < items.Length; i++) {
+			items[i].selectOnDown = items[(i + 1) % items.Length];
+			items[(i + 1) % items.Length].selectOnUp = items[i];
 		}
 	}
 
@@ -104,6 +104,8 @@ public static class SceneKit
 	public static OptionCirclerButon Arrow(GameObject owner, bool left)
 	{
 		var a = Add<OptionCirclerButon>(left ? "Left" : "Right", owner, left ? -100 : 100);
+		// In front of the owner's collider, so a click or touch reaches the arrow.
+		a.transform.localPosition += new Vector3(0, 0, -1);
 		a.isLeftButton = left;
 		a.spline = a.gameObject.AddComponent<RageSpline>();
 		a.gameObject.AddComponent<BoxCollider>().size = new Vector3(40, 40, 1);
