@@ -250,6 +250,7 @@ public static class MainScene
 		removeAds.gameObject.SetActive(false);
 		Chain(nx, play, practice, options, quit);
 		removeAds.selectOnUp = options;
+		removeAds.selectOnDown = nx;
 		g.initialFocusHolder = play;
 		g.quitButton = quit;
 		g.purchaseAdFreeButton = removeAds;
@@ -471,6 +472,7 @@ public static class MainScene
 		p.oneSwitchSpacePlayerSelector.highlight = p.oneSwitchSpacePlayerSelector.gameObject.AddComponent<RageSpline>();
 		p.oneSwitchSpacePlayerSelector.gameObject.SetActive(false);
 		p.oneSwitchSpacePlayerSelector.selectOnDown = start;
+		p.oneSwitchSpacePlayerSelector.selectOnUp = back;
 	}
 
 	/// <summary>The player select overlay that its animation controller lays out for the screen size.</summary>
