@@ -105,6 +105,18 @@ public class PlatformTests
 
 	// Runs the program in its own process (the game keeps its state in statics) and returns its lines.
 	// With settings, the game's settings go to settings.txt in the data folder.
+	[Fact]
+	public void MenuAvatarSpeedsUpOnAClickAndATouchDecaysAndQuickTapsEarnMach10()
+	{
+		// First screen: a click on the circling avatar, a click beside it, a touch on it once slow again, then three quick taps.
+		const string script = "99 mouse 1218 506; 100 press Mouse0; 300 mouse 1500 900; 301 press Mouse0; 600 touch 0 Began 1214 485; 601 touch 0 Ended 1214 485; "
+			+ "900 touch 1 Began 1214 597; 901 touch 1 Ended 1214 597; 901 touch 2 Began 1214 597; 902 touch 2 Ended 1214 597; 902 touch 3 Began 1219 557; 903 touch 3 Ended 1219 557";
+		List<string> log = Start(Directory.CreateTempSubdirectory("platform").FullName, script, 910, false, "--no-loading-screen", "--steam");
+		Printed(log, "screen: FirstScreen", "[100] menu avatar: speed 1030", "sound: TouchedMainMenuAvatar", "[600] menu avatar: speed 1033", "sound: TouchedMainMenuAvatar",
+			"[900] menu avatar: speed 1060", "[901] menu avatar: speed 2060", "[902] menu avatar: speed 3031", "achieved: ACHIEVEMENT_Superspeed");
+		Assert.Equal(5, log.Count(l => l.Contains("menu avatar:")));
+	}
+
 	static List<string> Start(string data, string script, int frames, bool settings, params string[] options)
 	{
 		var start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, UseShellExecute = false };

@@ -217,12 +217,48 @@ public static class MainScene
 		m.Main_NX_manage_Controllers_Button = nx;
 		m.Main_RemoveAdsButton = removeAds.gameObject;
 		m.Main_RemoveAdsButton_Button = removeAds;
+		a.circleAvatar = MenuAvatar(s);
 		// The between-rounds remove-ads button sits on the score board; GameScene may replace it.
 		var betweenRounds = Add<ButtonNormal>("BetweenRoundsRemoveAds", m.theWholeMenu);
 		betweenRounds.FocusGuardian = g;
 		betweenRounds.isRemoveAdsBetweenRoundsButton = true;
 		m.BetweenRounds_RemoveAdsButton = betweenRounds.gameObject;
 		m.BetweenRounds_RemoveAdsButton_Button = betweenRounds;
+	}
+
+	/// <summary>
+	/// The first screen's circling avatar. It follows its circler (which turns about circleMaster)
+	/// through its Rigidbody, and its trail parts share its parent, the screen at the origin.
+	/// </summary>
+	static CircleAvatar MenuAvatar(GameObject screen)
+	{
+		var c = Add<CircleAvatar>("CircleAvatar", screen);
+		// NoCollisionsAtAll (src/layers.txt): the collider meets nothing, but the UI camera sees it.
+		c.gameObject.layer = 23;
+		c.gameObject.AddComponent<Rigidbody>();
+		c.gameObject.AddComponent<SphereCollider>().radius = 30;
+		c.gameObject.AddComponent<MenuAvatarReport>();
+		c.center = Add<RageSpline>("Center", c.gameObject);
+		c.center.SetFillColor1(Color.white);
+		c.arrow = Add<RageSpline>("Arrow", c.gameObject);
+		c.mainCircle = Obj("MainCircle", screen);
+		c.mainCircle.transform.localScale = new Vector3(60, 60, 1);
+		c.circleMaster = Obj("CircleMaster", screen);
+		// The orbit and the collider stay outside the buttons (x within 150, y from -186 to 144).
+		c.distanceToGrindingRail = 260;
+		c.circler = Obj("Circler", screen, 0, c.distanceToGrindingRail);
+		// The circler looks along the path with its up toward the camera; the arrow lies flat, its up along the path.
+		c.circlerArrow = Obj("CirclerArrow", c.circler);
+		c.circlerArrow.transform.localEulerAngles = new Vector3(90, 0, 0);
+		c.delayBeforeFirstTrailComponent = 10;
+		c.delayBetweenTrailComponents = 5;
+		var trail = c.trailController = Add<CircleAvatarTrailController>("CircleAvatarTrail", screen);
+		trail.circleAvatar = c;
+		trail.trailParts = new RageSpline[3];
+		for (int i = 0; i < trail.trailParts.Length; i++) {
+			trail.trailParts[i] = Add<RageSpline>("TrailPart" + i, screen);
+		}
+		return c;
 	}
 
 	static void ModeScreens(MainMenuController m)

@@ -5,9 +5,9 @@ using UnityEngine;
 
 /// <summary>
 /// The main scene's platform side, added by MainScene.Build once the menus and the game side exist:
-/// the settings wiped on start (--delete-settings), three in-game songs, the menu avatar for the
-/// achievements' speed check, and what a run prints about sound, one-switch mode, achievements,
-/// the settings file and the splines' density by screen scale.
+/// the settings wiped on start (--delete-settings), three in-game songs, the first screen's menu
+/// avatar handed to the achievements' speed check, and what a run prints about sound, one-switch
+/// mode, achievements, the settings file and the splines' density by screen scale.
 /// </summary>
 public static class PlatformParts
 {
@@ -26,10 +26,7 @@ public static class PlatformParts
 			song.triggerEvent = MusicEventType.Game;
 			song.music.Add(new AudioClip());
 		}
-		SteamStatsAndAchievements steam = m.universalGameController.steamStatsAndAchievements;
-		if (steam.circleAvatar == null) {
-			steam.circleAvatar = m.firstMenuAnimationController.circleAvatar ?? new GameObject("CircleAvatar").AddComponent<CircleAvatar>();
-		}
+		m.universalGameController.steamStatsAndAchievements.circleAvatar = m.firstMenuAnimationController.circleAvatar;
 
 		string settingsFile = Environment.GetEnvironmentVariable("GAME_SETTINGS_FILE");
 		m.gameObject.AddComponent<Reporter>()
