@@ -47,6 +47,12 @@ public static class GameHost
 		Screen.width = options.ScreenWidth;
 		Screen.height = options.ScreenHeight;
 		UnityEngine.Random.InitState(options.Seed);
+		// Seeded again once the main scene has started, so what its startup draws (the first screen's
+		// menu avatar starts at a random point of its circle) leaves the menus' and games' values as they were.
+		UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) =>
+		{
+			if (scene.name == "PreloadingScene") UnityEngine.Random.InitState(options.Seed);
+		};
 		var script = new InputScript(options.Input);
 		Scenes.RegisterAll(options.NoLoadingScreen);
 		Engine.LoadScene(0);
