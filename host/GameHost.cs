@@ -49,8 +49,8 @@ public static class GameHost
 		Screen.width = options.ScreenWidth;
 		Screen.height = options.ScreenHeight;
 		UnityEngine.Random.InitState(options.Seed);
-		// Seeded again once the main scene has started, so what its startup draws (the first screen's
-		// menu avatar starts at a random point of its circle) leaves the menus' and games' values as they were.
+		// Seeded again once the main scene has loaded (after its Awake), so the menus' and games' draws
+		// start from the seed whatever the scene's startup drew (the menu avatar's random start point).
 		UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) =>
 		{
 			if (scene.name == "PreloadingScene") UnityEngine.Random.InitState(options.Seed);
