@@ -1622,7 +1622,8 @@ public class PlayerSelectScreen : MonoBehaviour {
 
         List<ColorContainer> currentTeamColors = GlobalColors.getCurrentTeamColorsCopy();
         ColorContainer team1Color = currentTeamColors[0];
-        // In a Rain round, team 1 plays white or red instead of the first current team colour.
+        // In a Rain round the two sides swap the current team colours: team 1 plays red (white in
+        // colour-blind mode) and team 2 the blue (black) that team 1 gave up.
         if (MainMenuController.Instance.GeneralMode == MainMenuController.GeneralModeMenu.Play
             && MainMenuController.Instance.GameModeMenuPart == MainMenuController.GameModeMenu.Rain)
         {
@@ -1634,6 +1635,7 @@ public class PlayerSelectScreen : MonoBehaviour {
             {
                 team1Color = GlobalColors.GetTeamColorRed();
             }
+            currentTeamColors[1] = currentTeamColors[0];
         }
 
         TeamInGame newTeam1 = new TeamInGame(Teams.team1, team1Color, false); ;

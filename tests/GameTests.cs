@@ -140,6 +140,17 @@ public class GameTests
 	}
 
 	[Fact]
+	public void RainsTeamsPlayTwoColoursAndTheWinnerIsNamed()
+	{
+		// L presses, and team 2 wins: it plays the blue that team 1 (red) gave up, the black in colour-blind mode (set in the options first).
+		string rain = Mode(4) + StartTeams + Presses(1000, 7500, ("L", 150));
+		Printed(Play(rain, 7500), "game: RainPlay", "round 1 over", "final message: Team Blue");
+		string data = Directory.CreateTempSubdirectory("rain").FullName;
+		Play("90 press Return;130 press DownArrow;135 press DownArrow;140 press Return;200 press DownArrow;205 press DownArrow;210 press DownArrow;215 press DownArrow;220 press RightArrow;250 press Escape;", 300, data);
+		Printed(Play(rain, 7500, data), "game: RainPlay", "round 1 over", "final message: Team Black");
+	}
+
+	[Fact]
 	public void GoldenGoalDecidesOnTheFirstHit()
 	{
 		// Goal rules: spheres "Masses", golden goal on. One goal down decides the game.
