@@ -19,9 +19,14 @@ public class GameTests
 	const string Start = "270 press DownArrow;275 press Return;330 press A;340 press L;360 press Return;460 press Return;";
 	// The same in a team mode: A joins team 1, L joins and moves on to team 2.
 	const string StartTeams = "270 press DownArrow;275 press Return;330 press A;340 press L;345 press L;360 press Return;460 press Return;";
-	// Practice Arena on map 2 with one player on A; the tutorial with one player on A, dodging twice in the jump stage.
+	// Practice Arena on map 2 with one player on A; the tutorial with one player on A, dodging twice in the jump stage
+	// and circling the left rail twice in each of the two rail stages with two droplet columns.
 	const string Practice = "90 press Return;130 press DownArrow;135 press Return;180 press DownArrow;185 press Return;230 press RightArrow;240 press DownArrow;245 press Return;300 press A;320 press Return;420 press Return;";
-	const string Tutorial = "90 press Return;130 press Return;175 press Return;230 press A;260 press Return;360 press Return;1400 press A;1434 press A;";
+	const string Tutorial = "90 press Return;130 press Return;175 press Return;230 press A;260 press Return;360 press Return;1400 press A;1434 press A;2204 press A;2355 press A;3091 press A;3242 press A;";
+	// The tutorial with players on A and K, then on A, K and L: all dodge twice, then each circles the left rail once in
+	// each of those rail stages, from its first droplet's column to its second droplet (K first, and alone on the middle row).
+	const string Tutorial2 = "90 press Return;130 press Return;175 press Return;230 press A;240 press K;260 press Return;360 press Return;1437 press A;1437 press K;1471 press A;1471 press K;2060 press K;2094 press A;2625 press K;2659 press A;";
+	const string Tutorial3 = "90 press Return;130 press Return;175 press Return;230 press A;240 press K;250 press L;260 press Return;360 press Return;1492 press A;1492 press K;1492 press L;1526 press A;1526 press K;1526 press L;2166 press K;2305 press L;2340 press A;2916 press K;3055 press L;3090 press A;";
 
 	static readonly ConcurrentDictionary<string, Lazy<List<string>>> runs = new ConcurrentDictionary<string, Lazy<List<string>>>();
 
@@ -177,8 +182,18 @@ public class GameTests
 	[Fact]
 	public void TheTutorialStagesAdvanceToTheFinalText()
 	{
-		Printed(Play(Tutorial, 4000), "tutorial stage: TutorialAutomaticVictory", "tutorial stage: TutorialOnlyJumps", "tutorial stage: TutorialOnlyCircles",
+		Printed(Play(Tutorial, 4100), "tutorial stage: TutorialAutomaticVictory", "tutorial stage: TutorialOnlyJumps", "tutorial stage: TutorialOnlyCircles",
 			"tutorial stage: TutorialCirclesAndJumps01", "tutorial stage: TutorialCirclesAndJumps02", "final message: Well done!");
+	}
+
+	[Fact]
+	public void TheTutorialRunsToItsEndWithTwoAndWithThreePlayers()
+	{
+		foreach (var (script, frames) in new[] { (Tutorial2, 3400), (Tutorial3, 3800) })
+		{
+			Printed(Play(script, frames), "tutorial stage: TutorialOnlyCircles", "tutorial stage: TutorialCirclesAndJumps01", "tutorial stage: TutorialCirclesAndJumps02",
+				"final message: Well done!");
+		}
 	}
 
 	[Fact]

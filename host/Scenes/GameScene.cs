@@ -485,23 +485,31 @@ public static class GameScene
 		droplets.tutorialSpawnPoint11 = Obj("Spawn11", side, -6, 0).transform;
 		droplets.tutorialSpawnPoint13 = Obj("Spawn13", side, 6, 0).transform;
 
-		// Rail stages (map 01): both droplet columns on the left rail's line; the avatars come down it.
+		// Rail stages (map 01): the rows run from 4.2 down to -4.2 on column one, 2 left of the left rail's
+		// centre; column two (Spawn04), 2 right of it, holds them bottom up, so a player's second droplet is
+		// on the mirrored row. Each avatar starts on column one just outside its own row and heads for it; an
+		// orbit of the left rail through the two rows takes it to the second. In circlesAndJumps02 (one
+		// droplet a player, on column two) the avatars start on column two.
 		Transform rails = maps.tutorialMap_01.transform;
-		droplets.tutorialSpawnPoint01 = Obj("Spawn01", rails, -20, 12).transform;
-		droplets.tutorialSpawnPoint02 = Obj("Spawn02", rails, -20, -12).transform;
-		droplets.tutorialSpawnPoint04 = Obj("Spawn04", rails, -20, 0).transform;
+		droplets.tutorialSpawnPoint01 = Obj("Spawn01", rails, -22, 4.2f).transform;
+		droplets.tutorialSpawnPoint02 = Obj("Spawn02", rails, -22, -4.2f).transform;
+		droplets.tutorialSpawnPoint04 = Obj("Spawn04", rails, -18, 0).transform;
 		droplets.tutorialPhaseCirclesAndJumps02BlackSpawnLinePosition = Obj("BlackLine", rails, 10, 0).transform;
 		droplets.tutorialPhaseCirclesAndJumps01BlackSpawnPositons = new List<Transform>
 		{
 			Obj("Black0", rails, 0, 8).transform,
 			Obj("Black1", rails, 0, -8).transform,
 		};
+		// Two players: above the top row and below the bottom one; three: the middle one above the middle
+		// row; more players further out along the column.
+		float[] even = { 6.3f, -6.3f, 8.6f, -8.6f, 10.9f, -10.9f, 13.2f, -13.2f, 15.5f, -15.5f, 17.8f, -17.8f };
+		float[] uneven = { 6.3f, 2.1f, -6.3f, 8.6f, -8.6f, 10.9f, -10.9f, 13.2f, -13.2f, 15.5f, -15.5f, 17.8f };
 		for (int i = 0; i < 12; i++)
 		{
-			game.tutorialCirclesOnlyStartPositionsEven.Add(Obj("CirclesEven" + i, rails, -20 - 3 * i, 17).transform);
-			game.tutorialCirclesOnlyStartPositionsUneven.Add(Obj("CirclesUneven" + i, rails, -20 - 3 * i, 17).transform);
-			game.tutorialCircles02StartPositionsEven.Add(Obj("Circles02Even" + i, rails, -20 - 3 * i, 17).transform);
-			game.tutorialCircles02StartPositionsUneven.Add(Obj("Circles02Uneven" + i, rails, -20 - 3 * i, 17).transform);
+			game.tutorialCirclesOnlyStartPositionsEven.Add(Obj("CirclesEven" + i, rails, -22, even[i]).transform);
+			game.tutorialCirclesOnlyStartPositionsUneven.Add(Obj("CirclesUneven" + i, rails, -22, uneven[i]).transform);
+			game.tutorialCircles02StartPositionsEven.Add(Obj("Circles02Even" + i, rails, -18, even[i]).transform);
+			game.tutorialCircles02StartPositionsUneven.Add(Obj("Circles02Uneven" + i, rails, -18, uneven[i]).transform);
 		}
 		for (int i = 0; i < 9; i++)
 		{
