@@ -103,8 +103,6 @@ public class PlatformTests
 		}));
 	}
 
-	// Runs the program in its own process (the game keeps its state in statics) and returns its lines.
-	// With settings, the game's settings go to settings.txt in the data folder.
 	[Fact]
 	public void MenuAvatarSpeedsUpOnAClickAndATouchDecaysAndQuickTapsEarnMach10()
 	{
@@ -117,6 +115,8 @@ public class PlatformTests
 		Assert.Equal(5, log.Count(l => l.Contains("menu avatar:")));
 	}
 
+	// Runs the program in its own process (the game keeps its state in statics) and returns its lines.
+	// With settings, the game's settings go to settings.txt in the data folder.
 	static List<string> Start(string data, string script, int frames, bool settings, params string[] options)
 	{
 		var start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, UseShellExecute = false };
@@ -130,6 +130,14 @@ public class PlatformTests
 		List<string> lines = p.StandardOutput.ReadToEnd().Split('\n').Select(l => l.TrimEnd('\r')).ToList();
 		p.WaitForExit();
 		return lines;
+	}
+
+	// A new data folder whose settings file has one-switch mode on, and these settings too.
+	static string OneSwitchOn(string more = "")
+	{
+		string data = Directory.CreateTempSubdirectory("platform").FullName;
+		File.WriteAllText(Path.Combine(data, "settings.txt"), "IsOneSwitchModeActivatedKey;;;1;;;Int\n" + more);
+		return data;
 	}
 
 	// Asserts that the lines hold each of these, in this order.
@@ -176,8 +184,7 @@ public class PlatformTests
 	[Fact]
 	public void AHoldUnderFourSecondsKeepsOneSwitchModeAndIsNotAcceptedAsAPress()
 	{
-		string data = Directory.CreateTempSubdirectory("platform").FullName;
-		File.WriteAllText(Path.Combine(data, "settings.txt"), "IsOneSwitchModeActivatedKey;;;1;;;Int\n");
+		string data = OneSwitchOn();
 		List<string> log = Start(data, "40 down Space; 274 up Space", 300, true, "--no-loading-screen");
 		Printed(log, "[5] one-switch mode: on", "[220] one-switch hint: Hold space to turn it off  -  1", "[274] one-switch hint: Hold space to turn it off");
 		Assert.DoesNotContain(log, l => l.Contains("disabling") || l.Contains("focus: Arena") || l.Contains("focus: Tutorial"));
@@ -186,8 +193,7 @@ public class PlatformTests
 	[Fact]
 	public void InOneSwitchModeAHoldOfOneAndAHalfSecondsPausesAGameAndQuittingBringsBackTheMenuMusic()
 	{
-		string data = Directory.CreateTempSubdirectory("platform").FullName;
-		File.WriteAllText(Path.Combine(data, "settings.txt"), "IsOneSwitchModeActivatedKey;;;1;;;Int\n");
+		string data = OneSwitchOn();
 		// Space on Practice, Arena, Next; A joins; Space on Start and on the description screen; hold from frame 1000; Space on Quit.
 		List<string> log = Start(data, "100 press Space; 230 press Space; 350 press Space; 380 press A; 420 press Space; 560 press Space; 1000 down Space; 1100 up Space; 1380 press Space", 1410, true, "--no-loading-screen");
 		Printed(log, "Log: game: ArenaPractice", "Log: Music: Game1", "Log: game: state running", "[1090] focus: Resume", "music out: Game1 at 0.2", "screen: GamePauseScreen",
@@ -197,8 +203,7 @@ public class PlatformTests
 	[Fact]
 	public void OneSwitchScanComesRoundFromQuitAndReachesTheSpacePlayer()
 	{
-		string data = Directory.CreateTempSubdirectory("platform").FullName;
-		File.WriteAllText(Path.Combine(data, "settings.txt"), "IsOneSwitchModeActivatedKey;;;1;;;Int\nOneSwitchScanningSpeed;;;0;;;Int\n");
+		string data = OneSwitchOn("OneSwitchScanningSpeed;;;0;;;Int\n");
 		// Space on Play after the scan came round, on Play of the offer, Arena and Next; on the Space item; A joins; Space on Start and on the description screen.
 		List<string> log = Start(data, "160 press Space; 230 press Space; 270 press Space; 340 press Space; 440 press Space; 450 press A; 485 press Space; 600 press Space", 640, true, "--no-loading-screen");
 		Printed(log, "focus: Quit", "focus: Play", "screen: TutorialSpecialOfferScreen", "screen: PlayerSelectScreen", "focus: Back", "focus: OneSwitchSpace",
