@@ -219,6 +219,19 @@ public class GameTests
 	}
 
 	[Fact]
+	public void ATouchPlayersPauseHintStaysUntilAPauseByTouchAndThenNeverShowsAgain()
+	{
+		// Arena on map 3, whose centre rail lies under the pause buttons: A and a touch on the ring join; a touch on the centre pauses, one on Resume resumes.
+		string touch = Mode(0) + "254 press RightArrow;258 press RightArrow;270 press DownArrow;275 press Return;330 press A;400 touch 3 Began 1870 1030;402 touch 3 Ended 1870 1030;"
+			+ "420 press Return;520 press Return;600 touch 0 Began 960 540;602 touch 0 Ended 960 540;700 touch 1 Began 960 640;702 touch 1 Ended 960 640;";
+		string data = Directory.CreateTempSubdirectory("touch").FullName;
+		Printed(Play(touch, 800, data), "game: ArenaPlay on map03 with Vermilion, Dark red", "pause hint: shown", "game: paused", "game: resumed", "pause hint: gone", "countdown 3");
+		List<string> again = Play(touch + " ", 800, data);
+		Printed(again, "game: ArenaPlay on map03", "countdown 3");
+		Assert.DoesNotContain("pause hint: shown", again);
+	}
+
+	[Fact]
 	public void RandomBlastsFollowTheBlastFrequencyOption()
 	{
 		// Arena rules, blast frequency: standard, None (Right once), Masses (three times).

@@ -211,7 +211,7 @@ public class MenuTests
 		// Arena's map select in Play: right, left, left, then a rule row changed on its rules page.
 		Printed(Play(ToMaps + "270 press RightArrow; 280 press LeftArrow; 290 press LeftArrow; 300 press DownArrow; 305 press DownArrow; 310 press Return;"
 			+ "360 press DownArrow; 365 press RightArrow; 380 press Escape", 430),
-			"map name: Map 1", "rules shown: Standard rules", "map name: Map 2", "map name: Map 1", "map name: Map 7", "screen: ArenaOptions", "rules shown: Modified rules");
+			"map name: Random map", "rules shown: Standard rules", "map name: Map 2", "map name: Random map", "map name: Map 7", "screen: ArenaOptions", "rules shown: Modified rules");
 		// Practice Arena on map 2 with one player, played to its end (7 points); Quit on the pause screen, then back to map select.
 		string none = string.Join(" ", Enumerable.Repeat("-", 12));
 		Printed(Play(Enter + "130 press DownArrow; 135 press Return; 180 press DownArrow; 185 press Return; 230 press RightArrow; 240 press DownArrow; 245 press Return;"

@@ -14,7 +14,7 @@ public class GameReport : MonoBehaviour
 	public static int Rounds;
 
 	UniversalGameController.Gamestate lastState = UniversalGameController.Gamestate.paused;
-	bool wasActive, roundStarted, paused;
+	bool wasActive, roundStarted, paused, hint;
 	static readonly System.Reflection.FieldInfo firstRoundStarted = typeof(UniversalGameController).GetField("firstRoundStarted", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
 	string lastCountdown = "", lastFinal = "", lastTutorial = "", lastWalls = "", lastPractice = "";
 	int lastBlasts;
@@ -30,6 +30,11 @@ public class GameReport : MonoBehaviour
 
 	void LateUpdate()
 	{
+		if (game.teachPlayerToPauseByTouch.IsShowing() != hint)
+		{
+			hint = !hint;
+			Print(hint ? "pause hint: shown" : "pause hint: gone");
+		}
 		if (!game.gameObject.activeInHierarchy)
 		{
 			if (wasActive)

@@ -14,7 +14,10 @@ public static class GameScene
 {
 	public const int PointsPerPlayerToWin = 3;
 	// Layers as the game's layer table (src/layers.txt) names them.
-	public const int WallLayer = 8, PlayerLayer = 10, DropletLayer = 11, DropletWallBumperLayer = 12, RailLayer = 14, RailDetectorLayer = 15, BlastLayer = 16, FadeToDeathLayer = 17, Team1Layer = 20, Team2Layer = 22, GoalWallLayer = 26;
+	public const int WallLayer = 8, DodgingPlayerLayer = 9, PlayerLayer = 10, DropletLayer = 11, DropletWallBumperLayer = 12, ShotDropletLayer = 13, RailLayer = 14, RailDetectorLayer = 15, BlastLayer = 16, FadeToDeathLayer = 17, Team1Layer = 20, Team2Layer = 22, GoalWallLayer = 26, Team2WallLayer = 28;
+	// Every layer of the table but Default and NoCollisionsAtAll (the menu avatar's): the gameplay camera's, which the menu camera leaves out.
+	public const int GameplayLayers = 1 << WallLayer | 1 << DodgingPlayerLayer | 1 << PlayerLayer | 1 << DropletLayer | 1 << DropletWallBumperLayer | 1 << ShotDropletLayer | 1 << RailLayer
+		| 1 << RailDetectorLayer | 1 << BlastLayer | 1 << FadeToDeathLayer | 1 << Team1Layer | 1 << Team2Layer | 1 << GoalWallLayer | 1 << Team2WallLayer;
 
 	public static GameObject Root;
 
@@ -88,6 +91,9 @@ public static class GameScene
 		teach.fullMessage.movementCurve = Linear();
 		teach.fullMessage.appearingDuration = 0.3f;
 		teach.fullMessage.invisiblePosition = new Vector3(0, -2000, 0);
+		// The hint is hidden until a game shows it, and switches off once it has slid out.
+		teach.fullMessage.parentToSetActiveStatusTo = teach.fullMessage.gameObject;
+		teach.fullMessage.gameObject.SetActive(false);
 		game.teachPlayerToPauseByTouch = teach;
 		BuildPauseScreen(menu, teach, root);
 		game.noTouchscreenBackground = menu.noTouchscreenBackgroundManager;

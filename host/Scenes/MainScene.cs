@@ -42,6 +42,7 @@ public static class MainScene
 
 		var cam = Add<Camera>("MenuBackgroundCamera");
 		cam.orthographicSize = 540;
+		cam.cullingMask = ~GameScene.GameplayLayers;
 		m.menuBackgroundCamera = cam.gameObject.AddComponent<MenuBackgroundCamera>();
 		m.menuBackgroundCamera.backgroundCamera = cam;
 		cam.gameObject.AddComponent<UICamera>();
