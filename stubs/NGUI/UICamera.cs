@@ -114,8 +114,8 @@ public class UICamera : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The active collider, on a layer the camera shows, whose bounds contain the screen point in x/y;
-	/// of several, the one nearest the camera (smallest z). Cameras are asked in the order they were enabled.
+	/// The collider under the screen point as each enabled camera finds it (Camera.ColliderUnder); the
+	/// cameras are asked in the order they were enabled.
 	/// </summary>
 	private static GameObject ObjectUnder(Vector3 screenPoint) {
 		foreach (UICamera uiCamera in enabledCameras) {
@@ -123,20 +123,7 @@ public class UICamera : MonoBehaviour
 			if (cam == null || !cam.enabled) {
 				continue;
 			}
-			Vector3 world = cam.ScreenToWorldPoint(screenPoint);
-			Collider best = null;
-			foreach (Collider collider in UnityEngine.Object.FindObjectsOfType<Collider>()) {
-				if (!collider.enabled || (cam.cullingMask & (1 << collider.gameObject.layer)) == 0) {
-					continue;
-				}
-				Bounds bounds = collider.bounds;
-				if (world.x < bounds.min.x || world.x > bounds.max.x || world.y < bounds.min.y || world.y > bounds.max.y) {
-					continue;
-				}
-				if (best == null || bounds.center.z < best.bounds.center.z) {
-					best = collider;
-				}
-			}
+			Collider best = cam.ColliderUnder(screenPoint);
 			if (best != null) {
 				return best.gameObject;
 			}

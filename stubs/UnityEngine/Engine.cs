@@ -70,7 +70,7 @@ namespace UnityEngine
 			DoPendingLoad();
 		}
 
-		/// One frame: Start calls, fixed steps with physics, Update, coroutines, LateUpdate, OnGUI,
+		/// One frame: Start calls, fixed steps with physics, OnMouseDown, Update, coroutines, LateUpdate, OnGUI,
 		/// destroys, then a pending scene load.
 		public static void Step()
 		{
@@ -83,6 +83,7 @@ namespace UnityEngine
 				Physics.Step();
 				Time.EndFixed();
 			}
+			SendMouseDown();
 			RunStarts();
 			CallAll("Update");
 			foreach (MonoBehaviour b in behaviours.ToArray())
@@ -108,6 +109,25 @@ namespace UnityEngine
 		/// Sends OnApplicationFocus / OnApplicationPause to every active behaviour.
 		public static void SendApplicationFocus(bool focus) { CallAll("OnApplicationFocus", focus); }
 		public static void SendApplicationPause(bool pause) { CallAll("OnApplicationPause", pause); }
+
+		/// OnMouseDown, before Update, to the object of the nearest collider under the mouse when its left
+		/// button goes down and under each touch that begins (a touch counts as that button); the first
+		/// enabled camera that finds one decides.
+		static void SendMouseDown()
+		{
+			var points = new List<Vector3>();
+			if (Input.GetMouseButtonDown(0)) points.Add(Input.mousePosition);
+			for (int i = 0; i < Input.touchCount; i++)
+				if (Input.GetTouch(i).phase == TouchPhase.Began) points.Add(Input.GetTouch(i).position);
+			foreach (Vector3 point in points)
+				foreach (Camera cam in Object.FindObjectsOfType<Camera>())
+				{
+					Collider under = cam.enabled ? cam.ColliderUnder(point) : null;
+					if (under == null) continue;
+					under.gameObject.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
+					break;
+				}
+		}
 
 		static void RunStarts()
 		{

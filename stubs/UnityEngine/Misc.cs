@@ -62,6 +62,22 @@ namespace UnityEngine
 			Vector3 c = transform.position;
 			return new Vector3(((w.x - c.x) / (orthographicSize * aspect) + 1f) / 2f * Screen.width, ((w.y - c.y) / orthographicSize + 1f) / 2f * Screen.height, w.z - c.z);
 		}
+
+		/// The active collider, on a layer the camera shows, whose bounds contain the screen point in x/y;
+		/// of several, the one nearest the camera (smallest z). How a click or touch finds its target.
+		internal Collider ColliderUnder(Vector3 screenPoint)
+		{
+			Vector3 world = ScreenToWorldPoint(screenPoint);
+			Collider best = null;
+			foreach (Collider collider in FindObjectsOfType<Collider>())
+			{
+				if (!collider.enabled || (cullingMask & (1 << collider.gameObject.layer)) == 0) continue;
+				Bounds bounds = collider.bounds;
+				if (world.x < bounds.min.x || world.x > bounds.max.x || world.y < bounds.min.y || world.y > bounds.max.y) continue;
+				if (best == null || bounds.center.z < best.bounds.center.z) best = collider;
+			}
+			return best;
+		}
 	}
 
 	public class Mesh : Object
