@@ -276,6 +276,19 @@ public class PlatformTests
 	}
 
 	[Fact]
+	public void OnTheScoreBoardATouchOrAClickOnTheRemoveAdsButtonAsksTheStoreAndTheGameGoesOn()
+	{
+		// Android: two pad players (keys join no player there) play Arena; on the first score board a touch on the
+		// button, a touch beside it and a click on it.
+		const string script = "90 press Return; 130 press Return; 170 press DownArrow; 175 press Return; 220 press Return; 270 press DownArrow; 275 press Return; "
+			+ "330 press joystick 1 button 0; 340 press joystick 2 button 0; 360 press Return; 460 press Return; 2250 touch 0 Began 960 100; 2251 touch 0 Ended 960 100; "
+			+ "2300 touch 1 Began 1300 100; 2301 touch 1 Ended 1300 100; 2350 mouse 960 100; 2351 press Mouse0";
+		List<string> log = Start(Directory.CreateTempSubdirectory("platform").FullName, script, 2700, false, "--platform", "Android");
+		Printed(log, "Log: round 1 over", "[2250] Log: In-app purchase: remove ads not bought", "[2351] Log: In-app purchase: remove ads not bought", "Log: countdown 3", "Log: game: state running");
+		Assert.Equal(2, log.Count(l => l.Contains("In-app purchase")));
+	}
+
+	[Fact]
 	public void DemoStartHasNoQuitPressesTouchButtonsUntilItsKeyAndBlocksDeathsUntilItsKey()
 	{
 		static int Frame(string l) => int.Parse(l.Substring(1, l.IndexOf(']') - 1));

@@ -370,6 +370,14 @@ public static class GameScene
 		board.cameraNotText = Obj("ScoreboardCameraNotText", boardObject.transform).AddComponent<Camera>();
 		menu.cameraScoreboard = board.cameranormal;
 		menu.cameraScoreboardNotText = board.cameraNotText;
+		// MainScene's between-rounds remove-ads button rides on the board's camera, whose object is on
+		// exactly while the board shows; at the bottom, in front of the game.
+		ButtonNormal removeAds = menu.BetweenRounds_RemoveAdsButton_Button;
+		removeAds.transform.parent = board.cameranormal.transform;
+		removeAds.transform.localPosition = new Vector3(0, -440, -1);
+		removeAds.dynamicLabel = Obj("Label", removeAds.transform).AddComponent<DynamicText>();
+		removeAds.localizationTerm = Term(removeAds.gameObject, "ScoreBoard/RemoveAds");
+		removeAds.gameObject.AddComponent<BoxCollider>().size = new Vector3(300, 48, 1);
 		ScoreBoardScoreLabels labels = Obj("Labels", boardObject.transform).AddComponent<ScoreBoardScoreLabels>();
 		board.labelParent = labels;
 		labels.gameController = game;

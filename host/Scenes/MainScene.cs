@@ -264,7 +264,7 @@ public static class MainScene
 		m.Main_RemoveAdsButton = removeAds.gameObject;
 		m.Main_RemoveAdsButton_Button = removeAds;
 		a.circleAvatar = MenuAvatar(s);
-		// The between-rounds remove-ads button sits on the score board; GameScene may replace it.
+		// The between-rounds remove-ads button; GameScene puts it on the score board.
 		var betweenRounds = Add<ButtonNormal>("BetweenRoundsRemoveAds", m.theWholeMenu);
 		betweenRounds.FocusGuardian = g;
 		betweenRounds.isRemoveAdsBetweenRoundsButton = true;
