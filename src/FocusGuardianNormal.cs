@@ -854,7 +854,7 @@ public class FocusGuardianNormal : MonoBehaviour, FocusGuardInterface {
 			LanguageSpinner.transform.localPosition = new Vector3 (LanguageSpinner.transform.localPosition.x, mainSpinnerPositionsNotOneSwitch[0], LanguageSpinner.transform.localPosition.z);
 			MusicVolumeSpinner.transform.localPosition = new Vector3 (MusicVolumeSpinner.transform.localPosition.x, mainSpinnerPositionsNotOneSwitch[1], MusicVolumeSpinner.transform.localPosition.z);
 			SoundVolumeSpinner.transform.localPosition = new Vector3 (SoundVolumeSpinner.transform.localPosition.x, mainSpinnerPositionsNotOneSwitch[2], SoundVolumeSpinner.transform.localPosition.z);
-			BorderWidthSpinner.transform.localPosition = new Vector3 (SoundVolumeSpinner.transform.localPosition.x, mainSpinnerPositionsNotOneSwitch[3], SoundVolumeSpinner.transform.localPosition.z);
+			BorderWidthSpinner.transform.localPosition = new Vector3 (BorderWidthSpinner.transform.localPosition.x, mainSpinnerPositionsNotOneSwitch[3], BorderWidthSpinner.transform.localPosition.z);
 			ColorBlindModeSpinner.transform.localPosition = new Vector3 (ColorBlindModeSpinner.transform.localPosition.x, mainSpinnerPositionsNotOneSwitch[4], ColorBlindModeSpinner.transform.localPosition.z);
 			
 			SoundVolumeSpinner.selectOnDown = BorderWidthSpinner;

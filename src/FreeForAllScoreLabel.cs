@@ -97,11 +97,11 @@ public class FreeForAllScoreLabel : MonoBehaviour, IComparable<FreeForAllScoreLa
     {
         if (visible)
         {
-            BonusScoreLabelParent.transform.localPosition = scoreLabelVisiblePosition;
+            BonusScoreLabelParent.transform.localPosition = bonusScoreLabelVisiblePosition;
         }
         else
         {
-            BonusScoreLabelParent.transform.localPosition = scoreLabelInvisiblePosition;
+            BonusScoreLabelParent.transform.localPosition = bonusScoreLabelInvisiblePosition;
         }
     }
 
@@ -140,11 +140,11 @@ public class FreeForAllScoreLabel : MonoBehaviour, IComparable<FreeForAllScoreLa
     {
         if (visible)
         {
-            everything.localPosition = scoreLabelVisiblePosition;
+            everything.localPosition = everythingVisiblePosition;
         }
         else
         {
-            everything.localPosition = scoreLabelInvisiblePosition;
+            everything.localPosition = everythingInvisiblePosition;
         }
     }
 
@@ -275,7 +275,7 @@ public class FreeForAllScoreLabel : MonoBehaviour, IComparable<FreeForAllScoreLa
     {
         if (colorblindSymbol != null)
         {
-            Destroy(colorblindSymbol);
+            Destroy(colorblindSymbol.gameObject);
         }
         if (GlobalData.IsColorblindModeActivated())
         {

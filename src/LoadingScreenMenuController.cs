@@ -190,7 +190,7 @@ public class LoadingScreenMenuController : MonoBehaviour {
 
 	public void StartButtonPressed() {
 		// mainMenuTransitionStarted makes the transition and the button sound happen only once.
-		if (Time.frameCount > frameOfLoadingFinish + 5 && mainMenuTransitionStarted == false) {
+		if (Time.frameCount - 5 > frameOfLoadingFinish && mainMenuTransitionStarted == false) {
 			goto_MainGame();
 
 			AudioManager.Instance.ButtonActivated();
@@ -227,8 +227,9 @@ public class LoadingScreenMenuController : MonoBehaviour {
 		if (scene.name == MainSceneName) {
 			if (currentGuardian == null) {
 				Debug.Log ("isnull");
+			} else {
+				currentGuardian.activate ();
 			}
-			currentGuardian.activate ();
 
 			updatesPassedSinceStartup++;
 

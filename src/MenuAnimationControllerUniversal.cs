@@ -255,11 +255,11 @@ public class MenuAnimationControllerUniversal : MonoBehaviour
                 {
                     Logo_16x9.SetActive(false);
                     Logo_16x10.SetActive(false);
-                    Logo_4x3.SetActive(false);
-                    Logo_5x4.SetActive(true);
+                    Logo_4x3.SetActive(true);
+                    Logo_5x4.SetActive(false);
 
-                    Logo_Avatar_5x4.CustomStart();
-                    Logo_Avatar_5x4.updateMeshes();
+                    Logo_Avatar_4x3.CustomStart();
+                    Logo_Avatar_4x3.updateMeshes();
                 }
                 else
                 {

@@ -829,7 +829,7 @@ public class MicroButtonManager : MonoBehaviour
 
     private void advanceHighlighting()
     {
-        highlightingTimer += Time.unscaledDeltaTime;
+        highlightingTimer += simulatedFixedUpdateTimestep;
 
         for (int i = 0; i < highlightingTasks.Count; i++)
         {
@@ -920,7 +920,7 @@ public class MicroButtonManager : MonoBehaviour
         {
             for (int i = 0; i < microButtonsAll.Count; i++)
             {
-                microButtonsAll[i].startHighlighting(Time.unscaledTime);
+                microButtonsAll[i].startHighlighting(highlightingTimer);
             }
         }
     }

@@ -48,7 +48,7 @@ public class MoveInPlace : MonoBehaviour
             
             var currentPosition = transform.localPosition;
             
-            if (currentPosition != visiblePosition)
+            if (appearingTimePassed > 0f && currentPosition != visiblePosition)
             {
                 var diffVector = visiblePosition - currentPosition;
                 var diff = Mathf.Abs(Vector3.Magnitude(diffVector));

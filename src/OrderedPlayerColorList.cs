@@ -27,8 +27,7 @@ public class OrderedPlayerColorList
 
     public bool areAnyColorsStillLeftInList()
     {
-        // Compares against a fixed 12, not against listOfAllColors.Count.
-        return listOfAllUsedColors.Count < 12;
+        return listOfAllColors.Exists(color => !listOfAllUsedColors.Contains(color));
     }
 
     public bool areAnyColorsInUseAlready()

@@ -71,6 +71,8 @@ public class PlayerSelectInfoText : MonoBehaviour
     public void prepareForShow()
     {
         countdownPlayerRemove.gameObject.SetActive(false);
+        countdownInputsRemapRemove.gameObject.SetActive(false);
+        countdownControllersReconnect.gameObject.SetActive(false);
 
         foreach (TextCircler textCircler in textCirclers)
         {

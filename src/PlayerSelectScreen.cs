@@ -1423,6 +1423,10 @@ public class PlayerSelectScreen : MonoBehaviour {
 
                     AudioManager.Instance.PlayerAddedInMenu(playerIndicator);
                 }
+                else
+                {
+                    inactivePlayerIndicators.Add(playerIndicator);
+                }
             }
 
         }

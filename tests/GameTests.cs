@@ -144,6 +144,9 @@ public class GameTests
 			"round 1 over: team1 0, team2 0; Light green[team1] 1 (+0) Vermilion[team2] 0 (+0)", "final message: Team Red");
 	}
 
+	// Options: colour-blind mode on.
+	const string ColourBlindOn = "90 press Return;130 press DownArrow;135 press DownArrow;140 press Return;200 press DownArrow;205 press DownArrow;210 press DownArrow;215 press DownArrow;220 press RightArrow;250 press Escape;";
+
 	[Fact]
 	public void RainsTeamsPlayTwoColoursAndTheWinnerIsNamed()
 	{
@@ -151,7 +154,7 @@ public class GameTests
 		string rain = Mode(4) + StartTeams + Presses(1000, 7500, ("L", 150));
 		Printed(Play(rain, 7500), "game: RainPlay", "round 1 over", "final message: Team Blue");
 		string data = Directory.CreateTempSubdirectory("rain").FullName;
-		Play("90 press Return;130 press DownArrow;135 press DownArrow;140 press Return;200 press DownArrow;205 press DownArrow;210 press DownArrow;215 press DownArrow;220 press RightArrow;250 press Escape;", 300, data);
+		Play(ColourBlindOn, 300, data);
 		Printed(Play(rain, 7500, data), "game: RainPlay", "round 1 over", "final message: Team Black");
 	}
 
@@ -210,6 +213,16 @@ public class GameTests
 	{
 		Printed(Play(Arena + Pauses, 3400), "state running", "game: paused", "countdown 3", "state restartingAfterPauseWithCountdown", "countdown 1", "game: resumed", "state running",
 			"game: paused", "game: ArenaPlay on map02", "state running", "game: paused", "game: ArenaPlay on map04", "state running", "game: paused", "game: left");
+	}
+
+	[Fact]
+	public void InColourBlindModeEachScoreLabelKeepsOneSymbolOverRestarts()
+	{
+		string data = Directory.CreateTempSubdirectory("symbols").FullName;
+		Play(ColourBlindOn, 300, data);
+		List<string> log = Play(Arena + Pauses, 2800, data);
+		Printed(log, "score board symbols: 2", "game: ArenaPlay on map04", "state running");
+		Assert.Single(log, l => l.StartsWith("score board symbols"));
 	}
 
 	[Fact]

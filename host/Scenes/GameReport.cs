@@ -17,7 +17,7 @@ public class GameReport : MonoBehaviour
 	bool wasActive, roundStarted, paused, hint;
 	static readonly System.Reflection.FieldInfo firstRoundStarted = typeof(UniversalGameController).GetField("firstRoundStarted", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
 	string lastCountdown = "", lastFinal = "", lastTutorial = "", lastWalls = "", lastPractice = "";
-	int lastBlasts;
+	int lastBlasts, lastSymbols;
 	readonly HashSet<PlayerAvatarScript> dead = new HashSet<PlayerAvatarScript>();
 	readonly HashSet<InkDroppletScript> shots = new HashSet<InkDroppletScript>();
 	readonly Dictionary<PlayerAvatarScript, int> trails = new Dictionary<PlayerAvatarScript, int>();
@@ -77,6 +77,10 @@ public class GameReport : MonoBehaviour
 			if (state == UniversalGameController.Gamestate.respawning)
 			{
 				dead.Clear();
+			}
+			if (state == UniversalGameController.Gamestate.running)
+			{
+				ReportSymbols();
 			}
 			lastState = state;
 		}
@@ -204,6 +208,21 @@ public class GameReport : MonoBehaviour
 			Print("practice score " + text);
 		}
 		lastPractice = text;
+	}
+
+	/// <summary>The colour-blind symbols under the score board's labels, as a game starts running.</summary>
+	void ReportSymbols()
+	{
+		int symbols = 0;
+		foreach (FreeForAllScoreLabel label in game.scoreBoard.GetComponentsInChildren<FreeForAllScoreLabel>(true))
+		{
+			symbols += label.colorblindSymbolParent.childCount;
+		}
+		if (symbols != lastSymbols)
+		{
+			Print("score board symbols: " + symbols);
+		}
+		lastSymbols = symbols;
 	}
 
 	void ReportFinal()
