@@ -158,7 +158,7 @@ public class GoalWall : MonoBehaviour {
 			List<Color32> progression2 = team.TeamColor.getFadeProgression(resultingTransparencyFadeOut,maximumStepsToAppear);
 			List<Color32> outlineProgression2=GlobalColors.GetColorblindTeamAlternativeColor(team.TeamColor).getFadeProgression(colorblindOutlineTransparency,maximumStepsToAppear);
 			// Reversed so fade-in runs opposite to fade-out; the last entry is the resting look
-			// that resetAndAppear shows.
+			// that the fade-in ends on.
 			progression2.Reverse ();
 			outlineProgression2.Reverse ();
 			for (int i = 0; i < progression2.Count; i++) {
@@ -196,10 +196,11 @@ public class GoalWall : MonoBehaviour {
 		sphereCollider.gameObject.layer = wallLayer;
 		graphicsInUse.transform.position=new Vector3(graphicsInUse.transform.position.x,graphicsInUse.transform.position.y,opticalDepthStandard);
 		graphicsInUse.transform.localScale = Vector3.one;
-		// Shows the fully faded-in colors at once.
-		mesh.colors32 = currentFadeInColors [currentFadeInColors.Count-1];
+		// Starts from the first fade-in colors; FixedUpdateCustom fades in after the delay.
+		mesh.colors32 = currentFadeInColors [0];
 		graphicsInUse.Visible=true;
-		currentState=GoalWallState.normal;
+		currentState=GoalWallState.appearing;
+		currentStepsToAppear=0;
 		gameObject.SetActive(true);
 	}
 

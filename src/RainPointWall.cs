@@ -200,7 +200,7 @@ public class RainPointWall : MonoBehaviour
             List<Color32> team1FillColorFadeInColors = team1Color.getFadeProgression(colorblindStandardWhiteTransparency, maximumStepsToAppear);
             List<Color32> team1BackupColorFadeInColors = team1BackupColor.getFadeProgression(colorblindOutlineTransparency, maximumStepsToAppear);
             // Reversed so fade-in runs the progression backwards. Its last entry is then the
-            // progression's first colour, which resetAndAppear shows as the settled look.
+            // progression's first colour, the settled look the fade-in ends on.
             team1FillColorFadeInColors.Reverse();
             team1BackupColorFadeInColors.Reverse();
             for (int i = 0; i < team1FillColorFadeInColors.Count; i++)
@@ -280,9 +280,9 @@ public class RainPointWall : MonoBehaviour
         graphics.transform.localScale = Vector3.one;
 
 
-        mesh.colors32 = currentFadeInColors[currentFadeInColors.Count - 1];
+        mesh.colors32 = currentFadeInColors[0];
 
-        currentState = RainPointWallState.normal;
+        currentState = RainPointWallState.appearing;
         currentStepsToAppear = 0;
     }
 

@@ -139,8 +139,8 @@ public class GameTests
 	[Fact]
 	public void RainEndsWhenATeamsPointWallsAreGone()
 	{
-		// Team 2's fifth wall falls: team 1 (red here) wins the one round, its player scores.
-		Printed(Play(Mode(4) + StartTeams, 8000), "game: RainPlay", "countdown left 3 right 3", "state running", "walls gone: team1 1", "walls gone: team1 3, team2 5",
+		// The walls fade in during the countdown. Team 2's fifth wall falls: team 1 (red here) wins the one round, its player scores.
+		Printed(Play(Mode(4) + StartTeams, 8000), "game: RainPlay", "countdown left 3 right 3", "walls up: 10", "state running", "walls gone: team1 1", "walls gone: team1 3, team2 5",
 			"round 1 over: team1 0, team2 0; Light green[team1] 1 (+0) Vermilion[team2] 0 (+0)", "final message: Team Red");
 	}
 

@@ -17,7 +17,7 @@ public class GameReport : MonoBehaviour
 	bool wasActive, roundStarted, paused, hint;
 	static readonly System.Reflection.FieldInfo firstRoundStarted = typeof(UniversalGameController).GetField("firstRoundStarted", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
 	string lastCountdown = "", lastFinal = "", lastTutorial = "", lastWalls = "", lastPractice = "";
-	int lastBlasts;
+	int lastBlasts, lastUp;
 	readonly HashSet<PlayerAvatarScript> dead = new HashSet<PlayerAvatarScript>();
 	readonly HashSet<InkDroppletScript> shots = new HashSet<InkDroppletScript>();
 	readonly Dictionary<PlayerAvatarScript, int> trails = new Dictionary<PlayerAvatarScript, int>();
@@ -163,6 +163,16 @@ public class GameReport : MonoBehaviour
 		if (game.rainPointWallManager.gameObject.activeSelf)
 		{
 			walls = "walls gone: team1 " + game.rainPointWallManager.wallsGoneTeam1 + ", team2 " + game.rainPointWallManager.wallsGoneTeam2;
+			int up = 0;
+			foreach (RainPointWall wall in game.rainPointWallManager.GetComponentsInChildren<RainPointWall>())
+			{
+				up += wall.CurrentState == RainPointWall.RainPointWallState.normal ? 1 : 0;
+			}
+			if (up != lastUp)
+			{
+				Print("walls up: " + up);
+			}
+			lastUp = up;
 		}
 		if (game.goalWallManager.gameObject.activeSelf)
 		{
