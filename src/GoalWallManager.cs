@@ -43,6 +43,7 @@ public class GoalWallManager : MonoBehaviour {
 		this.team1 = team1;
 		this.team2 = team2;
 		this.gameController = gameController;
+		bool wasTrainingMode = trainingMode;
 		trainingMode = GlobalData.GameMode == GameMode.GoalPractice;
 		if (trainingMode) {
 			this.team2 = this.team1;
@@ -52,7 +53,7 @@ public class GoalWallManager : MonoBehaviour {
 			goldenGoal = GoalGoldenGoalDataController.GoldenGoalModifier == GoldenGoalModification.On;
 		}
 
-		if (lastPixelPerWorldUnit != GlobalData.getPixelPerWorldUnit () || !(team1.TeamColor.sameColor (team1Color)) || !(team2.TeamColor.sameColor (team2Color)) || trainingMode != (GlobalData.GameMode == GameMode.GoalPractice)) {
+		if (lastPixelPerWorldUnit != GlobalData.getPixelPerWorldUnit () || !(team1.TeamColor.sameColor (team1Color)) || !(team2.TeamColor.sameColor (team2Color)) || trainingMode != wasTrainingMode) {
 			lastPixelPerWorldUnit = GlobalData.getPixelPerWorldUnit ();
 			transform.localScale = new Vector3 (GlobalData.getMapZoom (), GlobalData.getMapZoom (), 1);
 			if (Team2WallParent != null) {
@@ -190,7 +191,7 @@ public class GoalWallManager : MonoBehaviour {
 		if (wallsLeftTeam1 != 0 && wallsLeftTeam2 != 0) {
 			wasALifeLeft=true;
 		}
-		if (goalWall.Team.TeamNumber == Teams.team1) {
+		if (team1WallsList.Contains (goalWall)) {
 			if (wallsLeftTeam1 == 3) {
 				timeOfFirstWallDestroyed[0]=Time.time;
 			} else if (wallsLeftTeam1 == 1 && numberOfWallsPerSide==3) {
