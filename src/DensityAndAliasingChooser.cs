@@ -51,10 +51,12 @@ public class DensityAndAliasingChooser
         // cache the last pixelPerWorldUnit since its recalculation which
         // is the only avalable reason to revisit
         // this function is relatively expensive
+        pixelPerWorldUnit = rails.MathHelper.roundToFourDecimals(pixelPerWorldUnit);
         if (lastReturnedDataPoint!= null && lastReturnedDataPoint.PixelPerWorldUnit == pixelPerWorldUnit)
         {
-            // Hit only when the argument equals the stored value exactly. Stored values have
-            // passed through MathHelper.roundToFourDecimals in DensityAndAliasingData.
+            // Hit only when the argument equals the stored value exactly. The argument is rounded
+            // like the stored values, which pass through MathHelper.roundToFourDecimals in
+            // DensityAndAliasingData.
             return lastReturnedDataPoint;
         }
 

@@ -30,6 +30,13 @@ public class SharedTypesTests
 	}
 
 	[Fact]
+	public void ADensityLookupBetweenTunedScalesIsKeptAndFoundAgain()
+	{
+		DensityAndAliasingChooser rails = DensityAndAliasingChooser.getRailChooser();
+		Assert.Same(rails.getBestDensityAndAliasingDataFor(30.123456f), rails.getBestDensityAndAliasingDataFor(30.123456f));
+	}
+
+	[Fact]
 	public void StoreAnswersUnpaidAndTeamModesAdCheckFollowsItOnAMobilePlatform()
 	{
 		var store = new GameObject("InAppPurchaseManager").AddComponent<InAppPurchaseManager>();
