@@ -51,12 +51,11 @@ public class DensityAndAliasingChooser
         // cache the last pixelPerWorldUnit since its recalculation which
         // is the only avalable reason to revisit
         // this function is relatively expensive
-        pixelPerWorldUnit = rails.MathHelper.roundToFourDecimals(pixelPerWorldUnit);
-        if (lastReturnedDataPoint!= null && lastReturnedDataPoint.PixelPerWorldUnit == pixelPerWorldUnit)
+        float roundedPixelPerWorldUnit = rails.MathHelper.roundToFourDecimals(pixelPerWorldUnit);
+        if (lastReturnedDataPoint!= null && lastReturnedDataPoint.PixelPerWorldUnit == roundedPixelPerWorldUnit)
         {
-            // Hit only when the argument equals the stored value exactly. The argument is rounded
-            // like the stored values, which pass through MathHelper.roundToFourDecimals in
-            // DensityAndAliasingData.
+            // Hit only when the rounded argument equals the stored value exactly. Stored values
+            // have passed through MathHelper.roundToFourDecimals in DensityAndAliasingData.
             return lastReturnedDataPoint;
         }
 
@@ -75,10 +74,10 @@ public class DensityAndAliasingChooser
         // With no data points nothing is found and the method returns null.
         for (int i = 0; i < dataPoints.Count; i++)
         {
-            if (pixelPerWorldUnit > dataPoints[i].PixelPerWorldUnit)
+            if (roundedPixelPerWorldUnit > dataPoints[i].PixelPerWorldUnit)
             {
                 lowerDataPoint = dataPoints[i];
-            }else if (pixelPerWorldUnit < dataPoints[i].PixelPerWorldUnit)
+            }else if (roundedPixelPerWorldUnit < dataPoints[i].PixelPerWorldUnit)
             {
                 biggerDataPoint = dataPoints[i];
                 break;

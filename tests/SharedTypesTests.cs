@@ -32,8 +32,8 @@ public class SharedTypesTests
 	[Fact]
 	public void ADensityLookupBetweenTunedScalesIsKeptAndFoundAgain()
 	{
-		DensityAndAliasingChooser rails = DensityAndAliasingChooser.getRailChooser();
-		Assert.Same(rails.getBestDensityAndAliasingDataFor(30.123456f), rails.getBestDensityAndAliasingDataFor(30.123456f));
+		DensityAndAliasingChooser goals = DensityAndAliasingChooser.GetGoalChooser();
+		Assert.Same(goals.getBestDensityAndAliasingDataFor(10.123456f), goals.getBestDensityAndAliasingDataFor(10.123456f));
 	}
 
 	[Fact]
