@@ -248,6 +248,7 @@ public class InkDroppletSphereScript : MonoBehaviour
 		flashedNormalColor = true;
 		flashCounter = int.MaxValue;
 		flashOnlyOnce = true;
+		firstFlashSkipped = true;
 	}
 	
 	public void setVisible(bool visible)
