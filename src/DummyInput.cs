@@ -5,7 +5,7 @@ public class DummyInput : SingleButtonInput {
     private float timeOfCreation;
     public DummyInput()
     {
-        this.timeOfCreation = Time.unscaledDeltaTime;
+        this.timeOfCreation = Time.unscaledTime;
     }
 
     public bool CanBeUsedAtTheSameTimeOrIsTheSame(SingleButtonInput otherInput)
