@@ -593,7 +593,7 @@ public class InkDroppletScript : ObjectTopLevelScript {
 	}
 
 	private bool explosionIsSheduled() {
-		return explosionSheduledInXPhysicsUpdates > 0;
+		return explosionSheduledInXPhysicsUpdates >= 0;
 	}
 
 	void OnCollisionExit(Collision collision) {
