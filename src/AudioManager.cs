@@ -209,7 +209,7 @@ public class AudioManager : MonoBehaviour
             {
                 // Final volume example: 0.5 event volume × 1.0 sound volume × 0.8 pre-start
                 // modifier = 0.4, until AllowFullSoundVolume lifts the modifier.
-                SoundManager.PlayCappedSFX(audioClip, "ButtonGainingFocus", sfx.volume * soundVolume * soundVolumeModifierBeforeStart, float.MaxValue, Vector3.zero);
+                SoundManager.PlayCappedSFX(audioClip, type.ToString(), sfx.volume * soundVolume * soundVolumeModifierBeforeStart, float.MaxValue, Vector3.zero);
             }
             else
             {
