@@ -912,8 +912,9 @@ public class PlayerBody : MonoBehaviour, circleFollower {
 			else {
 				isLastDeathInTraining = !lastPlayerToDieThisRound;
 			}
-			// Followers go to a living killer when this is the deciding death. Otherwise each
-			// becomes an orphan. Either way this avatar's list ends empty.
+			// Followers go to a living killer unless this death leaves no avatar alive (in training:
+			// unless an evil avatar killed), as a dying owner's droplets do in InkDroppletScript.
+			// Otherwise each becomes an orphan. Either way this avatar's list ends empty.
 			if (!killer.IsDead && isLastDeathInTraining) {
 				for (int i = 0; i < followers.Count; i++) {
 					followers[i].followNewAvatar(killer, true, false, false, true, false, null);
