@@ -20,7 +20,7 @@ public static class GlobalData
     public const float rainAboveTwelveMaximumMapZoom = 45;
     public const float goalMinimalMapZoom = 19;
     public const float goalMaximumMapZoom = 35;
-    public const float goalAboveTwelveMaximumMapZoom = 45;
+    public const float goalAboveTwelveMaximumMapZoom = 10;
     public const float tutorialMinimalMapZoom = 19;
     public const float tutorialMaximumMapZoom = 35;
     
@@ -379,7 +379,7 @@ public static class GlobalData
                 else if (gameMode == GameMode.GoalPlay || gameMode == GameMode.GoalPractice)
                 {
                     currentMinimalMapZoom = GlobalData.goalMaximumMapZoom;
-                    currentMaximumMapZoom = GlobalData.goalAboveTwelveMaximumMapZoom;
+                    currentMaximumMapZoom = GlobalData.rainAboveTwelveMaximumMapZoom;
                 }
                 else if (gameMode == GameMode.Tutorial)
                 {
