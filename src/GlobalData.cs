@@ -379,7 +379,7 @@ public static class GlobalData
                 else if (gameMode == GameMode.GoalPlay || gameMode == GameMode.GoalPractice)
                 {
                     currentMinimalMapZoom = GlobalData.goalMaximumMapZoom;
-                    currentMaximumMapZoom = GlobalData.goalAboveTwelveMaximumMapZoom;
+                    currentMaximumMapZoom = GlobalData.rainAboveTwelveMaximumMapZoom;
                 }
                 else if (gameMode == GameMode.Tutorial)
                 {

@@ -30,6 +30,13 @@ public class SharedTypesTests
 	}
 
 	[Fact]
+	public void ADensityLookupBetweenTunedScalesIsKeptAndFoundAgain()
+	{
+		DensityAndAliasingChooser goals = DensityAndAliasingChooser.GetGoalChooser();
+		Assert.Same(goals.getBestDensityAndAliasingDataFor(10.123456f), goals.getBestDensityAndAliasingDataFor(10.123456f));
+	}
+
+	[Fact]
 	public void StoreAnswersUnpaidAndTeamModesAdCheckFollowsItOnAMobilePlatform()
 	{
 		var store = new GameObject("InAppPurchaseManager").AddComponent<InAppPurchaseManager>();
