@@ -61,53 +61,53 @@ public class ArenaPresetDataController : SavingDataController {
     {
         // Index 0 and any unlisted index keep these zeros, with every row on its first entry, and
         // white text.
-        int si = 0;
-        int sss = 0;
-        int bf = 0;
-        int ps = 0;
+        int sphereQuantity = 0;
+        int sphereSpawnPosition = 0;
+        int blastFrequency = 0;
+        int playfieldSize = 0;
         int dodge = 0;
         if (selectionIndex == madnessIndex)
         {
-            si = 2;
-            sss = 0;
-            bf = 3;
-            ps = 4;
+            sphereQuantity = 2;
+            sphereSpawnPosition = 0;
+            blastFrequency = 3;
+            playfieldSize = 4;
             dodge = 0;
             this.choiceText.color = OptionCircler.highlightNonStandardSelectionColor;
         }
         else if(selectionIndex == kingOfTheHillIndex)
         {
-            si = 1;
-            sss = 2;
-            bf = 4;
-            ps = 0;
+            sphereQuantity = 1;
+            sphereSpawnPosition = 2;
+            blastFrequency = 4;
+            playfieldSize = 0;
             dodge = 0;
             this.choiceText.color = OptionCircler.highlightNonStandardSelectionColor;
         }
         else if(selectionIndex == claustrophobiaIndex)
         {
-            si = 4;
-            sss = 0;
-            bf = 4;
-            ps = 3;
+            sphereQuantity = 4;
+            sphereSpawnPosition = 0;
+            blastFrequency = 4;
+            playfieldSize = 3;
             dodge = 1;
             this.choiceText.color = OptionCircler.highlightNonStandardSelectionColor;
         }
         else if (selectionIndex == slowGrowthIndex)
         {
-            si = 3;
-            sss = 0;
-            bf = 0;
-            ps = 1;
+            sphereQuantity = 3;
+            sphereSpawnPosition = 0;
+            blastFrequency = 0;
+            playfieldSize = 1;
             dodge = 0;
             this.choiceText.color = OptionCircler.highlightNonStandardSelectionColor;
         }
         else if (selectionIndex == chasingBlastsIndex)
         {
-            si = 5;
-            sss = 0;
-            bf = 1;
-            ps = 4;
+            sphereQuantity = 5;
+            sphereSpawnPosition = 0;
+            blastFrequency = 1;
+            playfieldSize = 4;
             dodge = 0;
             this.choiceText.color = OptionCircler.highlightNonStandardSelectionColor;
         }
@@ -140,7 +140,7 @@ public class ArenaPresetDataController : SavingDataController {
         {
             this.choiceText.color = Color.white;
         }
-        return new int[] { si, sss, bf, ps, dodge };
+        return new int[] { sphereQuantity, sphereSpawnPosition, blastFrequency, playfieldSize, dodge };
     }
 
     public override int getInitialSelection()
