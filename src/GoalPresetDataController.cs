@@ -65,7 +65,7 @@ public class GoalPresetDataController : SavingDataController
         int sphereQuantity;
         int playfieldSize;
         int dodge;
-        int blastAZentrale;
+        int zentralBlast;
         int goldenGoal;
 
         if (selectionIndex == madnessIndex)
@@ -73,7 +73,7 @@ public class GoalPresetDataController : SavingDataController
             sphereQuantity = 2;
             playfieldSize = 4;
             dodge = 0;
-            blastAZentrale = 0;
+            zentralBlast = 0;
             goldenGoal = 0;
             choiceText.color = OptionCircler.highlightNonStandardSelectionColor;
         }
@@ -82,7 +82,7 @@ public class GoalPresetDataController : SavingDataController
             sphereQuantity = 0;
             playfieldSize = 1;
             dodge = 1;
-            blastAZentrale = 0;
+            zentralBlast = 0;
             goldenGoal = 0;
             choiceText.color = OptionCircler.highlightNonStandardSelectionColor;
         }
@@ -91,7 +91,7 @@ public class GoalPresetDataController : SavingDataController
             sphereQuantity = 0;
             playfieldSize = 3;
             dodge = 2;
-            blastAZentrale = 1;
+            zentralBlast = 1;
             goldenGoal = 0;
             choiceText.color = OptionCircler.highlightNonStandardSelectionColor;
         }
@@ -100,7 +100,7 @@ public class GoalPresetDataController : SavingDataController
             sphereQuantity = 3;
             playfieldSize = 0;
             dodge = 0;
-            blastAZentrale = 1;
+            zentralBlast = 1;
             goldenGoal = 0;
             choiceText.color = OptionCircler.highlightNonStandardSelectionColor;
         }
@@ -109,7 +109,7 @@ public class GoalPresetDataController : SavingDataController
             sphereQuantity = 3;
             playfieldSize = 0;
             dodge = 0;
-            blastAZentrale = 0;
+            zentralBlast = 0;
             goldenGoal = 1;
             choiceText.color = OptionCircler.highlightNonStandardSelectionColor;
         }
@@ -144,7 +144,7 @@ public class GoalPresetDataController : SavingDataController
             sphereQuantity = 0;
             playfieldSize = 0;
             dodge = 0;
-            blastAZentrale = 0;
+            zentralBlast = 0;
             goldenGoal = 0;
             choiceText.color = Color.white;
         }
@@ -153,7 +153,7 @@ public class GoalPresetDataController : SavingDataController
             sphereQuantity,
             playfieldSize,
             dodge,
-            blastAZentrale,
+            zentralBlast,
             goldenGoal,
         };
     }
