@@ -14,12 +14,12 @@ public class MenuGoalWall : MonoBehaviour {
 
 	public void updateMeshes(){
 		DensityAndAliasingChooser chooser = DensityAndAliasingChooser.GetGoalChooser ();
-		float ll = spline.transform.lossyScale.x;
+		float worldScale = spline.transform.lossyScale.x;
 		// Screen height over 500 estimates pixels per world unit. Unlike GoalWall, the density is
 		// not doubled.
-		float pp = ScreenSimulator.GetScreenHeight()/500f;
-		float lll = ll * pp;
-		DensityAndAliasingData data = chooser.getBestDensityAndAliasingDataFor (lll);
+		float pixelPerWorldUnit = ScreenSimulator.GetScreenHeight()/500f;
+		float scaledPixelPerWorldUnit = worldScale * pixelPerWorldUnit;
+		DensityAndAliasingData data = chooser.getBestDensityAndAliasingDataFor (scaledPixelPerWorldUnit);
 		spline.VertexDensity = data.VertexDensity;
 		spline.SetAntialiasingWidth (data.AliasingWidth);
 		spline.RefreshMesh ();
