@@ -160,8 +160,8 @@ public class MoveInPlaceWithCurve : MonoBehaviour
 		}
 		else if (state == MovementState.disappearing)
 		{
-			float t2 = animationTimePassed / appearingDuration;
-			base.transform.localPosition = Vector3.Lerp(visiblePosition, invisiblePosition, movementCurve.Evaluate(t2));
+			float t = animationTimePassed / appearingDuration;
+			base.transform.localPosition = Vector3.Lerp(visiblePosition, invisiblePosition, movementCurve.Evaluate(t));
 			if (animationTimePassed > appearingDuration)
 			{
 				state = MovementState.idle;

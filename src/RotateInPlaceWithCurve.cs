@@ -68,10 +68,10 @@ public class RotateInPlaceWithCurve : MonoBehaviour
 		}
 		if (state == RotationState.appearing)
 		{
-			float num = appearingTimePassed / appearingDuration;
+			float t = appearingTimePassed / appearingDuration;
 			// Euler angles are lerped per component, so going from 350 to 10 turns through 340
 			// degrees, not 20.
-			base.transform.localEulerAngles = Vector3.Lerp(invisibleRotation, visibleRotation, rotationCurve.Evaluate(num));
+			base.transform.localEulerAngles = Vector3.Lerp(invisibleRotation, visibleRotation, rotationCurve.Evaluate(t));
 			if (appearingTimePassed > appearingDuration)
 			{
 				state = RotationState.idle;
