@@ -28,8 +28,8 @@ public class MoveInPlace : MonoBehaviour
     /// </summary>
     private void Start()
     {
-        var sub = visiblePosition - invisiblePosition;
-        maximumDistance = Mathf.Abs(Vector3.Magnitude(sub));
+        var offset = visiblePosition - invisiblePosition;
+        maximumDistance = Mathf.Abs(Vector3.Magnitude(offset));
     }
 
     public void moveToVisiblePosition(float delay)
