@@ -779,10 +779,10 @@ public class MicroButtonManager : MonoBehaviour
             int index = column + row * columnsOverall;
             if (row > rowsPerButton)
             {
-                int iter = Mathf.Max(row - rowsPerButton, 0);
-                iter = Mathf.Min(iter, rowsPerButton);
-                iter = Mathf.Max(iter, 0);
-                index -= iter * (columnsPerButton * 3);
+                int holeRowsPassed = Mathf.Max(row - rowsPerButton, 0);
+                holeRowsPassed = Mathf.Min(holeRowsPassed, rowsPerButton);
+                holeRowsPassed = Mathf.Max(holeRowsPassed, 0);
+                index -= holeRowsPassed * (columnsPerButton * 3);
             }
             if (row >= rowsPerButton && row < rowsPerButton * 2 && column >= columnsPerButton * 4)
             {
