@@ -173,8 +173,7 @@ public class MicroButton : MonoBehaviour {
 			// In menus the zone colour can change, so the progression is fetched again on every
 			// start. If that fails, nothing is shown.
 			if (manager.PreparedForMenu) {
-				bool value = initializeHighlightingColor();
-				if (!value) return;
+				if (!initializeHighlightingColor()) return;
 			}
 			background.Visible = true;
 			highlightingPhase = 0;
