@@ -149,13 +149,7 @@ public class MoveInPlaceWithCurve : MonoBehaviour
 			if (animationTimePassed > appearingDuration)
 			{
 				state = MovementState.idle;
-				// The handler is copied to a local before the null check, so it cannot become null
-				// between the check and the call.
-				MoveInPlaceDoneEventHandler movementStoppedEventHandler = this.MovementStoppedEventHandler;
-				if (movementStoppedEventHandler != null)
-				{
-					movementStoppedEventHandler();
-				}
+				MovementStoppedEventHandler?.Invoke();
 			}
 		}
 		else if (state == MovementState.disappearing)
@@ -172,11 +166,7 @@ public class MoveInPlaceWithCurve : MonoBehaviour
 				{
 					parentToSetActiveStatusTo.SetActive(false);
 				}
-				MoveInPlaceDoneEventHandler movementStoppedEventHandler2 = this.MovementStoppedEventHandler;
-				if (movementStoppedEventHandler2 != null)
-				{
-					movementStoppedEventHandler2();
-				}
+				MovementStoppedEventHandler?.Invoke();
 			}
 		}
 	}
