@@ -78,7 +78,7 @@ public class MoveInPlaceWithCurve : MonoBehaviour
 		}
 		// A positive delay makes the timer start negative. For example, a delay of 0.5 gives -0.5,
 		// and the slide begins once CustomUpdate pushes it past zero.
-		animationTimePassed = 0f - delay;
+		animationTimePassed = -delay;
 	}
 
 	public void putAtVisiblePositionImmediately()
@@ -125,7 +125,7 @@ public class MoveInPlaceWithCurve : MonoBehaviour
 	/// </summary>
 	public void CustomUpdate()
 	{
-		if (state != 0)
+		if (state != MovementState.idle)
 		{
 			if (shouldMoveWhenGameIsPaused)
 			{

@@ -46,7 +46,7 @@ public class RotateInPlaceWithCurve : MonoBehaviour
 			state = RotationState.appearing;
 			makeVisible();
 		}
-		appearingTimePassed = 0f - delay;
+		appearingTimePassed = -delay;
 	}
 
 	private void makeVisible()
@@ -56,7 +56,7 @@ public class RotateInPlaceWithCurve : MonoBehaviour
 
 	public void CustomUpdate()
 	{
-		if (state != 0)
+		if (state != RotationState.idle)
 		{
 			appearingTimePassed += Time.deltaTime;
 		}
