@@ -9,7 +9,7 @@ using UnityEngine;
 public class TrailsSphereSpawnPositionDataController : DataController
 {
     public List<SphereSpawnPositionModification> options;
-    static SphereSpawnPositionModification spawnPosition = 0;
+    static SphereSpawnPositionModification spawnPosition = SphereSpawnPositionModification.standard;
 
     public static SphereSpawnPositionModification SpawnPosition
     {
