@@ -7,7 +7,6 @@ public class LabelByStringComparer : IComparer<UILabel>
     public int Compare(UILabel x, UILabel y)
     {
         // Orders labels by GameObject name, using culture-sensitive string comparison.
-        int comparisonValue = x.gameObject.name.CompareTo(y.gameObject.name);
-        return comparisonValue;
+        return x.gameObject.name.CompareTo(y.gameObject.name);
     }
 }
