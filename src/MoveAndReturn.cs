@@ -42,9 +42,9 @@ public class MoveAndReturn : MonoBehaviour {
             float passedTime = Time.unscaledTime - movementStartTime;
             // Fraction of the way back. Lerp clamps it at 1, and the flag clears on the first
             // frame past 1.
-            float position = passedTime / timeToMoveBack;
-            transform.localPosition = Vector3.Lerp(outOfPlacePosition, normalPosition, position);
-            if (position > 1f)
+            float fraction = passedTime / timeToMoveBack;
+            transform.localPosition = Vector3.Lerp(outOfPlacePosition, normalPosition, fraction);
+            if (fraction > 1f)
             {
                 currentlyMoving = false;
             }
