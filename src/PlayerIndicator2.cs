@@ -49,20 +49,16 @@ public class PlayerIndicator2 : MonoBehaviour, System.IComparable<PlayerIndicato
 		CustomTranslation();
 	}
 
-	/// <summary>
-	/// SimpleTurner.disappear turns a part from its hidden angle into view, and appear turns it
-	/// out, so the names read the other way round here.
-	/// </summary>
 	public void enableSlowly(){
 		gameObject.SetActive(true);
 		for (int i = 0; i < turningParts.Count; i++){
-			turningParts[i].disappear(i * delayBetweenParts);
+			turningParts[i].appear(i * delayBetweenParts);
 		}
 	}
 
 	public void disableSlowly(){
 		for (int i = 0; i < turningParts.Count; i++){
-			turningParts[i].appear(i * delayBetweenParts);
+			turningParts[i].disappear(i * delayBetweenParts);
 		}
 	}
 

@@ -18,7 +18,7 @@ public class SimpleTurner : MonoBehaviour
 	private State state = State.idle;
 	public Transform touchPositionIndicator;
 
-	public void disappear(float inXSeconds)
+	public void appear(float inXSeconds)
 	{
 		// The first call keeps the current y and z angles as the rest pose; only x is ever turned.
 		if(!anglesInitialized)
@@ -42,7 +42,7 @@ public class SimpleTurner : MonoBehaviour
 		this.transform.localEulerAngles = invisibleAngles;
 	}
 	
-	public void appear(float inXSeconds)
+	public void disappear(float inXSeconds)
 	{
 		if(state == State.idle)
 		{
