@@ -41,8 +41,7 @@ public class BigTouchButton : MonoBehaviour, SingleButtonInput {
 
 	//to have the visual cues if someone can use this
 	public bool ControllerIsCurrentlyConnectedForInGameVisualizationPurposes() {
-		bool connected = true;// this is really only called if the touch button is used by a player, so we don't care if currently its not connected!
-		return connected;
+		return true;// this is really only called if the touch button is used by a player, so we don't care if currently its not connected!
 	}
 
 	public void UpdateTimeOfCreation() {
