@@ -98,10 +98,10 @@ public class BigTouchButton : MonoBehaviour, SingleButtonInput {
 		}
 		for (int i = 0; i < points.Count; i++) {
 			// Each point's handles aim at its neighbours, wrapping around the closed shape. With 4
-			// points, point 0 gets e = points[3] and s = points[1].
-			Vector3 s = points[(i + 1) % points.Count];
-			Vector3 e = points[(i - 1 + points.Count) % points.Count];
-			bigBackground.SetPoint(i, points[i], e - points[i], s - points[i]);
+			// points, point 0 gets previous = points[3] and next = points[1].
+			Vector3 next = points[(i + 1) % points.Count];
+			Vector3 previous = points[(i - 1 + points.Count) % points.Count];
+			bigBackground.SetPoint(i, points[i], previous - points[i], next - points[i]);
 		}
 
 		this.color = color;
