@@ -130,7 +130,7 @@ public class CircleAvatar : MonoBehaviour
 
             // Converts linear speed on a circle of radius distanceToGrindingRail into degrees per
             // second. Example: speed 30 at radius 100 gives about 17.19°.
-            avatarGrindingAngle = ownSpeed * 180 * angleDirection / (distanceToGrindingRail * 3.1415927f);
+            avatarGrindingAngle = ownSpeed * 180 * angleDirection / (distanceToGrindingRail * Mathf.PI);
 
             // The circler is rotated, its new spot read, and then it is put back so LookAt can
             // face along the motion before it moves on.
@@ -154,7 +154,7 @@ public class CircleAvatar : MonoBehaviour
             // Trail spacing uses originalOwnSpeed, so a speed boost never stretches the trail. The
             // first component sits delayBeforeFirstTrailComponent steps behind, the rest
             // delayBetweenTrailComponents apart.
-            float trailAvatarGrindingAngle = -1f * originalOwnSpeed * delayBeforeFirstTrailComponent * 180 * angleDirection / (distanceToGrindingRail * 3.1415927f);
+            float trailAvatarGrindingAngle = -1f * originalOwnSpeed * delayBeforeFirstTrailComponent * 180 * angleDirection / (distanceToGrindingRail * Mathf.PI);
 
             for (int i = 0; i < numberOfComponents; ++i)
             {
@@ -163,7 +163,7 @@ public class CircleAvatar : MonoBehaviour
                 Vector3 oldPositionTrailCircler = circler.transform.localPosition;
                 // One more base-speed step back gives a point behind, so the component faces the
                 // point ahead of it.
-                trailAvatarGrindingAngle = -1f * originalOwnSpeed * 180 * angleDirection / (distanceToGrindingRail * 3.1415927f);
+                trailAvatarGrindingAngle = -1f * originalOwnSpeed * 180 * angleDirection / (distanceToGrindingRail * Mathf.PI);
                 circler.transform.RotateAround(circleMaster.transform.localPosition, Vector3.forward, trailAvatarGrindingAngle * Time.fixedDeltaTime);
                 circler.transform.LookAt(circler.transform.position + (oldPositionTrailCircler - circler.transform.localPosition), Vector3.back);
 
@@ -171,7 +171,7 @@ public class CircleAvatar : MonoBehaviour
                 trailAngles[i] = circlerArrow.transform.eulerAngles;
 
 
-                trailAvatarGrindingAngle = -1f * originalOwnSpeed * delayBetweenTrailComponents * 180 * angleDirection / (distanceToGrindingRail * 3.1415927f);
+                trailAvatarGrindingAngle = -1f * originalOwnSpeed * delayBetweenTrailComponents * 180 * angleDirection / (distanceToGrindingRail * Mathf.PI);
             }
 
             // Probing the trail moved the circler, so it is returned to the head position.
