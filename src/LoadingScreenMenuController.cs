@@ -254,7 +254,7 @@ public class LoadingScreenMenuController : MonoBehaviour {
 				// nextCrossDuration.
 				SoundManager.SetCrossDuration(1.3f); //PlayConnection erwartet Zeit in Sekunden!
 				
-				SoundManager.SetVolumeMusic(mainMenuMusicEvent.volume * AudioManager.musicVolume * 1.0f);
+				SoundManager.SetVolumeMusic(mainMenuMusicEvent.volume * AudioManager.musicVolume);
 				SoundManager.PlayConnection(nextConnection, false, 0);
 				
 				SoundManager.SetCrossDuration(mainMenuMusicEvent.fadeTimeToEvent); //PlayConnection erwartet Zeit in Sekunden!
