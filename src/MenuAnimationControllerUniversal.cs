@@ -227,11 +227,11 @@ public class MenuAnimationControllerUniversal : MonoBehaviour
             // This value is the aspect ratio, width divided by height. For example, 1920x1080
             // gives 1.777, which is above the first threshold and picks the 16:9 logo. A ratio of
             // 1.6 picks the 16:10 logo.
-            float screenHeight = ScreenSimulator.GetScreenWidth() / (float)ScreenSimulator.GetScreenHeight();
+            float aspectRatio = ScreenSimulator.GetScreenWidth() / (float)ScreenSimulator.GetScreenHeight();
 
             if(!isFirstCreditsScreen)
             {
-                if (screenHeight > 1.7391305f)//16:9
+                if (aspectRatio > 1.7391305f)//16:9
                 {
                     Logo_16x9.SetActive(true);
                     Logo_16x10.SetActive(false);
@@ -241,7 +241,7 @@ public class MenuAnimationControllerUniversal : MonoBehaviour
                     Logo_Avatar_16x9.CustomStart();
                     Logo_Avatar_16x9.updateMeshes();
                 }
-                else if (screenHeight > 1.4545455f)//16:10
+                else if (aspectRatio > 1.4545455f)//16:10
                 {
                     Logo_16x9.SetActive(false);
                     Logo_16x10.SetActive(true);
@@ -251,7 +251,7 @@ public class MenuAnimationControllerUniversal : MonoBehaviour
                     Logo_Avatar_16x10.CustomStart();
                     Logo_Avatar_16x10.updateMeshes();
                 }
-                else if (screenHeight > 1.3114754f)
+                else if (aspectRatio > 1.3114754f)
                 {
                     Logo_16x9.SetActive(false);
                     Logo_16x10.SetActive(false);
