@@ -854,7 +854,7 @@ public class MicroButtonManager : MonoBehaviour
 
     public void addHighlightingTast(MicroButton button)
     {
-        int time;
+        int ringDistance;
 
         // In game the pressed cell lights at once. In the menu it is queued like the others.
         if (preparedForGame)
@@ -868,16 +868,16 @@ public class MicroButtonManager : MonoBehaviour
             {
                 // The ring distance is the larger offset. With a 0.05 s delay, ring 1 starts 0.05
                 // s after the press and ring 2 after 0.10 s.
-                time = Mathf.Max(j, i);
+                ringDistance = Mathf.Max(j, i);
                 // The centre cell is skipped only outside the menu. Offsets of zero give the same
                 // cell for + and −, so those cells are queued more than once.
                 if (j != 0 || !(i == 0 && !preparedForMenu))
                 {
-                    float currentStartTime = highlightingTimer + highlightingDelayBetweenMicroButtons * time;
-                    tryAddHighlightingTask(button.GridY + i, button.GridX + j, time, currentStartTime, button);
-                    tryAddHighlightingTask(button.GridY - i, button.GridX + j, time, currentStartTime, button);
-                    tryAddHighlightingTask(button.GridY + i, button.GridX - j, time, currentStartTime, button);
-                    tryAddHighlightingTask(button.GridY - i, button.GridX - j, time, currentStartTime, button);
+                    float currentStartTime = highlightingTimer + highlightingDelayBetweenMicroButtons * ringDistance;
+                    tryAddHighlightingTask(button.GridY + i, button.GridX + j, ringDistance, currentStartTime, button);
+                    tryAddHighlightingTask(button.GridY - i, button.GridX + j, ringDistance, currentStartTime, button);
+                    tryAddHighlightingTask(button.GridY + i, button.GridX - j, ringDistance, currentStartTime, button);
+                    tryAddHighlightingTask(button.GridY - i, button.GridX - j, ringDistance, currentStartTime, button);
                 }
             }
         }
