@@ -1089,8 +1089,7 @@ public class PlayerSelectScreen : MonoBehaviour {
                 sb.Append(gamepadIndex);
                 sb.Append(" button ");
                 sb.Append(buttonIndex);
-                string s = sb.ToString();
-                gamepadButtonStrings.Add(s);
+                gamepadButtonStrings.Add(sb.ToString());
                 gamepadButtonPads.Add(gamepadIndex);
                 gamepadButtonKeys.Add(buttonIndex);
             }
@@ -1102,8 +1101,7 @@ public class PlayerSelectScreen : MonoBehaviour {
                 sb.Append(axisIndex);
                 sb.Append(" Pad ");
                 sb.Append(gamepadIndex);
-                string s = sb.ToString();
-                gamepadAxisStrings.Add(s);
+                gamepadAxisStrings.Add(sb.ToString());
                 gamepadAxisPads.Add(gamepadIndex);
                 gamepadAxisAxis.Add(axisIndex);
             }
