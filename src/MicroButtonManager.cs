@@ -187,8 +187,7 @@ public class MicroButtonManager : MonoBehaviour
         c.Execute(ClipType.ctUnion, polygons, PolyFillType.pftNonZero, PolyFillType.pftNonZero);
         // Execute writes the union back into polygons and replaces the inputs. Only the first
         // result is used, so an area's cells must merge into one outline. An empty result throws.
-        List<Vector3> unionPolygonShavedOff = shaveBorderOffPolygon(polygons[0]);
-        return unionPolygonShavedOff;
+        return shaveBorderOffPolygon(polygons[0]);
     }
 
     private void buildMicroButtons()
