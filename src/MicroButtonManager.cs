@@ -182,9 +182,9 @@ public class MicroButtonManager : MonoBehaviour
 
     private List<Vector3> UnionOfPolygonsWithShavedOffBorder(List<List<IntPoint>> polygons)
     {
-        Clipper c = new Clipper();
-        c.AddPolygons(polygons, PolyType.ptClip);
-        c.Execute(ClipType.ctUnion, polygons, PolyFillType.pftNonZero, PolyFillType.pftNonZero);
+        Clipper clipper = new Clipper();
+        clipper.AddPolygons(polygons, PolyType.ptClip);
+        clipper.Execute(ClipType.ctUnion, polygons, PolyFillType.pftNonZero, PolyFillType.pftNonZero);
         // Execute writes the union back into polygons and replaces the inputs. Only the first
         // result is used, so an area's cells must merge into one outline. An empty result throws.
         return shaveBorderOffPolygon(polygons[0]);
