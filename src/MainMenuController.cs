@@ -2211,8 +2211,7 @@ private void goto_MapSelect_From_ModeSelectionTraining(){
 	/// </summary>
 	public static bool ShouldCameraBeRotated(){
 		if(PlayerPrefsWrapper.HasKey(CameraRotatedSaveKey)){
-			bool isRotated = PlayerPrefsX.GetBool(CameraRotatedSaveKey);
-			return isRotated;
+			return PlayerPrefsX.GetBool(CameraRotatedSaveKey);
 		} else {
 			return false;
 		}
