@@ -182,13 +182,12 @@ public class MicroButtonManager : MonoBehaviour
 
     private List<Vector3> UnionOfPolygonsWithShavedOffBorder(List<List<IntPoint>> polygons)
     {
-        Clipper c = new Clipper();
-        c.AddPolygons(polygons, PolyType.ptClip);
-        c.Execute(ClipType.ctUnion, polygons, PolyFillType.pftNonZero, PolyFillType.pftNonZero);
+        Clipper clipper = new Clipper();
+        clipper.AddPolygons(polygons, PolyType.ptClip);
+        clipper.Execute(ClipType.ctUnion, polygons, PolyFillType.pftNonZero, PolyFillType.pftNonZero);
         // Execute writes the union back into polygons and replaces the inputs. Only the first
         // result is used, so an area's cells must merge into one outline. An empty result throws.
-        List<Vector3> unionPolygonShavedOff = shaveBorderOffPolygon(polygons[0]);
-        return unionPolygonShavedOff;
+        return shaveBorderOffPolygon(polygons[0]);
     }
 
     private void buildMicroButtons()
@@ -779,10 +778,10 @@ public class MicroButtonManager : MonoBehaviour
             int index = column + row * columnsOverall;
             if (row > rowsPerButton)
             {
-                int iter = Mathf.Max(row - rowsPerButton, 0);
-                iter = Mathf.Min(iter, rowsPerButton);
-                iter = Mathf.Max(iter, 0);
-                index -= iter * (columnsPerButton * 3);
+                int holeRowsPassed = Mathf.Max(row - rowsPerButton, 0);
+                holeRowsPassed = Mathf.Min(holeRowsPassed, rowsPerButton);
+                holeRowsPassed = Mathf.Max(holeRowsPassed, 0);
+                index -= holeRowsPassed * (columnsPerButton * 3);
             }
             if (row >= rowsPerButton && row < rowsPerButton * 2 && column >= columnsPerButton * 4)
             {
@@ -854,7 +853,7 @@ public class MicroButtonManager : MonoBehaviour
 
     public void addHighlightingTast(MicroButton button)
     {
-        int time;
+        int ringDistance;
 
         // In game the pressed cell lights at once. In the menu it is queued like the others.
         if (preparedForGame)
@@ -868,16 +867,16 @@ public class MicroButtonManager : MonoBehaviour
             {
                 // The ring distance is the larger offset. With a 0.05 s delay, ring 1 starts 0.05
                 // s after the press and ring 2 after 0.10 s.
-                time = Mathf.Max(j, i);
+                ringDistance = Mathf.Max(j, i);
                 // The centre cell is skipped only outside the menu. Offsets of zero give the same
                 // cell for + and −, so those cells are queued more than once.
                 if (j != 0 || !(i == 0 && !preparedForMenu))
                 {
-                    float currentStartTime = highlightingTimer + highlightingDelayBetweenMicroButtons * time;
-                    tryAddHighlightingTask(button.GridY + i, button.GridX + j, time, currentStartTime, button);
-                    tryAddHighlightingTask(button.GridY - i, button.GridX + j, time, currentStartTime, button);
-                    tryAddHighlightingTask(button.GridY + i, button.GridX - j, time, currentStartTime, button);
-                    tryAddHighlightingTask(button.GridY - i, button.GridX - j, time, currentStartTime, button);
+                    float currentStartTime = highlightingTimer + highlightingDelayBetweenMicroButtons * ringDistance;
+                    tryAddHighlightingTask(button.GridY + i, button.GridX + j, ringDistance, currentStartTime, button);
+                    tryAddHighlightingTask(button.GridY - i, button.GridX + j, ringDistance, currentStartTime, button);
+                    tryAddHighlightingTask(button.GridY + i, button.GridX - j, ringDistance, currentStartTime, button);
+                    tryAddHighlightingTask(button.GridY - i, button.GridX - j, ringDistance, currentStartTime, button);
                 }
             }
         }

@@ -78,7 +78,7 @@ public class MoveInPlaceWithCurve : MonoBehaviour
 		}
 		// A positive delay makes the timer start negative. For example, a delay of 0.5 gives -0.5,
 		// and the slide begins once CustomUpdate pushes it past zero.
-		animationTimePassed = 0f - delay;
+		animationTimePassed = -delay;
 	}
 
 	public void putAtVisiblePositionImmediately()
@@ -125,7 +125,7 @@ public class MoveInPlaceWithCurve : MonoBehaviour
 	/// </summary>
 	public void CustomUpdate()
 	{
-		if (state != 0)
+		if (state != MovementState.idle)
 		{
 			if (shouldMoveWhenGameIsPaused)
 			{
@@ -149,19 +149,13 @@ public class MoveInPlaceWithCurve : MonoBehaviour
 			if (animationTimePassed > appearingDuration)
 			{
 				state = MovementState.idle;
-				// The handler is copied to a local before the null check, so it cannot become null
-				// between the check and the call.
-				MoveInPlaceDoneEventHandler movementStoppedEventHandler = this.MovementStoppedEventHandler;
-				if (movementStoppedEventHandler != null)
-				{
-					movementStoppedEventHandler();
-				}
+				MovementStoppedEventHandler?.Invoke();
 			}
 		}
 		else if (state == MovementState.disappearing)
 		{
-			float t2 = animationTimePassed / appearingDuration;
-			base.transform.localPosition = Vector3.Lerp(visiblePosition, invisiblePosition, movementCurve.Evaluate(t2));
+			float t = animationTimePassed / appearingDuration;
+			base.transform.localPosition = Vector3.Lerp(visiblePosition, invisiblePosition, movementCurve.Evaluate(t));
 			if (animationTimePassed > appearingDuration)
 			{
 				state = MovementState.idle;
@@ -172,11 +166,7 @@ public class MoveInPlaceWithCurve : MonoBehaviour
 				{
 					parentToSetActiveStatusTo.SetActive(false);
 				}
-				MoveInPlaceDoneEventHandler movementStoppedEventHandler2 = this.MovementStoppedEventHandler;
-				if (movementStoppedEventHandler2 != null)
-				{
-					movementStoppedEventHandler2();
-				}
+				MovementStoppedEventHandler?.Invoke();
 			}
 		}
 	}

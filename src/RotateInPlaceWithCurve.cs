@@ -46,7 +46,7 @@ public class RotateInPlaceWithCurve : MonoBehaviour
 			state = RotationState.appearing;
 			makeVisible();
 		}
-		appearingTimePassed = 0f - delay;
+		appearingTimePassed = -delay;
 	}
 
 	private void makeVisible()
@@ -56,7 +56,7 @@ public class RotateInPlaceWithCurve : MonoBehaviour
 
 	public void CustomUpdate()
 	{
-		if (state != 0)
+		if (state != RotationState.idle)
 		{
 			appearingTimePassed += Time.deltaTime;
 		}
@@ -68,10 +68,10 @@ public class RotateInPlaceWithCurve : MonoBehaviour
 		}
 		if (state == RotationState.appearing)
 		{
-			float num = appearingTimePassed / appearingDuration;
+			float t = appearingTimePassed / appearingDuration;
 			// Euler angles are lerped per component, so going from 350 to 10 turns through 340
 			// degrees, not 20.
-			base.transform.localEulerAngles = Vector3.Lerp(invisibleRotation, visibleRotation, rotationCurve.Evaluate(num));
+			base.transform.localEulerAngles = Vector3.Lerp(invisibleRotation, visibleRotation, rotationCurve.Evaluate(t));
 			if (appearingTimePassed > appearingDuration)
 			{
 				state = RotationState.idle;
