@@ -47,57 +47,57 @@ public class PointsToWinBarMessage : MonoBehaviour
 			initialize();
 		}
 		allPlayers.Sort(new PlayerByScoreComparer());
-		int num = (int)allPlayers[0].Score;
-		int num2 = (int)allPlayers[1].Score;
+		int leaderScore = (int)allPlayers[0].Score;
+		int runnerUpScore = (int)allPlayers[1].Score;
 		if (GlobalData.GameMode == GameMode.ArenaTeamPlay || GlobalData.GameMode == GameMode.TrailsTeamPlay)
 		{
 			if (GlobalData.Team1.Score >= GlobalData.Team2.Score)
 			{
-				num = (int)GlobalData.Team1.Score;
-				num2 = (int)GlobalData.Team2.Score;
+				leaderScore = (int)GlobalData.Team1.Score;
+				runnerUpScore = (int)GlobalData.Team2.Score;
 			}
 			else
 			{
-				num = (int)GlobalData.Team2.Score;
-				num2 = (int)GlobalData.Team1.Score;
+				leaderScore = (int)GlobalData.Team2.Score;
+				runnerUpScore = (int)GlobalData.Team1.Score;
 			}
 		}
 		int pointsToWinRound = GlobalData.getPointsToWinRound();
-		bool flag = false;
-		bool flag2 = false;
+		bool tooCloseToCall = false;
+		bool leadWins = false;
 		// Once the leader reaches the target, a lead of two or more wins and anything less is too
 		// close to call. With a target of 10, 10–8 hides the bar and 10–9 shows the too-close
 		// message.
-		if (num >= pointsToWinRound)
+		if (leaderScore >= pointsToWinRound)
 		{
-			if (num > num2 + 1)
+			if (leaderScore > runnerUpScore + 1)
 			{
-				flag2 = true;
+				leadWins = true;
 			}
 			else
 			{
-				flag = true;
+				tooCloseToCall = true;
 			}
 		}
-		else if (num == pointsToWinRound - 1 && num2 == pointsToWinRound - 1)
+		else if (leaderScore == pointsToWinRound - 1 && runnerUpScore == pointsToWinRound - 1)
 		{
-			flag = true;
+			tooCloseToCall = true;
 		}
-		if (flag2)
+		if (leadWins)
 		{
 			hide();
 			return;
 		}
-		if (flag)
+		if (tooCloseToCall)
 		{
 			string translation = LocalizationManager.GetTermTranslation(tooCloseTooCallMessageTerm.Term);
 			message.setText(translation, true);
 		}
 		else
 		{
-			int num3 = pointsToWinRound - num;
+			int pointsLeft = pointsToWinRound - leaderScore;
 			string translation;
-			if (num3 == 1)
+			if (pointsLeft == 1)
 			{
 				translation = LocalizationManager.GetTermTranslation(onlyOneLeftTerm.Term);
 			}
@@ -105,8 +105,8 @@ public class PointsToWinBarMessage : MonoBehaviour
 			{
 				translation = LocalizationManager.GetTermTranslation(normalMessageTerm.Term);
 				// Both tokens are replaced, so a translation may contain either one.
-				translation = translation.Replace("XXX", (pointsToWinRound - num).ToString());
-				translation = translation.Replace("ﻲﻴﻴﻴﻴﻴﻴﻴﻴﻴﻴﻴﻴﻴﻳ", (pointsToWinRound - num).ToString());
+				translation = translation.Replace("XXX", (pointsToWinRound - leaderScore).ToString());
+				translation = translation.Replace("ﻲﻴﻴﻴﻴﻴﻴﻴﻴﻴﻴﻴﻴﻴﻳ", (pointsToWinRound - leaderScore).ToString());
 			}
 			message.setText(translation, true);
 		}

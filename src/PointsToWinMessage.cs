@@ -51,30 +51,30 @@ public class PointsToWinMessage : MonoBehaviour
 			initialize();
 		}
 		allPlayers.Sort(new PlayerByScoreComparer());
-		int num = (int)allPlayers[0].Score;
-		int num2 = (int)allPlayers[1].Score;
+		int leaderScore = (int)allPlayers[0].Score;
+		int runnerUpScore = (int)allPlayers[1].Score;
 		int pointsToWinRound = GlobalData.getPointsToWinRound();
-		bool flag = false;
-		bool flag2 = false;
-		if (num >= pointsToWinRound)
+		bool tooCloseToCall = false;
+		bool leadWins = false;
+		if (leaderScore >= pointsToWinRound)
 		{
-			if (num > num2 + 1)
+			if (leaderScore > runnerUpScore + 1)
 			{
-				flag2 = true;
+				leadWins = true;
 			}
 			else
 			{
-				flag = true;
+				tooCloseToCall = true;
 			}
 		}
-		if (flag2)
+		if (leadWins)
 		{
 			hide();
 			return;
 		}
 		// When the leader is at the target with a lead under two, the counter shows a fixed 2
 		// instead of the points left. It still takes the leader's color.
-		if (flag)
+		if (tooCloseToCall)
 		{
 			upperMessage.setText(upperMessageOnlyLeadTerm);
 			counter.setText(2.ToString(), false);
@@ -84,7 +84,7 @@ public class PointsToWinMessage : MonoBehaviour
 		else
 		{
 			upperMessage.setText(upperMessageNormalTerm);
-			counter.setText((pointsToWinRound - num).ToString(), false);
+			counter.setText((pointsToWinRound - leaderScore).ToString(), false);
 			counter.setColor(allPlayers[0].Color.Color);
 			bottomMessage.setText(bottomMessageNormalTerm);
 		}
