@@ -7,7 +7,6 @@ public class PlayerByScoreComparer : IComparer<PlayerData>
 {
 	public int Compare(PlayerData x, PlayerData y)
 	{
-		int num = y.Score.CompareTo(x.Score);
-		return num;
+		return y.Score.CompareTo(x.Score);
 	}
 }

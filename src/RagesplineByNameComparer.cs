@@ -7,7 +7,6 @@ public class RagesplineByNameComparer : IComparer<RageSpline>
 {
 	public int Compare(RageSpline x, RageSpline y)
 	{
-		int num = x.gameObject.name.CompareTo(y.gameObject.name);
-		return num;
+		return x.gameObject.name.CompareTo(y.gameObject.name);
 	}
 }
