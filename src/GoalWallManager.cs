@@ -70,7 +70,7 @@ public class GoalWallManager : MonoBehaviour {
 				allWalls.Add (team1Walls [i]);
 			}
 
-			GameObject copy = (GameObject)Instantiate (Team1WallParent.gameObject);
+			GameObject copy = Instantiate (Team1WallParent.gameObject);
 			Team2WallParent = copy.transform;
 			Team2WallParent.parent = transform;
 			Team2WallParent.localScale = Vector3.one;

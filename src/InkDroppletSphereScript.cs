@@ -175,7 +175,7 @@ public class InkDroppletSphereScript : MonoBehaviour
 				useHighVertexDensitySymbol = false;
 			}
 
-			GameObject colorblindDataObject = (GameObject)Instantiate (colorblindDataObjectPrefab);
+			GameObject colorblindDataObject = Instantiate (colorblindDataObjectPrefab);
 			colorblindSymbol = colorblindDataObject.GetComponent<RageSpline>();
 			ColorblindSymbol colorblindSymbolChar = colorblindDataObject.GetComponent<ColorblindSymbol>();
 			colorblindSymbol.gameObject.SetActive (true);

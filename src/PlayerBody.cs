@@ -991,7 +991,7 @@ public class PlayerBody : MonoBehaviour, circleFollower {
 					Vector2 newPosition2 = middle + normalToneEqualOne;
 					transform.position = new Vector3(newPosition1.x, newPosition1.y, transform.position.z);
 					theOtherCollider.position = new Vector3(newPosition2.x, newPosition2.y, theOtherCollider.position.z);
-					Vector3 velocity1 = (Vector3) ((-normalToneEqualOne).normalized * ownSpeed);
+					Vector3 velocity1 = (-normalToneEqualOne).normalized * ownSpeed;
 					ownRigidbody.velocity = velocity1;
 					if (otherCollider != null) {
 						otherCollider.ownRigidbody.velocity = -ownRigidbody.velocity;
@@ -1147,7 +1147,7 @@ public class PlayerBody : MonoBehaviour, circleFollower {
 	}
 
 	public void followInCircle(Vector3 goalPosition) {
-		Vector3 difference = (Vector3) new Vector2(goalPosition.x - transform.position.x, goalPosition.y - transform.position.y);
+		Vector3 difference = new Vector2(goalPosition.x - transform.position.x, goalPosition.y - transform.position.y);
 		// The velocity reaches the goal's x and y in one fixed step. z is ignored.
 		ownRigidbody.velocity = difference / Time.fixedDeltaTime;
 	}

@@ -77,22 +77,22 @@ public class RainPointWall : MonoBehaviour
             graphics.outline = RageSpline.Outline.Loop;
             if (team.TeamColor.IsWhiteTeamCompatibleColor)
             {
-                graphics.SetFillColor1((Color)new Color32(fillColor.r, fillColor.g, fillColor.b, colorblindStandardWhiteTransparency));
+                graphics.SetFillColor1(new Color32(fillColor.r, fillColor.g, fillColor.b, colorblindStandardWhiteTransparency));
                 Color32 outlineColor = GlobalColors.GetColorblindWhiteTeamAlternativeColor().Color;
-                graphics.SetOutlineColor2((Color)new Color32(outlineColor.r, outlineColor.g, outlineColor.b, colorblindStandardBlackTransparency));
+                graphics.SetOutlineColor2(new Color32(outlineColor.r, outlineColor.g, outlineColor.b, colorblindStandardBlackTransparency));
             }
             else
             {
-                graphics.SetFillColor1((Color)new Color32(fillColor.r, fillColor.g, fillColor.b, colorblindStandardWhiteTransparency));
+                graphics.SetFillColor1(new Color32(fillColor.r, fillColor.g, fillColor.b, colorblindStandardWhiteTransparency));
                 Color32 outlineColor = GlobalColors.GetColorblindBlackTeamAlternativeColor().Color;
-                graphics.SetOutlineColor2((Color)new Color32(outlineColor.r, outlineColor.g, outlineColor.b, colorblindStandardBlackTransparency));
+                graphics.SetOutlineColor2(new Color32(outlineColor.r, outlineColor.g, outlineColor.b, colorblindStandardBlackTransparency));
             }
             graphics.RefreshMesh();
         }
         else
         {
             graphics.outline = RageSpline.Outline.None;
-            graphics.SetFillColor1((Color)new Color32(fillColor.r, fillColor.g, fillColor.b, standardTransparency));
+            graphics.SetFillColor1(new Color32(fillColor.r, fillColor.g, fillColor.b, standardTransparency));
             graphics.RefreshMesh();
         }
 
@@ -108,7 +108,7 @@ public class RainPointWall : MonoBehaviour
 
         // 349 / 125 ≈ 2.792 added to x and y on each of steps 1..124, so scale goes from 1 to
         // about 347, close to maxFadingZoom. Z is left unchanged.
-        zoomChangeDisappear = new Vector3(349f / (float)(maximumStepsToDisappear), 349f / (float)(maximumStepsToDisappear), 0f);
+        zoomChangeDisappear = new Vector3(349f / maximumStepsToDisappear, 349f / maximumStepsToDisappear, 0f);
 
         // Each wall takes its own depth once here and returns to it on every resetAndAppear.
         opticalDepthStandard = GlobalOpticalLayers.getNextGoalLayer();

@@ -196,7 +196,7 @@ public class UniversalGameController : MonoBehaviour
             // The left and right countdowns are copies of the centre label with the same parent,
             // scale and position, coloured with the first two team colours. The team colour list
             // needs at least two entries.
-            CounterLabel = (GameObject)GameObject.Instantiate(startCountdownLabel.gameObject);
+            CounterLabel = GameObject.Instantiate(startCountdownLabel.gameObject);
 
             CounterLabel.transform.parent = startCountdownLabel.transform.parent;
             CounterLabel.transform.localScale = startCountdownLabel.transform.localScale;
@@ -207,7 +207,7 @@ public class UniversalGameController : MonoBehaviour
         }
         {
 
-            CounterLabel = (GameObject)GameObject.Instantiate(startCountdownLabel.gameObject);
+            CounterLabel = GameObject.Instantiate(startCountdownLabel.gameObject);
 
             CounterLabel.transform.parent = startCountdownLabel.transform.parent;
             CounterLabel.transform.localScale = startCountdownLabel.transform.localScale;
@@ -833,7 +833,7 @@ public class UniversalGameController : MonoBehaviour
         {
             // The first half gets the extra player when the count is odd. For 5 players, halfCount
             // is 3 and otherHalfCount is 2.
-            int halfCount = UnityEngine.Mathf.CeilToInt((float)playerAvatars.Count / (float)2);
+            int halfCount = UnityEngine.Mathf.CeilToInt((float)playerAvatars.Count / 2f);
             int otherHalfCount = playerAvatars.Count - halfCount;
 
             List<Transform> startPosList = new List<Transform>();
