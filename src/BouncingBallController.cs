@@ -34,7 +34,7 @@ public class BouncingBallController : MonoBehaviour
         // initialBall.
         for (int i = 1; i < numberOfBalls; i++)
         {
-            GameObject newBall = Instantiate(initialBall.gameObject) as GameObject;
+            GameObject newBall = Instantiate(initialBall.gameObject);
             newBall.transform.parent = this.transform;
             newBall.transform.localPosition = initialBall.transform.localPosition;
             newBall.transform.localScale = initialBall.transform.localScale;

@@ -150,7 +150,7 @@ public class ScoreBoardScoreLabels : MonoBehaviour
         if (scoreColumbBackgroundLeft == null) {
 			
 			
-			GameObject right = Instantiate(leftColumn.gameObject) as GameObject;
+			GameObject right = Instantiate(leftColumn.gameObject);
 			right.transform.parent = leftColumn.transform.parent;
 			right.transform.localScale = leftColumn.transform.localScale;
 			right.transform.localPosition = leftColumn.transform.localPosition;
@@ -164,13 +164,13 @@ public class ScoreBoardScoreLabels : MonoBehaviour
             pos.x = 0;
             pos.y = 0;
 
-            GameObject g = Instantiate(scoreColumnBackgroundPrefab) as GameObject;
+            GameObject g = Instantiate(scoreColumnBackgroundPrefab);
             g.transform.parent = leftColumn.transform;
             g.transform.localScale = scoreColumnBackgroundPrefab.transform.localScale;
             g.transform.localPosition = pos;
             scoreColumbBackgroundLeft = g.GetComponent<RageSpline>();
 
-            g = Instantiate(scoreColumnBackgroundPrefab) as GameObject;
+            g = Instantiate(scoreColumnBackgroundPrefab);
             g.transform.parent = rightColumn.transform;
             g.transform.localScale = scoreColumnBackgroundPrefab.transform.localScale;
             g.transform.localPosition = pos;
@@ -201,7 +201,7 @@ public class ScoreBoardScoreLabels : MonoBehaviour
 			// The pool has one label per player colour and is built only once. Later games index
 			// it by player, so the player count must not exceed the colour count.
 			for (int i = 0; i < colors.Count; i++) {
-                GameObject label = Instantiate(freeForAllScoreLabelPrefab.gameObject) as GameObject;
+                GameObject label = Instantiate(freeForAllScoreLabelPrefab.gameObject);
                 label.transform.parent = freeForAllScoreLabelPrefab.transform.parent;
 				label.transform.localScale = freeForAllScoreLabelPrefab.transform.localScale;
                 // Each label gets its own depth: -10, -11, -12 and so on.
