@@ -53,10 +53,10 @@ public class Map : MonoBehaviour {
 	public void setupVertexDensity(){
 		DensityAndAliasingChooser chooser = DensityAndAliasingChooser.getRailChooser ();
 		for (int i = 0; i < allRailGraphics.Length; i++) {
-			float ll = allRailGraphics[i].transform.lossyScale.x;
-			float pp = GlobalData.getPixelPerWorldUnit ();
-			float lll = ll * pp;
-			DensityAndAliasingData data = chooser.getBestDensityAndAliasingDataFor (lll);
+			float railScale = allRailGraphics[i].transform.lossyScale.x;
+			float pixelPerWorldUnit = GlobalData.getPixelPerWorldUnit ();
+			float railPixelPerWorldUnit = railScale * pixelPerWorldUnit;
+			DensityAndAliasingData data = chooser.getBestDensityAndAliasingDataFor (railPixelPerWorldUnit);
 			float aliasingWidth = data.AliasingWidth;
 			// Antialiasing width is scaled by the map zoom modifier; the vertex density is not.
 			aliasingWidth *= GlobalData.getMapZoomModificator();
@@ -83,9 +83,9 @@ public class Map : MonoBehaviour {
 		float zoomFactor = occupiedHeightInDP / operatingHeight;
 		DensityAndAliasingChooser chooser = DensityAndAliasingChooser.getRailChooser ();
 		for (int i = 0; i < allRailGraphics.Length; i++) {
-			float ll = allRailGraphics[i].transform.lossyScale.x;
-			float lll = ll * zoomFactor;
-			DensityAndAliasingData data = chooser.getBestDensityAndAliasingDataFor (lll);
+			float railScale = allRailGraphics[i].transform.lossyScale.x;
+			float railPixelPerWorldUnit = railScale * zoomFactor;
+			DensityAndAliasingData data = chooser.getBestDensityAndAliasingDataFor (railPixelPerWorldUnit);
 			allRailGraphics[i].VertexDensity = data.VertexDensity;
 			allRailGraphics[i].SetAntialiasingWidth (data.AliasingWidth);
 			allRailGraphics[i].RefreshMesh ();
