@@ -452,8 +452,7 @@ public class FreeForAllScoreLabel : MonoBehaviour, IComparable<FreeForAllScoreLa
     public int CompareTo(FreeForAllScoreLabel other)
     {
         // Order follows PlayerData.CompareTo; other must not be null.
-        int comparisonValue = player.CompareTo(other.player);
-        return comparisonValue;
+        return player.CompareTo(other.player);
     }
 
     enum MovementState

@@ -5,9 +5,8 @@ public class sizeControllerRainbowArena : MonoBehaviour {
     public void init()
     {
         float size = GlobalData.getMapZoom();
-        float x = size;
 		
-        this.transform.localScale = new Vector3(x, x, 1);
+        this.transform.localScale = new Vector3(size, size, 1);
     }
 
 
