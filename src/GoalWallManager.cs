@@ -9,7 +9,7 @@ public class GoalWallManager : MonoBehaviour {
 
 	private const int normalNumberOfWallsPerSide=3;
 
-	private static int numberOfWallsPerSide=3;
+	private static int numberOfWallsPerSide=normalNumberOfWallsPerSide;
 
 	private List<GoalWall> allWalls=new List<GoalWall>();
 
@@ -192,18 +192,18 @@ public class GoalWallManager : MonoBehaviour {
 			wasALifeLeft=true;
 		}
 		if (team1WallsList.Contains (goalWall)) {
-			if (wallsLeftTeam1 == 3) {
+			if (wallsLeftTeam1 == normalNumberOfWallsPerSide) {
 				timeOfFirstWallDestroyed[0]=Time.time;
-			} else if (wallsLeftTeam1 == 1 && numberOfWallsPerSide==3) {
+			} else if (wallsLeftTeam1 == 1 && numberOfWallsPerSide==normalNumberOfWallsPerSide) {
 				if (Time.time - timeOfFirstWallDestroyed [0] < timeForCompleteWallDestructionToAwardAchievement) {
 					SteamStatsAndAchievements.getInstance ().SetWreckingBallAchievedThisGame ();
 				}
 			}
 			wallsLeftTeam1--;
 		} else {
-			if (wallsLeftTeam2 == 3) {
+			if (wallsLeftTeam2 == normalNumberOfWallsPerSide) {
 				timeOfFirstWallDestroyed[1]=Time.time;
-			} else if (wallsLeftTeam2 == 1 && numberOfWallsPerSide==3) {
+			} else if (wallsLeftTeam2 == 1 && numberOfWallsPerSide==normalNumberOfWallsPerSide) {
 				if (Time.time - timeOfFirstWallDestroyed [1] < timeForCompleteWallDestructionToAwardAchievement) {
 					SteamStatsAndAchievements.getInstance ().SetWreckingBallAchievedThisGame ();
 				}
