@@ -77,12 +77,12 @@ public class GoalWall : MonoBehaviour {
 
 		if (setupVertexDensity) {
 			DensityAndAliasingChooser chooser = DensityAndAliasingChooser.GetGoalChooser ();
-			float ll = normalGraphics.transform.lossyScale.x;
-			float pp = GlobalData.getPixelPerWorldUnit ();
+			float wallScale = normalGraphics.transform.lossyScale.x;
+			float pixelPerWorldUnit = GlobalData.getPixelPerWorldUnit ();
 			// World scale times pixels per world unit gives the wall's on-screen size, which picks
 			// density and antialiasing.
-			float lll = ll * pp;
-			DensityAndAliasingData data = chooser.getBestDensityAndAliasingDataFor (lll);
+			float wallPixelPerWorldUnit = wallScale * pixelPerWorldUnit;
+			DensityAndAliasingData data = chooser.getBestDensityAndAliasingDataFor (wallPixelPerWorldUnit);
 			if (useOutlineVersionForColorblindMode) {
 				graphicsWithOutline.VertexDensity = data.VertexDensity * 2;
 				graphicsWithOutline.SetAntialiasingWidth (data.AliasingWidth);
