@@ -67,14 +67,14 @@ public class PlayerAvatarManager {
             MonoBehaviour.Destroy(rootForAllPlayers);
         }
 
-        string evilAvatarPostfix = "Avatars";
+        string rootNamePrefix = "Avatars";
         if (evil)
         {
-            evilAvatarPostfix = "EvilAvatars";
+            rootNamePrefix = "EvilAvatars";
         }
 
         // E.g. "EvilAvatars at 100 pixelsPerWorldUnit".
-        rootForAllPlayers = new GameObject(evilAvatarPostfix + " at " + pixelsPerWorldUnit + " pixelsPerWorldUnit");
+        rootForAllPlayers = new GameObject(rootNamePrefix + " at " + pixelsPerWorldUnit + " pixelsPerWorldUnit");
         MonoBehaviour.DontDestroyOnLoad(rootForAllPlayers);
 
         // Avatars are created in the order of the colour list.
