@@ -160,20 +160,20 @@ public class InkDroppletCircleLeader : MonoBehaviour
     public void followInCircle(InkDroppletScript dropplet)
     {
         //search free placeholder in circle, starting after the placeholder that the first occupied element has
-        int lastElementPos = 0;
+        int firstOccupiedPos = 0;
         //find first element, that is not null
         for (int i = 0; i < followingDropplets.Length; ++i)
         {
             if (followingDropplets[i] != null)
             {
-                lastElementPos = i;
+                firstOccupiedPos = i;
                 break;
             }
         }
 
         //if there is a placeholder free after that element set it accordingly, otherwise the for loop just ends
         bool dropplet_set = false;
-        for (int i = lastElementPos + 1; i < followingDropplets.Length; ++i)
+        for (int i = firstOccupiedPos + 1; i < followingDropplets.Length; ++i)
         {
             if (followingDropplets[i] == null)
             {

@@ -172,15 +172,15 @@ public class PrefabManager<ScriptType> where ScriptType : ObjectTopLevelScript
         {
             // Cloned from the template rather than the prefab, so its first-time setup carries
             // over.
-            GameObject newPrefab = MonoBehaviour.Instantiate<GameObject>(firstObject);
-            newPrefab.transform.parent = rootForAllObjects.transform;
+            GameObject newObject = MonoBehaviour.Instantiate<GameObject>(firstObject);
+            newObject.transform.parent = rootForAllObjects.transform;
 
-            ScriptType script = newPrefab.GetComponent<ScriptType>();
+            ScriptType script = newObject.GetComponent<ScriptType>();
             script.initializeVariablesForCopy();
 
             inactiveObjects.Add(script);
 
-            newPrefab.SetActive(false);
+            newObject.SetActive(false);
         }
     }
 
