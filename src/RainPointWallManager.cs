@@ -229,8 +229,8 @@ public class RainPointWallManager : MonoBehaviour
     internal void WallDisappearing(RainPointWall rainPointWall)
     {
         
-        bool wasOnlyOneSideAlreadyGone = false;
-        if(wallsLeftTeam1!=0 && wallsLeftTeam2!= 0) { wasOnlyOneSideAlreadyGone = true; }
+        bool bothSidesHadWallsLeft = false;
+        if(wallsLeftTeam1!=0 && wallsLeftTeam2!= 0) { bothSidesHadWallsLeft = true; }
         if (rainPointWall.Team.TeamNumber == Teams.team1)
         {
             wallsLeftTeam1--;
@@ -240,7 +240,7 @@ public class RainPointWallManager : MonoBehaviour
             wallsLeftTeam2--;
         }
 
-        if(wasOnlyOneSideAlreadyGone && !trainingMode)
+        if(bothSidesHadWallsLeft && !trainingMode)
         {
             gameController.ChangeBackgroundForGoalOrWallDisappeared();
         }
