@@ -260,7 +260,7 @@ public class GoalWall : MonoBehaviour {
 	/// </summary>
 	void OnCollisionEnter(Collision collision){
 		if (currentState!=GoalWallState.disabled) {
-			if (collision.transform.CompareTag ("Bullet")) {
+			if (collision.transform.CompareTag (InkDroppletScript.IdentifierTag)) {
 				// A collider tagged Bullet must carry an InkDroppletCollider.
 				InkDroppletScript inkDrop = collision.collider.gameObject.GetComponent<InkDroppletCollider> ().inkDroppletScript;
 				if (inkDrop.isFriendly (this)) {
@@ -276,7 +276,7 @@ public class GoalWall : MonoBehaviour {
 
 	void OnTriggerEnter(Collider collider){
 		if (currentState != GoalWallState.disabled) {
-			if (collider.transform.CompareTag ("Bullet")) {
+			if (collider.transform.CompareTag (InkDroppletScript.IdentifierTag)) {
 				InkDroppletScript inkDrop = collider.gameObject.GetComponent<InkDroppletCollider> ().inkDroppletScript;
 				if (inkDrop.isFriendly (this)) {
 					inkDrop.explode (true);

@@ -865,7 +865,7 @@ public class PlayerBody : MonoBehaviour, circleFollower {
 				AudioManager.Instance.AvatarHitWall(this);
 				playerTouchedAWallDuringThisGame = true;
 			}
-			if (theOtherCollider.CompareTag("Bullet")) {
+			if (theOtherCollider.CompareTag(InkDroppletScript.IdentifierTag)) {
 				InkDroppletScript attackingDroppletScript = collision.collider.GetComponent<InkDroppletCollider>().inkDroppletScript;
 				bool didNotPlayHitSoundYet = true;
 				// Bullet collisions kill only in the arena modes and the tutorial. Trail modes
@@ -945,7 +945,7 @@ public class PlayerBody : MonoBehaviour, circleFollower {
 	void OnCollisionStay(Collision collision) {
 		if (state != State.fadeToDeath) {
 			Transform theOtherCollider = collision.collider.transform;
-			if (theOtherCollider.CompareTag("Bullet") || theOtherCollider.CompareTag(IdentifierTag)) {
+			if (theOtherCollider.CompareTag(InkDroppletScript.IdentifierTag) || theOtherCollider.CompareTag(IdentifierTag)) {
 				//repair bug at two players glitching into each other by fixing it when the two players hit each other
 				//this is a real super edgey case and will hopefully not require this repair but practise (3000 games) showed it is required. Better something ugly than a bug.
 				//this method is from the perspective of the first collider ("this"), while the other (referenced by "theOtherCollider") has a different perspecive.
@@ -966,7 +966,7 @@ public class PlayerBody : MonoBehaviour, circleFollower {
 							return;
 						}
 					}
-					else if (theOtherCollider.CompareTag("Bullet")) {
+					else if (theOtherCollider.CompareTag(InkDroppletScript.IdentifierTag)) {
 						InkDroppletCollider inkDropplgetCollider = theOtherCollider.GetComponent<InkDroppletCollider>();
 						if (inkDropplgetCollider != null) {
 							otherInkDroppletScript = inkDropplgetCollider.inkDroppletScript;
@@ -1021,7 +1021,7 @@ public class PlayerBody : MonoBehaviour, circleFollower {
 	private void checkForHostileInkDroppletInTrailsMode(Collider other) {
 		// OnTriggerStay repeats this check, so a droplet already inside that becomes hostile later
 		// still kills. Evil owners are immune.
-		if (canHaveFollowers && other.transform.CompareTag("Bullet")) {
+		if (canHaveFollowers && other.transform.CompareTag(InkDroppletScript.IdentifierTag)) {
 			InkDroppletScript otherScript = other.GetComponent<Collider>().transform.GetComponent<InkDroppletCollider>().inkDroppletScript;
 			if (otherScript.inkState == InkDroppletScript.InkState.hostile && !otherScript.isFriendly(owner)) {
 				if (!owner.isEvil) {

@@ -372,7 +372,7 @@ public class RainPointWall : MonoBehaviour
     {
         Collider otherCollider = collision.collider;
 
-        if (otherCollider.transform.CompareTag("Bullet"))
+        if (otherCollider.transform.CompareTag(InkDroppletScript.IdentifierTag))
         {
             InkDroppletScript otherInkDroppletScript = otherCollider.gameObject.GetComponent<InkDroppletCollider>().inkDroppletScript;
             if (!(otherInkDroppletScript.isFriendly(this)) && currentState == RainPointWallState.normal && !team.IsEvil)
@@ -385,7 +385,7 @@ public class RainPointWall : MonoBehaviour
 
     void OnTriggerEnter(Collider collider)
     {
-        if (collider.transform.CompareTag("Bullet"))
+        if (collider.transform.CompareTag(InkDroppletScript.IdentifierTag))
         {
             InkDroppletScript otherInkDroppletScript = collider.gameObject.GetComponent<InkDroppletCollider>().inkDroppletScript;
             if (!otherInkDroppletScript.isFriendly(this) && currentState == RainPointWallState.normal && !team.IsEvil)
