@@ -560,7 +560,7 @@ public class InkDroppletScript : ObjectTopLevelScript {
 
 
 
-		if (hitTransform.CompareTag("Player")) {
+		if (hitTransform.CompareTag(PlayerBody.IdentifierTag)) {
 			PlayerBody playerBody = collision.gameObject.GetComponent<PlayerBody>();
 			PlayerAvatarScript playerAvatar = playerBody.getOwner();
 			if (tutorialMode) {
@@ -608,7 +608,7 @@ public class InkDroppletScript : ObjectTopLevelScript {
 
 		// In rain mode the first vertical departure from a player spawns the next droplet from the
 		// centre column, once per activation; the flag is cleared in resetObject.
-		if (hitTransform.CompareTag("Player") && rainMode && !leftCenterInRainMode && ownRigidbody.velocity.y!=0) {
+		if (hitTransform.CompareTag(PlayerBody.IdentifierTag) && rainMode && !leftCenterInRainMode && ownRigidbody.velocity.y!=0) {
 			leftCenterInRainMode = true;
 			InkDroppletSpawnHandler.Instance.spawnInkDroppletFromCenterColumn();
 		}
@@ -625,7 +625,7 @@ public class InkDroppletScript : ObjectTopLevelScript {
 
 		if (tutorialMode) {
 		
-			if (explosionIsSheduled() && collision.rigidbody.transform.CompareTag("Player")) {
+			if (explosionIsSheduled() && collision.rigidbody.transform.CompareTag(PlayerBody.IdentifierTag)) {
 				SheduleOrDelayExplosion();
 			} 
 		}
@@ -634,7 +634,7 @@ public class InkDroppletScript : ObjectTopLevelScript {
 	public void OnTriggerEnter(Collider other) {
 		Transform otherTransform = other.transform;
 		GameObject otherGameObject = other.gameObject;
-		if (otherTransform.CompareTag("Blast")) {
+		if (otherTransform.CompareTag(BlastScript.IdentifierTag)) {
 			BlastScript blastScript = otherGameObject.GetComponent<BlastScript>();
 			if (blastScript.blastState == BlastScript.BlastState.active) {
 				if (TrailsMode) {
@@ -685,7 +685,7 @@ public class InkDroppletScript : ObjectTopLevelScript {
 					}
 				}
 			} 
-		} else if (otherTransform.CompareTag("Player")) {
+		} else if (otherTransform.CompareTag(PlayerBody.IdentifierTag)) {
 			PlayerBody playerBody = otherGameObject.GetComponent<PlayerBody>();
 			PlayerAvatarScript newOwner = playerBody.getOwner();
 			if (TrailsMode && newOwner != owner) { 
@@ -699,7 +699,7 @@ public class InkDroppletScript : ObjectTopLevelScript {
 					AudioManager.Instance.AvatarCollectedDroppletInTrailsMode(newOwner, this);
 				}
 			}
-		} else if (otherTransform.CompareTag("FadeToDeathTrigger")) {
+		} else if (otherTransform.CompareTag(DeathFadeTrigger.IdentifierTag)) {
 			DeathFadeTrigger deathFadeTrigger = otherGameObject.GetComponent<DeathFadeTrigger>();
 			PlayerAvatarScript dyingOwner = deathFadeTrigger.owner;
 			bool canSetOwner = false;

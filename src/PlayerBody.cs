@@ -1043,7 +1043,7 @@ public class PlayerBody : MonoBehaviour, circleFollower {
 	public void CustomOnTriggerEnter(Collider other) {
 		if (state != State.fadeToDeath) {
 			Transform theOtherCollider = other.transform;
-			if (theOtherCollider.CompareTag("Rail")) {
+			if (theOtherCollider.CompareTag(RailScript.IdentifierTag)) {
 				// While orbiting, entering another rail does not move the orbit center.
 				if (state != State.grinding) {
 					circleCenter = theOtherCollider.position;
@@ -1059,7 +1059,7 @@ public class PlayerBody : MonoBehaviour, circleFollower {
 		if (state != State.fadeToDeath) {
 			Transform theOtherCollider = other.transform;
 			// Only leaving the rail currently recorded clears inRail.
-			if (theOtherCollider.CompareTag("Rail") && other.gameObject == currentRail) {
+			if (theOtherCollider.CompareTag(RailScript.IdentifierTag) && other.gameObject == currentRail) {
 				inRail = false;
 			}
 		}
