@@ -250,13 +250,13 @@ public class BlastSpawnHandler : MonoBehaviour
 			bool alwaysOneBlast = false;
 			// Random blasts are off in this mode, so this value is never rolled. Goal-mode blasts
 			// come only from spawnedDroppletInGoalMode.
-			float nondfasd = float.MaxValue;
+			float newAverageSecondsBetweenBlasts = float.MaxValue;
 			if (GoalZentralBlastDataController.BlastFrequency == BlastFrequencyModification.None)
 			{
-				nondfasd = float.MaxValue;
+				newAverageSecondsBetweenBlasts = float.MaxValue;
 				activateBlasts = false;
 			}
-			AverageSecondsBetweenBlasts = nondfasd;
+			AverageSecondsBetweenBlasts = newAverageSecondsBetweenBlasts;
 			blastsActive = activateBlasts;
 			alwaysOne = alwaysOneBlast;
 		}
@@ -271,8 +271,8 @@ public class BlastSpawnHandler : MonoBehaviour
 			randomBlasts = false;
 			bool activateBlasts = false;
 			bool alwaysOneBlast = false;
-			float nondfasd = float.MaxValue;
-			AverageSecondsBetweenBlasts = nondfasd;
+			float newAverageSecondsBetweenBlasts = float.MaxValue;
+			AverageSecondsBetweenBlasts = newAverageSecondsBetweenBlasts;
 			blastsActive = activateBlasts;
 			alwaysOne = alwaysOneBlast;
 		}
