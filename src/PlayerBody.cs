@@ -998,7 +998,7 @@ public class PlayerBody : MonoBehaviour, circleFollower {
 					}
 					else if (otherInkDroppletScript != null) {
 						// The droplet leaves opposite to this avatar's new velocity.
-						Vector3 velocity2 = (-ownRigidbody.velocity).normalized * 75f; //default movement for bullets
+						Vector3 velocity2 = (-ownRigidbody.velocity).normalized * InkDroppletScript.maxSpeedNormal; //default movement for bullets
 						otherInkDroppletScript.GetOwnRigidbody().velocity = velocity2;
 					}
 					// This stores the position from before the push, so the next stay callback
