@@ -342,7 +342,7 @@ public class InkDroppletSphereScript : MonoBehaviour
 		for (int j = 0; j < listColors.Count; j++)
 		{
 			// The loop reads 43 entries, so the progression must return at least that many.
-			List<Color32> currentPossibleFadeColors = listColors [j].getFadeProgression ((byte)255, 43);
+			List<Color32> currentPossibleFadeColors = listColors [j].getFadeProgression (255, 43);
 			allPossibleFadeColors.Add (new List<Color32[]> ());
 
 			for (int i = 0; i < 43; i++)
