@@ -155,15 +155,15 @@ public class GoalWall : MonoBehaviour {
 				}
 			}
 			currentFadeInColors = new List<Color32[]> ();
-			List<Color32> progression2 = team.TeamColor.getFadeProgression(resultingTransparencyFadeOut,maximumStepsToAppear);
-			List<Color32> outlineProgression2=GlobalColors.GetColorblindTeamAlternativeColor(team.TeamColor).getFadeProgression(colorblindOutlineTransparency,maximumStepsToAppear);
+			List<Color32> fadeInProgression = team.TeamColor.getFadeProgression(resultingTransparencyFadeOut,maximumStepsToAppear);
+			List<Color32> outlineFadeInProgression=GlobalColors.GetColorblindTeamAlternativeColor(team.TeamColor).getFadeProgression(colorblindOutlineTransparency,maximumStepsToAppear);
 			// Reversed so fade-in runs opposite to fade-out; the last entry is the resting look
 			// that the fade-in ends on.
-			progression2.Reverse ();
-			outlineProgression2.Reverse ();
-			for (int i = 0; i < progression2.Count; i++) {
-				graphicsInUse.SetFillColor1 (progression2 [i]);
-				graphicsInUse.SetOutlineColor1 (outlineProgression2 [i]);
+			fadeInProgression.Reverse ();
+			outlineFadeInProgression.Reverse ();
+			for (int i = 0; i < fadeInProgression.Count; i++) {
+				graphicsInUse.SetFillColor1 (fadeInProgression [i]);
+				graphicsInUse.SetOutlineColor1 (outlineFadeInProgression [i]);
 				graphicsInUse.RefreshMesh (false, false,false);
 				currentFadeInColors.Add (mesh.colors32);
 			}
@@ -176,10 +176,10 @@ public class GoalWall : MonoBehaviour {
 				currentFadeOutColors.Add (mesh.colors32);
 			}
 			currentFadeInColors=new List<Color32[]>();
-			List<Color32> progression2 = team.TeamColor.getFadeProgression(resultingTransparencyFadeOut,maximumStepsToAppear);
-			progression2.Reverse ();
-			for (int i = 0; i < progression2.Count; i++) {
-				normalGraphics.SetFillColor1 (progression2 [i]);
+			List<Color32> fadeInProgression = team.TeamColor.getFadeProgression(resultingTransparencyFadeOut,maximumStepsToAppear);
+			fadeInProgression.Reverse ();
+			for (int i = 0; i < fadeInProgression.Count; i++) {
+				normalGraphics.SetFillColor1 (fadeInProgression [i]);
 				normalGraphics.RefreshMesh (false,false,false);
 				currentFadeInColors.Add (mesh.colors32);
 			}
