@@ -746,7 +746,6 @@ public class UniversalGameController : MonoBehaviour
 	{
         tutorialAdvancementState = TutorialAdvancementState.Idle;
         int count = playerAvatars.Count;
-		int countPlusOne = count + 1;
         if (tutorialControlsPhase == TutorialControlsPhase.onlyJumps || tutorialControlsPhase == TutorialControlsPhase.automaticVictoryOnlyMoveForward)
         {
             Transform topSide;
@@ -765,7 +764,7 @@ public class UniversalGameController : MonoBehaviour
             // The gap between the two markers is split into count + 1 slices so that nobody starts
             // on either marker. With the top at y=4, the bottom at y=-4 and 3 players, the slice
             // is 2 and the avatars start at y=2, 0 and -2.
-            float slice = height / countPlusOne;
+            float slice = height / (count + 1);
             float y = topSide.position.y;
             float x = topSide.position.x;
             for (int i = 0; i < count; i++)
