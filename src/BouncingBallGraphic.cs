@@ -29,9 +29,9 @@ public class BouncingBallGraphic : MonoBehaviour
 
         // The integer Range excludes 12, giving indices 0 to 11, so the player colour list needs
         // at least 12 entries.
-        ColorContainer playerColors = colors[Random.Range(0, 12)];
+        ColorContainer ballColor = colors[Random.Range(0, 12)];
 
-        spline.SetFillColor1(playerColors.Color);
+        spline.SetFillColor1(ballColor.Color);
         spline.RefreshMesh(false, false, false);
     }
 }
