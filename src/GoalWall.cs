@@ -77,12 +77,12 @@ public class GoalWall : MonoBehaviour {
 
 		if (setupVertexDensity) {
 			DensityAndAliasingChooser chooser = DensityAndAliasingChooser.GetGoalChooser ();
-			float ll = normalGraphics.transform.lossyScale.x;
-			float pp = GlobalData.getPixelPerWorldUnit ();
+			float wallScale = normalGraphics.transform.lossyScale.x;
+			float pixelPerWorldUnit = GlobalData.getPixelPerWorldUnit ();
 			// World scale times pixels per world unit gives the wall's on-screen size, which picks
 			// density and antialiasing.
-			float lll = ll * pp;
-			DensityAndAliasingData data = chooser.getBestDensityAndAliasingDataFor (lll);
+			float wallPixelPerWorldUnit = wallScale * pixelPerWorldUnit;
+			DensityAndAliasingData data = chooser.getBestDensityAndAliasingDataFor (wallPixelPerWorldUnit);
 			if (useOutlineVersionForColorblindMode) {
 				graphicsWithOutline.VertexDensity = data.VertexDensity * 2;
 				graphicsWithOutline.SetAntialiasingWidth (data.AliasingWidth);
@@ -155,15 +155,15 @@ public class GoalWall : MonoBehaviour {
 				}
 			}
 			currentFadeInColors = new List<Color32[]> ();
-			List<Color32> progression2 = team.TeamColor.getFadeProgression(resultingTransparencyFadeOut,maximumStepsToAppear);
-			List<Color32> outlineProgression2=GlobalColors.GetColorblindTeamAlternativeColor(team.TeamColor).getFadeProgression(colorblindOutlineTransparency,maximumStepsToAppear);
+			List<Color32> fadeInProgression = team.TeamColor.getFadeProgression(resultingTransparencyFadeOut,maximumStepsToAppear);
+			List<Color32> outlineFadeInProgression=GlobalColors.GetColorblindTeamAlternativeColor(team.TeamColor).getFadeProgression(colorblindOutlineTransparency,maximumStepsToAppear);
 			// Reversed so fade-in runs opposite to fade-out; the last entry is the resting look
 			// that the fade-in ends on.
-			progression2.Reverse ();
-			outlineProgression2.Reverse ();
-			for (int i = 0; i < progression2.Count; i++) {
-				graphicsInUse.SetFillColor1 (progression2 [i]);
-				graphicsInUse.SetOutlineColor1 (outlineProgression2 [i]);
+			fadeInProgression.Reverse ();
+			outlineFadeInProgression.Reverse ();
+			for (int i = 0; i < fadeInProgression.Count; i++) {
+				graphicsInUse.SetFillColor1 (fadeInProgression [i]);
+				graphicsInUse.SetOutlineColor1 (outlineFadeInProgression [i]);
 				graphicsInUse.RefreshMesh (false, false,false);
 				currentFadeInColors.Add (mesh.colors32);
 			}
@@ -176,10 +176,10 @@ public class GoalWall : MonoBehaviour {
 				currentFadeOutColors.Add (mesh.colors32);
 			}
 			currentFadeInColors=new List<Color32[]>();
-			List<Color32> progression2 = team.TeamColor.getFadeProgression(resultingTransparencyFadeOut,maximumStepsToAppear);
-			progression2.Reverse ();
-			for (int i = 0; i < progression2.Count; i++) {
-				normalGraphics.SetFillColor1 (progression2 [i]);
+			List<Color32> fadeInProgression = team.TeamColor.getFadeProgression(resultingTransparencyFadeOut,maximumStepsToAppear);
+			fadeInProgression.Reverse ();
+			for (int i = 0; i < fadeInProgression.Count; i++) {
+				normalGraphics.SetFillColor1 (fadeInProgression [i]);
 				normalGraphics.RefreshMesh (false,false,false);
 				currentFadeInColors.Add (mesh.colors32);
 			}
@@ -260,7 +260,7 @@ public class GoalWall : MonoBehaviour {
 	/// </summary>
 	void OnCollisionEnter(Collision collision){
 		if (currentState!=GoalWallState.disabled) {
-			if (collision.transform.CompareTag ("Bullet")) {
+			if (collision.transform.CompareTag (InkDroppletScript.IdentifierTag)) {
 				// A collider tagged Bullet must carry an InkDroppletCollider.
 				InkDroppletScript inkDrop = collision.collider.gameObject.GetComponent<InkDroppletCollider> ().inkDroppletScript;
 				if (inkDrop.isFriendly (this)) {
@@ -276,7 +276,7 @@ public class GoalWall : MonoBehaviour {
 
 	void OnTriggerEnter(Collider collider){
 		if (currentState != GoalWallState.disabled) {
-			if (collider.transform.CompareTag ("Bullet")) {
+			if (collider.transform.CompareTag (InkDroppletScript.IdentifierTag)) {
 				InkDroppletScript inkDrop = collider.gameObject.GetComponent<InkDroppletCollider> ().inkDroppletScript;
 				if (inkDrop.isFriendly (this)) {
 					inkDrop.explode (true);

@@ -865,7 +865,7 @@ public class PlayerBody : MonoBehaviour, circleFollower {
 				AudioManager.Instance.AvatarHitWall(this);
 				playerTouchedAWallDuringThisGame = true;
 			}
-			if (theOtherCollider.CompareTag("Bullet")) {
+			if (theOtherCollider.CompareTag(InkDroppletScript.IdentifierTag)) {
 				InkDroppletScript attackingDroppletScript = collision.collider.GetComponent<InkDroppletCollider>().inkDroppletScript;
 				bool didNotPlayHitSoundYet = true;
 				// Bullet collisions kill only in the arena modes and the tutorial. Trail modes
@@ -945,7 +945,7 @@ public class PlayerBody : MonoBehaviour, circleFollower {
 	void OnCollisionStay(Collision collision) {
 		if (state != State.fadeToDeath) {
 			Transform theOtherCollider = collision.collider.transform;
-			if (theOtherCollider.CompareTag("Bullet") || theOtherCollider.CompareTag(IdentifierTag)) {
+			if (theOtherCollider.CompareTag(InkDroppletScript.IdentifierTag) || theOtherCollider.CompareTag(IdentifierTag)) {
 				//repair bug at two players glitching into each other by fixing it when the two players hit each other
 				//this is a real super edgey case and will hopefully not require this repair but practise (3000 games) showed it is required. Better something ugly than a bug.
 				//this method is from the perspective of the first collider ("this"), while the other (referenced by "theOtherCollider") has a different perspecive.
@@ -966,7 +966,7 @@ public class PlayerBody : MonoBehaviour, circleFollower {
 							return;
 						}
 					}
-					else if (theOtherCollider.CompareTag("Bullet")) {
+					else if (theOtherCollider.CompareTag(InkDroppletScript.IdentifierTag)) {
 						InkDroppletCollider inkDropplgetCollider = theOtherCollider.GetComponent<InkDroppletCollider>();
 						if (inkDropplgetCollider != null) {
 							otherInkDroppletScript = inkDropplgetCollider.inkDroppletScript;
@@ -991,14 +991,14 @@ public class PlayerBody : MonoBehaviour, circleFollower {
 					Vector2 newPosition2 = middle + normalToneEqualOne;
 					transform.position = new Vector3(newPosition1.x, newPosition1.y, transform.position.z);
 					theOtherCollider.position = new Vector3(newPosition2.x, newPosition2.y, theOtherCollider.position.z);
-					Vector3 velocity1 = (Vector3) ((-normalToneEqualOne).normalized * ownSpeed);
+					Vector3 velocity1 = (-normalToneEqualOne).normalized * ownSpeed;
 					ownRigidbody.velocity = velocity1;
 					if (otherCollider != null) {
 						otherCollider.ownRigidbody.velocity = -ownRigidbody.velocity;
 					}
 					else if (otherInkDroppletScript != null) {
 						// The droplet leaves opposite to this avatar's new velocity.
-						Vector3 velocity2 = (-ownRigidbody.velocity).normalized * 75f; //default movement for bullets
+						Vector3 velocity2 = (-ownRigidbody.velocity).normalized * InkDroppletScript.maxSpeedNormal; //default movement for bullets
 						otherInkDroppletScript.GetOwnRigidbody().velocity = velocity2;
 					}
 					// This stores the position from before the push, so the next stay callback
@@ -1021,7 +1021,7 @@ public class PlayerBody : MonoBehaviour, circleFollower {
 	private void checkForHostileInkDroppletInTrailsMode(Collider other) {
 		// OnTriggerStay repeats this check, so a droplet already inside that becomes hostile later
 		// still kills. Evil owners are immune.
-		if (canHaveFollowers && other.transform.CompareTag("Bullet")) {
+		if (canHaveFollowers && other.transform.CompareTag(InkDroppletScript.IdentifierTag)) {
 			InkDroppletScript otherScript = other.GetComponent<Collider>().transform.GetComponent<InkDroppletCollider>().inkDroppletScript;
 			if (otherScript.inkState == InkDroppletScript.InkState.hostile && !otherScript.isFriendly(owner)) {
 				if (!owner.isEvil) {
@@ -1043,7 +1043,7 @@ public class PlayerBody : MonoBehaviour, circleFollower {
 	public void CustomOnTriggerEnter(Collider other) {
 		if (state != State.fadeToDeath) {
 			Transform theOtherCollider = other.transform;
-			if (theOtherCollider.CompareTag("Rail")) {
+			if (theOtherCollider.CompareTag(RailScript.IdentifierTag)) {
 				// While orbiting, entering another rail does not move the orbit center.
 				if (state != State.grinding) {
 					circleCenter = theOtherCollider.position;
@@ -1059,7 +1059,7 @@ public class PlayerBody : MonoBehaviour, circleFollower {
 		if (state != State.fadeToDeath) {
 			Transform theOtherCollider = other.transform;
 			// Only leaving the rail currently recorded clears inRail.
-			if (theOtherCollider.CompareTag("Rail") && other.gameObject == currentRail) {
+			if (theOtherCollider.CompareTag(RailScript.IdentifierTag) && other.gameObject == currentRail) {
 				inRail = false;
 			}
 		}
@@ -1147,7 +1147,7 @@ public class PlayerBody : MonoBehaviour, circleFollower {
 	}
 
 	public void followInCircle(Vector3 goalPosition) {
-		Vector3 difference = (Vector3) new Vector2(goalPosition.x - transform.position.x, goalPosition.y - transform.position.y);
+		Vector3 difference = new Vector2(goalPosition.x - transform.position.x, goalPosition.y - transform.position.y);
 		// The velocity reaches the goal's x and y in one fixed step. z is ignored.
 		ownRigidbody.velocity = difference / Time.fixedDeltaTime;
 	}

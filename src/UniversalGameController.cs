@@ -196,7 +196,7 @@ public class UniversalGameController : MonoBehaviour
             // The left and right countdowns are copies of the centre label with the same parent,
             // scale and position, coloured with the first two team colours. The team colour list
             // needs at least two entries.
-            CounterLabel = (GameObject)GameObject.Instantiate(startCountdownLabel.gameObject);
+            CounterLabel = GameObject.Instantiate(startCountdownLabel.gameObject);
 
             CounterLabel.transform.parent = startCountdownLabel.transform.parent;
             CounterLabel.transform.localScale = startCountdownLabel.transform.localScale;
@@ -207,7 +207,7 @@ public class UniversalGameController : MonoBehaviour
         }
         {
 
-            CounterLabel = (GameObject)GameObject.Instantiate(startCountdownLabel.gameObject);
+            CounterLabel = GameObject.Instantiate(startCountdownLabel.gameObject);
 
             CounterLabel.transform.parent = startCountdownLabel.transform.parent;
             CounterLabel.transform.localScale = startCountdownLabel.transform.localScale;
@@ -746,7 +746,6 @@ public class UniversalGameController : MonoBehaviour
 	{
         tutorialAdvancementState = TutorialAdvancementState.Idle;
         int count = playerAvatars.Count;
-		int countPlusOne = count + 1;
         if (tutorialControlsPhase == TutorialControlsPhase.onlyJumps || tutorialControlsPhase == TutorialControlsPhase.automaticVictoryOnlyMoveForward)
         {
             Transform topSide;
@@ -765,7 +764,7 @@ public class UniversalGameController : MonoBehaviour
             // The gap between the two markers is split into count + 1 slices so that nobody starts
             // on either marker. With the top at y=4, the bottom at y=-4 and 3 players, the slice
             // is 2 and the avatars start at y=2, 0 and -2.
-            float slice = height / countPlusOne;
+            float slice = height / (count + 1);
             float y = topSide.position.y;
             float x = topSide.position.x;
             for (int i = 0; i < count; i++)
@@ -833,7 +832,7 @@ public class UniversalGameController : MonoBehaviour
         {
             // The first half gets the extra player when the count is odd. For 5 players, halfCount
             // is 3 and otherHalfCount is 2.
-            int halfCount = UnityEngine.Mathf.CeilToInt((float)playerAvatars.Count / (float)2);
+            int halfCount = UnityEngine.Mathf.CeilToInt((float)playerAvatars.Count / 2f);
             int otherHalfCount = playerAvatars.Count - halfCount;
 
             List<Transform> startPosList = new List<Transform>();
