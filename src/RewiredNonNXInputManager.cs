@@ -38,8 +38,8 @@ public class RewiredNonNXinputManager : MonoBehaviour
                    for (int j = 0; j < player.controllers.joystickCount; ++j)
                    {
                        Joystick joystick = player.controllers.Joysticks[j];
-                       float x = player.GetAxis(16);
-                       float y = player.GetAxis(17);
+                       float x = player.GetAxis(RewiredConsts.Action.AxisX);
+                       float y = player.GetAxis(RewiredConsts.Action.AxisY);
                        if (Mathf.Abs(direction.x) < Mathf.Abs(x))
                        {
                            direction.x = x;
@@ -67,7 +67,7 @@ public class RewiredNonNXinputManager : MonoBehaviour
                 for (int j = 0; j < player.controllers.joystickCount; ++j)
                 {
                     Joystick joystick = player.controllers.Joysticks[j];
-                    if (player.GetButtonDown(34))
+                    if (player.GetButtonDown(RewiredConsts.Action.Desktop_Menu_Accept))
                     {
                         return true;
                     }
@@ -89,7 +89,7 @@ public class RewiredNonNXinputManager : MonoBehaviour
                 for (int j = 0; j < player.controllers.joystickCount; ++j)
                 {
                     Joystick joystick = player.controllers.Joysticks[j];
-                    if (player.GetButtonDown(35))
+                    if (player.GetButtonDown(RewiredConsts.Action.Desktop_Menu_Back))
                     {
                         return true;
                     }
@@ -111,7 +111,7 @@ public class RewiredNonNXinputManager : MonoBehaviour
                 for (int j = 0; j < player.controllers.joystickCount; ++j)
                 {
                     Joystick joystick = player.controllers.Joysticks[j];
-                    if (player.GetButtonDown(37))
+                    if (player.GetButtonDown(RewiredConsts.Action.Desktop_Menu_Pause))
                     {
                         return true;
                     }
@@ -134,7 +134,7 @@ public class RewiredNonNXinputManager : MonoBehaviour
                 for (int j = 0; j < player.controllers.joystickCount; ++j)
                 {
                     Joystick joystick = player.controllers.Joysticks[j];
-                    if (player.GetButtonDown(37))
+                    if (player.GetButtonDown(RewiredConsts.Action.Desktop_Menu_Pause))
                     {
                         return true;
                     }
