@@ -78,14 +78,14 @@ public class NXinputManager : MonoBehaviour {
     /// </summary>
     public bool ActionSuitableAsPlayerInputInGame(int actionID)
     {
-        if (actionID == 16)//trajectory confirm
+        if (actionID == RewiredConsts.Action.AxisX)
             return false;
-        if (actionID == 17)//trajectory undo
+        if (actionID == RewiredConsts.Action.AxisY)
             return false;
-        if (actionID == 15)//pause
+        if (actionID == RewiredConsts.Action.Plus)//pause
             return false;
         //why I hide the controller applet
-        if (actionID == 14)
+        if (actionID == RewiredConsts.Action.Minus)
             return false;
         return true;
     }
@@ -95,11 +95,11 @@ public class NXinputManager : MonoBehaviour {
     /// </summary>
     internal bool ActionSuitableForSummoningControllerAppletInPlayerSelect(int actionId)
     {
-        if (actionId == 15)//pause
+        if (actionId == RewiredConsts.Action.Plus)//pause
             return true;
 
         //why I hide the controller applet
-        if (actionId == 14)
+        if (actionId == RewiredConsts.Action.Minus)
         {
             return true;
         }
