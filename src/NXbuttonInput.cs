@@ -174,24 +174,24 @@ public class NXbuttonInput : SingleButtonInput
             bool actionIDMake3D = false;
             if (samePlayer && actionIDMake3D)
             {
-                if (this.rewiredConstantActionID == 7
-                && otherButtonInput.rewiredConstantActionID == 8)
+                if (this.rewiredConstantActionID == RewiredConsts.Action.DpadLeft
+                && otherButtonInput.rewiredConstantActionID == RewiredConsts.Action.DpadRight)
                 {
                     return false;
                 }
-                if (this.rewiredConstantActionID == 8
-                && otherButtonInput.rewiredConstantActionID == 7)
+                if (this.rewiredConstantActionID == RewiredConsts.Action.DpadRight
+                && otherButtonInput.rewiredConstantActionID == RewiredConsts.Action.DpadLeft)
                 {
                     return false;
                 }
 
-                if (this.rewiredConstantActionID == 6
-                && otherButtonInput.rewiredConstantActionID == 9)
+                if (this.rewiredConstantActionID == RewiredConsts.Action.DpadUp
+                && otherButtonInput.rewiredConstantActionID == RewiredConsts.Action.DpadDown)
                 {
                     return false;
                 }
-                if (this.rewiredConstantActionID == 9
-                && otherButtonInput.rewiredConstantActionID == 6)
+                if (this.rewiredConstantActionID == RewiredConsts.Action.DpadDown
+                && otherButtonInput.rewiredConstantActionID == RewiredConsts.Action.DpadUp)
                 {
                     return false;
                 }
