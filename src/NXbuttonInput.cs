@@ -171,8 +171,8 @@ public class NXbuttonInput : SingleButtonInput
             NXbuttonInput otherButtonInput = (NXbuttonInput)otherInput;
             bool samePlayer = otherButtonInput.rewiredPlayerID == this.rewiredPlayerID;
 
-            bool actionIDMake3D = false;
-            if (samePlayer && actionIDMake3D)
+            bool oppositeDpadDirectionsExcludeEachOther = false;
+            if (samePlayer && oppositeDpadDirectionsExcludeEachOther)
             {
                 if (this.rewiredConstantActionID == RewiredConsts.Action.DpadLeft
                 && otherButtonInput.rewiredConstantActionID == RewiredConsts.Action.DpadRight)
