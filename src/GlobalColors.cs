@@ -34,8 +34,7 @@ public class GlobalColors : MonoBehaviour
     //the returned list can be modified, but the items in it are still references
     public static List<ColorContainer> getPlayerColorsCopy()
     {
-        List<ColorContainer> temp = new List<ColorContainer>(playerColors);
-        return temp;
+        return new List<ColorContainer>(playerColors);
     }
 
     public static ColorContainer getRandomNicePlayerColor() {
@@ -55,8 +54,7 @@ public class GlobalColors : MonoBehaviour
     //the returned list can be modified, but the items in it are still references
     public static List<ColorContainer> getCurrentTeamColorsCopy()
     {
-        List<ColorContainer> temp = new List<ColorContainer>(currentTeamColors);
-        return temp;
+        return new List<ColorContainer>(currentTeamColors);
     }
 
     public static void setCurrentTeamColors(List<ColorContainer> colors)
