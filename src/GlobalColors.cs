@@ -99,11 +99,11 @@ public class GlobalColors : MonoBehaviour
     }
 
     public static List<ColorContainer> getPlayerColorsCopyPlusWhitPlusBlackPlusTeamColors() {
-        List<ColorContainer> temp = getPlayerColorsCopy();
-        temp.Add(White);
-        temp.Add(Black);
-        temp.AddRange(allTeamColors);
-        return temp;
+        List<ColorContainer> colors = getPlayerColorsCopy();
+        colors.Add(White);
+        colors.Add(Black);
+        colors.AddRange(allTeamColors);
+        return colors;
     }
 
     public static void setPlayerColors(List<ColorContainer> newPlayerColors)
