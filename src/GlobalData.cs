@@ -76,7 +76,7 @@ public static class GlobalData
             // whenever a saved value exists.
             if (ScreenSimulator.GetAspectRatio() >= 1.7888889f && ScreenSimulator.GetAspectRatio() <= 2.3444445f)
             {
-                guiBorderPercentageSetByUser = goalAboveTwelveMaximumMapZoom;
+                guiBorderPercentageSetByUser = 10f;
             }
             else
             {
@@ -259,7 +259,7 @@ public static class GlobalData
             // With touch buttons, the user value is scaled so that 10 gives the maximum 0.3, 8
             // gives 0.24 and 6 gives 0.18. Without them the border is always 0.08, whatever the
             // user set.
-            return guiBorderPercentageSetByUser * (maximumGuiBorderPercentage /goalAboveTwelveMaximumMapZoom);
+            return guiBorderPercentageSetByUser * (maximumGuiBorderPercentage /10f);
         }
         else {
             float defaultBorder = 8 / 100f;
