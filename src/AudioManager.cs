@@ -98,8 +98,8 @@ public class AudioManager : MonoBehaviour
                 sfxEvents.Add(new List<SFXEvent>());
             }
             // Passing true includes inactive children.
-            SFXEvent[] e = sfxEventParent.GetComponentsInChildren<SFXEvent>(true);
-            foreach (SFXEvent sfxEvent in e)
+            SFXEvent[] configuredSfxEvents = sfxEventParent.GetComponentsInChildren<SFXEvent>(true);
+            foreach (SFXEvent sfxEvent in configuredSfxEvents)
             {
                 if (sfxEvent.useThisEvent) {
                     // Clips are registered under the enum name, so all events of one type share
@@ -119,10 +119,10 @@ public class AudioManager : MonoBehaviour
             {
                 musicEvents.Add(new List<MusicEvent>());
             }
-            MusicEvent[] m = musicEventParent.GetComponentsInChildren<MusicEvent>(true);
-            for (int i = 0; i < m.Length; i++)
+            MusicEvent[] configuredMusicEvents = musicEventParent.GetComponentsInChildren<MusicEvent>(true);
+            for (int i = 0; i < configuredMusicEvents.Length; i++)
             {
-                MusicEvent musicEvent = m[i];
+                MusicEvent musicEvent = configuredMusicEvents[i];
                 if (musicEvent.useThisEvent)
                 {
                     // The index counts over all children, not per type. For example, the third
