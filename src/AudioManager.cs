@@ -696,12 +696,12 @@ public class AudioManager : MonoBehaviour
         PlaySoundEffectByGroup(SFXEventType.GoalExplodes_Last);
     }
 
-    internal void RainWallExplodes(RainPointWall goalWall)
+    internal void RainWallExplodes(RainPointWall rainWall)
     {
         PlaySoundEffectByGroup(SFXEventType.WallExplodes);
     }
 
-    internal void RainWallExplodes_Final(RainPointWall goalWall)
+    internal void RainWallExplodes_Final(RainPointWall rainWall)
     {
         PlaySoundEffectByGroup(SFXEventType.WallExplodes_Last);
     }
