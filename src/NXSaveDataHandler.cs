@@ -57,7 +57,7 @@ public class NXSaveDataHandler : MonoBehaviour
 
 	public void save(string dataToSave, string filename)
 	{
-		string text = saveDataPath + filename;
+		string filePath = saveDataPath + filename;
 		using (MemoryStream memoryStream = new MemoryStream(32768))
 		{
 			// BinaryWriter stores the string as UTF-8 after its byte count. The stream's 32768
