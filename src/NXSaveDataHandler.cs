@@ -58,7 +58,7 @@ public class NXSaveDataHandler : MonoBehaviour
 	public void save(string dataToSave, string filename)
 	{
 		string filePath = saveDataPath + filename;
-		using (MemoryStream memoryStream = new MemoryStream(32768))
+		using (MemoryStream memoryStream = new MemoryStream(journalSaveDataSize))
 		{
 			// BinaryWriter stores the string as UTF-8 after its byte count. The stream's 32768
 			// capacity is only a starting size and grows for larger data.
