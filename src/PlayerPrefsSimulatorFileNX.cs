@@ -203,7 +203,6 @@ public class PlayerPrefsSimulatorFileNX : PlayerPrefsSimulator {
 		return allInts.ContainsKey (key) || allFloats.ContainsKey (key) || allStrings.ContainsKey (key);
 	}
 	void PlayerPrefsSimulator.Save () {
-		float before = Time.realtimeSinceStartup;
 		SaveCurrentDataToFile ();
 
 
