@@ -37,7 +37,6 @@ public class RewiredNonNXinputManager : MonoBehaviour
                     Player player=ReInput.players.AllPlayers[i];
                    for (int j = 0; j < player.controllers.joystickCount; ++j)
                    {
-                       Joystick joystick = player.controllers.Joysticks[j];
                        float x = player.GetAxis(RewiredConsts.Action.AxisX);
                        float y = player.GetAxis(RewiredConsts.Action.AxisY);
                        if (Mathf.Abs(direction.x) < Mathf.Abs(x))
@@ -66,7 +65,6 @@ public class RewiredNonNXinputManager : MonoBehaviour
                 Player player = ReInput.players.AllPlayers[i];
                 for (int j = 0; j < player.controllers.joystickCount; ++j)
                 {
-                    Joystick joystick = player.controllers.Joysticks[j];
                     if (player.GetButtonDown(RewiredConsts.Action.Desktop_Menu_Accept))
                     {
                         return true;
@@ -88,7 +86,6 @@ public class RewiredNonNXinputManager : MonoBehaviour
                 Player player = ReInput.players.AllPlayers[i];
                 for (int j = 0; j < player.controllers.joystickCount; ++j)
                 {
-                    Joystick joystick = player.controllers.Joysticks[j];
                     if (player.GetButtonDown(RewiredConsts.Action.Desktop_Menu_Back))
                     {
                         return true;
@@ -110,7 +107,6 @@ public class RewiredNonNXinputManager : MonoBehaviour
                 Player player = ReInput.players.AllPlayers[i];
                 for (int j = 0; j < player.controllers.joystickCount; ++j)
                 {
-                    Joystick joystick = player.controllers.Joysticks[j];
                     if (player.GetButtonDown(RewiredConsts.Action.Desktop_Menu_Pause))
                     {
                         return true;
@@ -133,7 +129,6 @@ public class RewiredNonNXinputManager : MonoBehaviour
                 Player player = ReInput.players.AllPlayers[i];
                 for (int j = 0; j < player.controllers.joystickCount; ++j)
                 {
-                    Joystick joystick = player.controllers.Joysticks[j];
                     if (player.GetButtonDown(RewiredConsts.Action.Desktop_Menu_Pause))
                     {
                         return true;
