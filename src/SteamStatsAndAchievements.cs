@@ -726,8 +726,8 @@ public class SteamStatsAndAchievements : MonoBehaviour
                         // The out argument writes the Steam unlock state straight into the shared
                         // Achievement object. On success the local flag matches Steam, so CheckFor
                         // methods stop re-unlocking achievements the player already has.
-                        bool ret = SteamUserStats.GetAchievement(ach.m_eAchievementID.ToString(), out ach.hasBeenAchieved);
-                        if (ret)
+                        bool lookupSucceeded = SteamUserStats.GetAchievement(ach.m_eAchievementID.ToString(), out ach.hasBeenAchieved);
+                        if (lookupSucceeded)
                         {
                             // Steam's display name and description replace the placeholder strings
                             // given in the constructor, but only when the lookup succeeded.
