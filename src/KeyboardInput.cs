@@ -25,7 +25,7 @@ public class KeyboardInput :  SingleButtonInput
 	/// <summary>
 	/// Starts 20 s in the past so simulated input can begin right away.
 	/// </summary>
-	float timeOfLastHumanInput = -20f;
+	float timeOfLastHumanInput = -minimumTimeBetweenHumanToSimulatedInput;
 	const float minimumTimeBetweenHumanToSimulatedInput = 20;
 	bool SingleButtonInput.GetAndResetWasPressedThisFrame()
 	{
