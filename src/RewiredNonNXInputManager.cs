@@ -37,9 +37,8 @@ public class RewiredNonNXinputManager : MonoBehaviour
                     Player player=ReInput.players.AllPlayers[i];
                    for (int j = 0; j < player.controllers.joystickCount; ++j)
                    {
-                       Joystick joystick = player.controllers.Joysticks[j];
-                       float x = player.GetAxis(16);
-                       float y = player.GetAxis(17);
+                       float x = player.GetAxis(RewiredConsts.Action.AxisX);
+                       float y = player.GetAxis(RewiredConsts.Action.AxisY);
                        if (Mathf.Abs(direction.x) < Mathf.Abs(x))
                        {
                            direction.x = x;
@@ -66,8 +65,7 @@ public class RewiredNonNXinputManager : MonoBehaviour
                 Player player = ReInput.players.AllPlayers[i];
                 for (int j = 0; j < player.controllers.joystickCount; ++j)
                 {
-                    Joystick joystick = player.controllers.Joysticks[j];
-                    if (player.GetButtonDown(34))
+                    if (player.GetButtonDown(RewiredConsts.Action.Desktop_Menu_Accept))
                     {
                         return true;
                     }
@@ -88,8 +86,7 @@ public class RewiredNonNXinputManager : MonoBehaviour
                 Player player = ReInput.players.AllPlayers[i];
                 for (int j = 0; j < player.controllers.joystickCount; ++j)
                 {
-                    Joystick joystick = player.controllers.Joysticks[j];
-                    if (player.GetButtonDown(35))
+                    if (player.GetButtonDown(RewiredConsts.Action.Desktop_Menu_Back))
                     {
                         return true;
                     }
@@ -110,8 +107,7 @@ public class RewiredNonNXinputManager : MonoBehaviour
                 Player player = ReInput.players.AllPlayers[i];
                 for (int j = 0; j < player.controllers.joystickCount; ++j)
                 {
-                    Joystick joystick = player.controllers.Joysticks[j];
-                    if (player.GetButtonDown(37))
+                    if (player.GetButtonDown(RewiredConsts.Action.Desktop_Menu_Pause))
                     {
                         return true;
                     }
@@ -133,8 +129,7 @@ public class RewiredNonNXinputManager : MonoBehaviour
                 Player player = ReInput.players.AllPlayers[i];
                 for (int j = 0; j < player.controllers.joystickCount; ++j)
                 {
-                    Joystick joystick = player.controllers.Joysticks[j];
-                    if (player.GetButtonDown(37))
+                    if (player.GetButtonDown(RewiredConsts.Action.Desktop_Menu_Pause))
                     {
                         return true;
                     }
